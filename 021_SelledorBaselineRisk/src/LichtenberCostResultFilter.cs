@@ -1,0 +1,20 @@
+namespace Selledor.Baseline.Risk
+{
+    using Selledor.Baseline.ProjectModel;
+    using Selledor.Baseline.Risk.Result;
+    using Selledor.Baseline.Risk.Config;
+    using Selledor.Baseline.Parsers;
+
+    internal class LichtenberCostResultFilter:LichtenbergGainResultFilter
+    {
+        /// <summary>
+        /// Computes cost results and adds them to the output bag; OutputResultBag and
+        /// ResultsConfiguration must be set first.
+        /// </summary>
+        public override void Apply(Model projectModel)
+        {
+            this.ApplyCost(projectModel);
+            this.OutputResultBag.AddNewResult(this.globalResult);
+        }
+    }
+}

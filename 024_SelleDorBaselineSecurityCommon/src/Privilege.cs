@@ -1,0 +1,17 @@
+using System;
+
+namespace SelleDor.Baseline.Security.Common
+{
+    [Serializable]
+    public enum Privilege
+    {
+        /// <summary>
+        /// Values are powers of two, so they can be combined and tested bitwise.
+        /// </summary>
+        None = 0,
+        Read    = 1,
+        Analyze = 2,
+        Write   = 4,
+        Owner   = 8
+    }
+}

@@ -1,0 +1,13 @@
+namespace Selledor.Baseline.Tracking.Common {
+
+    using System.Xml.Serialization;
+    using System;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://resources.selledor.com/xml/TrackingEvents.xsd")]
+    public enum BranchDecisionTaskSucessorType {
+        Task,
+        Milestone
+    }
+}

@@ -1,0 +1,10 @@
+namespace Selledor.Util.AOP
+{
+    /// <summary>
+    /// Summary description for CaoProxyFactoryObject.
+    /// </summary>
+    public class CaoProxyFactoryObject
+    {
+        public CaoProxyFactoryObject() {}
+    }
+}

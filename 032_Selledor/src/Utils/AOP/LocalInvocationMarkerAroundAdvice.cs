@@ -1,0 +1,23 @@
+using AopAlliance.Intercept;
+using log4net;
+
+namespace Selledor.Utils.AOP
+{
+    public class LocalInvocationMarkerAroundAdvice : IMethodInterceptor
+    {
+        public static readonly string IS_LOCAL_INVOCATION = "IsLocalInvocation";
+
+        public object Invoke(IMethodInvocation invocation)
+        {
+            ThreadContext.Properties[IS_LOCAL_INVOCATION] = true;
+            try
+            {
+                return invocation.Proceed();
+            }
+            finally
+            {
+                ThreadContext.Properties[IS_LOCAL_INVOCATION] = false;
+            }
+        }
+    }
+}
