@@ -166,6 +166,31 @@ namespace Selledor.Utils.Time
       }
     }
 
+    /// <summary>
+    /// Takes every value of v out of the set; an interval that v cuts keeps the parts on either
+    /// side of it.
+    /// </summary>
+    public void RemoveInterval(Interval<T> v)
+    {
+      List<Interval<T>> kept = new List<Interval<T>>();
+      for (int i = 0; i < count; i++)
+      {
+        Interval<T> current = values[i];
+        if (!current.Overlap(v))
+        {
+          kept.Add(current);
+          continue;
+        }
+        if (current.Start.CompareTo(v.Start) < 0)
+          kept.Add(new Interval<T>(current.Start, previousValue(v.Start)));
+        if (current.End.CompareTo(v.End) > 0)
+          kept.Add(new Interval<T>(nextValue(v.End), current.End));
+      }
+      count = 0;
+      foreach (Interval<T> interval in kept)
+        InsertValue(count, interval);
+    }
+
     public bool Contains(T v)
     {
       int i;

@@ -1,0 +1,4 @@
+namespace Selledor.Utils
+{
+	public delegate object MethodWithNoArgsDelegate();
+}
