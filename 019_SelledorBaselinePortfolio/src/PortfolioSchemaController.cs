@@ -613,7 +613,7 @@ namespace Selledor.Baseline.Portfolio
                 
                 // Default for plain project relationships: one duration unit after the project's
                 // WBS planned finish.
-                DateTime sourcePlannedDate = projectModelNewVersion.Project.Start.NewTimePoint(projectModelNewVersion.Project.WbsPlannedFinish).GetRealDateAdding(1, TimePoint.Mode.Duration);
+                DateTime sourcePlannedDate = projectModelNewVersion.Project.Start.NewTimePoint(projectModelNewVersion.Project.WbsPlannedFinish).GetRealDateAdding(1, TimePoint.Mode.Starting);
                 if (outRel is AnchorToAnchorRelationship)
                 {
                     AnchorToAnchorRelationship eeRel = (AnchorToAnchorRelationship)outRel;

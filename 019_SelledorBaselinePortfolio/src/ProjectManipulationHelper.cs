@@ -96,9 +96,9 @@ namespace Selledor.Baseline.Portfolio
         {
 	        switch(portfolioAnchorType) {
                 case AnchorType.STEP_MARKER:
-                                return Selledor.Baseline.ProjectModel.AnchorType.STEP_MARKER;
+                                return Selledor.Baseline.ProjectModel.AnchorType.Task;
                 case AnchorType.MILESTONE:
-                                return Selledor.Baseline.ProjectModel.AnchorType.MILESTONE;
+                                return Selledor.Baseline.ProjectModel.AnchorType.Milestone;
 		        default:
 			        throw new Exception("Anchor type not supported");
 	        }

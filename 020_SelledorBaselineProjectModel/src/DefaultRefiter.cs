@@ -426,8 +426,8 @@ namespace Selledor.Baseline.ProjectModel
 
             // A task that has started or finished is held to its current start date.
             if (anchorContainer.Tracking != null && (anchorContainer.Tracking.Status == TaskStates.InProgress ||
-                anchorContainer.Tracking.Status == TaskStates.MinorProgressReport ||
-                anchorContainer.Tracking.Status == TaskStates.ProgressCompleted))
+                anchorContainer.Tracking.Status == TaskStates.UnattendedInPogress ||
+                anchorContainer.Tracking.Status == TaskStates.Finished))
             {
                 refiterRestrictions.Add(new ExactDateRestriction(anchorContainer.AnchorContainerStartDate.GetRealDate()));
             }

@@ -275,13 +275,13 @@ namespace Selledor.Baseline.ProjectModel
 
         public override bool IsFinished()
         {
-            return Tracking.Status == Baseline.Tracking.Common.TaskStates.Completed;
+            return Tracking.Status == Baseline.Tracking.Common.TaskStates.Finished;
         }
 
         public override bool IsInProgress()
         {
-            // Delayed counts as in progress along with Started.
-            return Tracking.Status == Baseline.Tracking.Common.TaskStates.Started || Tracking.Status == Baseline.Tracking.Common.TaskStates.Delayed;
+            // Delayed counts as in progress along with InProgress.
+            return Tracking.Status == Baseline.Tracking.Common.TaskStates.InProgress || Tracking.Status == Baseline.Tracking.Common.TaskStates.Delayed;
         }
 
         #endregion

@@ -701,7 +701,7 @@ namespace Selledor.Baseline.ProjectModel
                 return Start.GetRealDate();
             // Duration is counted in working days. The cast to int would overflow for durations
             // above int.MaxValue.
-            return Start.GetRealDateAdding((int)PlannedDuration, TimePoint.Mode.workingdays);
+            return Start.GetRealDateAdding((int)PlannedDuration, TimePoint.Mode.Ending);
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace Selledor.Baseline.ProjectModel
         public DateTime GetPlannedFinish()
         {
             // Unlike EstimateFinishDate, this ignores Muted and always uses the stored duration.
-            return Start.GetRealDateAdding((int)GetPlannedDuration(), TimePoint.Mode.workingdays);
+            return Start.GetRealDateAdding((int)GetPlannedDuration(), TimePoint.Mode.Ending);
         }
 
         #region Backend Code

@@ -1330,8 +1330,8 @@ namespace Selledor.Baseline.ProjectModel
 		{
 			IList<Task> tasks = GetTasks();
 			foreach (Task task in tasks) {
-				if (task.Tracking.Status != TaskStates.Completed) {
-					task.Tracking.Status = TaskStates.Completed;
+				if (task.Tracking.Status != TaskStates.Finished) {
+					task.Tracking.Status = TaskStates.Finished;
 					task.DurationRisk.Best = task.DurationRisk.Probable;
 					task.DurationRisk.Worst = task.DurationRisk.Probable;
 				}

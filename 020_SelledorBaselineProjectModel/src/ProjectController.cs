@@ -11,24 +11,23 @@ namespace Selledor.Baseline.ProjectModel
     public class ProjectController
     {
         /// <summary>
-        /// This allows a change unless tracking reports FINISHED. A container with no tracking data
+        /// This allows a change unless tracking reports Finished. A container with no tracking data
         /// can always be changed.
         /// </summary>
         private DelegateProjectControllerTrackingRestriction noFinishedRestriction =
             new DelegateProjectControllerTrackingRestriction(
-                p => (p == null || p.Status != TaskStates.FINISHED)
+                p => (p == null || p.Status != TaskStates.Finished)
                 );
 
         /// <summary>
-        /// This allows a change only when the work has never begun. Any of STARTED, SUSPENDED,
-        /// FINISHED or REOPENED blocks it, and null tracking allows it.
+        /// This allows a change only when the work has never begun. Any of InProgress,
+        /// UnattendedInPogress or Finished blocks it, and null tracking allows it.
         /// </summary>
         private DelegateProjectControllerTrackingRestriction noStartedRestriction =
             new DelegateProjectControllerTrackingRestriction(
-                p => (p == null || (p.Status != TaskStates.STARTED &&
-                                    p.Status != TaskStates.SUSPENDED &&
-                                    p.Status != TaskStates.FINISHED &&
-                                    p.Status != TaskStates.REOPENED)
+                p => (p == null || (p.Status != TaskStates.InProgress &&
+                                    p.Status != TaskStates.UnattendedInPogress &&
+                                    p.Status != TaskStates.Finished)
                                     )
                 );
 
@@ -903,13 +902,13 @@ namespace Selledor.Baseline.ProjectModel
 
             if (!ignoreTracking)
             {
-                // A branching whose branch tracking has already SELECTED cannot be collapsed
+                // A branching whose branch tracking has already Selected cannot be collapsed
                 // unless ignoreTracking is set.
                 if (conditionalRelationship != null)
                 {
                     foreach (Association association in conditionalRelationship.To)
                     {
-                        if (association.TrackingBranchSatate == BranchState.SELECTED)
+                        if (association.TrackingBranchSatate == BranchState.Selected)
                         {
                             throw new RelationshipCannotBeModifiedException(conditionalRelationship.From.Container, association.Anchor.Container);
                         }
@@ -920,7 +919,7 @@ namespace Selledor.Baseline.ProjectModel
                 {
                     foreach (Association association in probabilisticRelationship.To)
                     {
-                        if (association.TrackingBranchSatate == BranchState.SELECTED)
+                        if (association.TrackingBranchSatate == BranchState.Selected)
                         {
                             throw new RelationshipCannotBeModifiedException(probabilisticRelationship.From.Container, association.Anchor.Container);
                         }
@@ -1102,7 +1101,7 @@ namespace Selledor.Baseline.ProjectModel
                 return true;
             }
 
-            return anchorContainer.Tracking.Status != TaskStates.FINISHED;
+            return anchorContainer.Tracking.Status != TaskStates.Finished;
         }
 
         private void TestIsMuted(RelationshipAnchor anchor)

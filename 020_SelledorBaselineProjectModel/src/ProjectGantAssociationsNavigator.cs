@@ -74,7 +74,7 @@ namespace Selledor.Baseline.ProjectModel
 
             foreach (Milestone m in prj.Milestones)
             {
-                if (prj.AssociationsTo(m).Count == 0)
+                if (prj.AssociationsTo((RelationshipAnchor)m).Count == 0)
                 {
                     startAnchors.Add(m);
                 }
@@ -133,7 +133,7 @@ namespace Selledor.Baseline.ProjectModel
 
         private void ProcessMilestoneOutAssocs(Milestone m)
         {
-            IList<Association> outAssocs = prj.AssociationsFrom(m);
+            IList<Association> outAssocs = prj.AssociationsFrom((RelationshipAnchor)m);
             foreach (Association oa in outAssocs)
             {
                 if (followAssoc(oa) && !markedAssocs.Contains(oa))

@@ -47,7 +47,7 @@ namespace Selledor.Baseline.ProjectModel
         public Association(Relationship owner)
         {
             this.relationship = owner;            
-            this.trackingBranchSatate = BranchState.Looping;
+            this.trackingBranchSatate = BranchState.None;
         }
 
         /// <summary>

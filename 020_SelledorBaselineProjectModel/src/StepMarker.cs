@@ -77,7 +77,7 @@ namespace Selledor.Baseline.ProjectModel {
       return new DynamicTimePoint((Int32)this.position, this.leaf.Start);
     }
     public override IAnchorContainer Container{
-      get { return this.leaf; }
+      get { return (IAnchorContainer)this.leaf; }
     }
     public override Boolean IsFinished() {
       Boolean isFinished = false;
@@ -85,8 +85,8 @@ namespace Selledor.Baseline.ProjectModel {
       {
         isFinished = true;
       }
-      else if(Container.Tracking.Status == TaskStates.Started ||
-              Container.Tracking.Status == TaskStates.Paused)
+      else if(Container.Tracking.Status == TaskStates.InProgress ||
+              Container.Tracking.Status == TaskStates.UnattendedInPogress)
       {
         // While the task is running, the marker counts as done once the current step has moved
         // past its position.
@@ -101,8 +101,8 @@ namespace Selledor.Baseline.ProjectModel {
 
     public override Boolean IsInProgress() {
       Boolean isInProgress = false;
-      if (Container.Tracking.Status == TaskStates.Started ||
-          Container.Tracking.Status == TaskStates.Paused) {
+      if (Container.Tracking.Status == TaskStates.InProgress ||
+          Container.Tracking.Status == TaskStates.UnattendedInPogress) {
         // Steps are counted from 1 and orders from 0, so the marker with order n is in progress at
         // step n + 1.
         if (Container.Tracking.CurrentStep == this.order + 1) {

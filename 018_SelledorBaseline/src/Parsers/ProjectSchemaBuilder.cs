@@ -7,6 +7,7 @@ using Selledor.Baseline.ProjectModel;
 using Selledor.Baseline.ProjectModel.Tracking;
 using Task = Selledor.Baseline.ProjectModel.Task;
 using Project = Selledor.Baseline.ProjectModel.Project;
+using TrackingProperties = Selledor.Baseline.ProjectModel.Tracking.TrackingProperties;
 
 namespace Selledor.Baseline.Parsers
 {
@@ -43,7 +44,7 @@ namespace Selledor.Baseline.Parsers
 			// cast yields null if that child is not a task.
 			controller.ChangeTaskDurationWithRisk(projectSchema.Project.WbsSummaryRoot.Children[0] as Task, 1, 1, 1, 1, false);
 			projectSchema.Project.WbsSummaryRoot.Children[0].Name = taskName;
-			projectSchema.Project.WbsSummaryRoot.Children[0].Tracking = new TrackingProperties();
+			((Task)projectSchema.Project.WbsSummaryRoot.Children[0]).Tracking = new TrackingProperties();
 		}
 
 		public Project Project { get { return projectSchema.Project; } }

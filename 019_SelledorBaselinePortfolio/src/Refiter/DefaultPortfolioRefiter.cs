@@ -30,7 +30,7 @@ namespace Selledor.Baseline.Portfolio.Refiter
             // entities are left unminimized.
             this.projectRefiter.Minimize = true;
             this.projectRefiter.MinimizeLevelZeroEntities = false;
-            this.projectRefiter.LagSettings = DefaultRefiter.LagSettingsEnum.Refit;
+            this.projectRefiter.LagSettings = DefaultRefiter.LagSettingsEnum.AllLag;
         }
 
         public void Refit(PortfolioRelationship distinguishedRelationship)
@@ -178,7 +178,7 @@ namespace Selledor.Baseline.Portfolio.Refiter
         private bool IsProjectRelationshipAffected(ProjectSchema prj, PortfolioRelationship rel)
         {
             DateTime oldDate = rel.SourcePlannedDate;
-            DateTime wbsSourcePlannedDate = prj.Project.Start.NewTimePoint(prj.Project.WbsPlannedFinish.Date).GetRealDateAdding(1, TimePoint.Mode.Short);
+            DateTime wbsSourcePlannedDate = prj.Project.Start.NewTimePoint(prj.Project.WbsPlannedFinish.Date).GetRealDateAdding(1, TimePoint.Mode.Starting);
             
             // Only the date parts are compared, so a change within the same day does not mark the
             // link.
@@ -192,7 +192,7 @@ namespace Selledor.Baseline.Portfolio.Refiter
             DateTime sourceDate;
             // A milestone anchor has an estimated date; any other anchor is treated as a step
             // marker with a timestamp.
-            if (sourceAnchorElement.Container.AnchorType == Selledor.Baseline.ProjectModel.AnchorType.MILESTONE)
+            if (sourceAnchorElement.Container.AnchorType == Selledor.Baseline.ProjectModel.AnchorType.Milestone)
             {
                 sourceDate = (sourceAnchorElement as Milestone).EstimatedDate.GetRealDate();
             }

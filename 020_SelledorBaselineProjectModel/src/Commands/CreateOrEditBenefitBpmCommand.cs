@@ -3,7 +3,6 @@ using System.Linq;
 
 using Selledor.Utils.Graph;
 using Selledor.Utils.Time;
-using Selledor.Utils.Dates;
 using SelleDor.Baseline.Security.Common;
 
 namespace Selledor.Baseline.ProjectModel.Commands
@@ -187,7 +186,7 @@ namespace Selledor.Baseline.ProjectModel.Commands
             }
             else if (Finish != null && Finish.Value > task.Start.GetRealDate())
             {
-                task.PlannedDuration = task.Start.DistanceInWorkingDays(Finish.Value, TimePoint.Mode.DayStartDate);
+                task.PlannedDuration = task.Start.DistanceInWorkingDays(Finish.Value, TimePoint.Mode.Ending);
             }
 
             return true;

@@ -4,7 +4,6 @@ using System.Linq;
 
 using Selledor.Utils.Graph;
 using Selledor.Utils.Time;
-using Selledor.Utils.Dates;
 using SelleDor.Baseline.Security.Common;
 
 namespace Selledor.Baseline.ProjectModel.Commands
@@ -316,7 +315,7 @@ namespace Selledor.Baseline.ProjectModel.Commands
             else if (Finish != null && Finish.Value > task.Start.GetRealDate())
             {
                 PlannedDuration = Math.Max(
-                    task.Start.DistanceInWorkingDays(Finish.Value, TimePoint.Mode.DayStartDate),
+                    task.Start.DistanceInWorkingDays(Finish.Value, TimePoint.Mode.Ending),
                     task.Steps.Count);
                 task.PlannedDuration = PlannedDuration.Value;
             }

@@ -52,10 +52,10 @@ namespace Selledor.Baseline.ProjectModel.Commands
             TaskStates state = task.Tracking.Status;
             switch(state)
             {
-                case TaskStates.Unmarked:
-                case TaskStates.KickedOff:
-                case TaskStates.Assigned:
-                case TaskStates.ManuallyUpdated:
+                case TaskStates.Future:
+                case TaskStates.Pending:
+                case TaskStates.Delayed:
+                case TaskStates.UnattendedDelayed:
                     // From a not-started state a value of exactly 0 changes nothing, since neither
                     // branch matches.
                     if (this.earnedValue > 0 && this.earnedValue < 1)
@@ -71,8 +71,8 @@ namespace Selledor.Baseline.ProjectModel.Commands
                     else if (this.earnedValue >= 1)
                     {
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;
-                        task.Tracking.LastReportPostStatus = TaskStates.ProgressCompleted;
-                        task.Tracking.Status = TaskStates.ProgressCompleted;
+                        task.Tracking.LastReportPostStatus = TaskStates.Finished;
+                        task.Tracking.Status = TaskStates.Finished;
                         task.Tracking.FinishReported = Timestamp.Now;
                         task.Tracking.CurrentStep = task.Steps.Count;
                         task.Tracking.LastReport = Timestamp.Now;
@@ -84,14 +84,14 @@ namespace Selledor.Baseline.ProjectModel.Commands
                     break;
 
                 case TaskStates.InProgress:
-                case TaskStates.MinorProgressReport:                    
+                case TaskStates.UnattendedInPogress:                    
                     if (this.earnedValue <= 0)
                     {
                         // Status is set before LastReportPrevStatus is read, so the recorded
-                        // previous status is KickedOff rather than the status the task had.
-                        task.Tracking.Status = TaskStates.KickedOff;
+                        // previous status is Pending rather than the status the task had.
+                        task.Tracking.Status = TaskStates.Pending;
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;                        
-                        task.Tracking.LastReportPostStatus = TaskStates.KickedOff;
+                        task.Tracking.LastReportPostStatus = TaskStates.Pending;
                         task.Tracking.LastReport = Timestamp.Now;
                         task.Tracking.TimeEarnedValue = 0;                        
                     }
@@ -100,16 +100,14 @@ namespace Selledor.Baseline.ProjectModel.Commands
                         task.Tracking.Status = TaskStates.InProgress;                        
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;
                         task.Tracking.LastReport = Timestamp.Now;
-                        // This path records Assigned as the post status although the task's status
-                        // is InProgress.
-                        task.Tracking.LastReportPostStatus = TaskStates.Assigned;                        
+                        task.Tracking.LastReportPostStatus = TaskStates.InProgress;                        
                         task.Tracking.TimeEarnedValue = earnedValue;                    
                     }
                     else if (this.earnedValue >= 1)
                     {
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;
-                        task.Tracking.LastReportPostStatus = TaskStates.ProgressCompleted;
-                        task.Tracking.Status = TaskStates.ProgressCompleted;
+                        task.Tracking.LastReportPostStatus = TaskStates.Finished;
+                        task.Tracking.Status = TaskStates.Finished;
                         task.Tracking.FinishReported = Timestamp.Now;
                         task.Tracking.CurrentStep = task.Steps.Count;
                         task.Tracking.LastReport = Timestamp.Now;
@@ -118,12 +116,12 @@ namespace Selledor.Baseline.ProjectModel.Commands
                     }                                        
                     break;
 
-                case TaskStates.ProgressCompleted:
+                case TaskStates.Finished:
                     if (this.earnedValue <= 0)
                     {
-                        task.Tracking.Status = TaskStates.KickedOff;
+                        task.Tracking.Status = TaskStates.Pending;
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;
-                        task.Tracking.LastReportPostStatus = TaskStates.KickedOff;
+                        task.Tracking.LastReportPostStatus = TaskStates.Pending;
                         task.Tracking.LastReport = Timestamp.Now;
                         task.Tracking.TimeEarnedValue = 0;
                         // Reopening a completed task restores all three duration estimates to the
@@ -135,15 +133,15 @@ namespace Selledor.Baseline.ProjectModel.Commands
                         task.Tracking.Status = TaskStates.InProgress;
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;
                         task.Tracking.LastReport = Timestamp.Now;
-                        task.Tracking.LastReportPostStatus = TaskStates.Assigned;
+                        task.Tracking.LastReportPostStatus = TaskStates.InProgress;
                         task.Tracking.TimeEarnedValue = earnedValue;
                         task.DurationRisk.Best = task.DurationRisk.Probable = task.DurationRisk.Worst = task.PlannedDuration;
                     }
                     // A completed task given a value of 1 or more stays unchanged.
                     break;
 
-                case TaskStates.MarkedAsCompleted:
-                    // A task marked as completed ignores any earned value.
+                case TaskStates.Discared:
+                    // A discarded task ignores any earned value.
                     break;                
             }
         }    

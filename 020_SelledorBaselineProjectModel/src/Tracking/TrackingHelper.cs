@@ -37,9 +37,9 @@ namespace Selledor.Baseline.ProjectModel.Tracking
             bool hasFinished = true;
             foreach (RelationshipAnchor anchor in anchors)
             {
-                // Links whose branch is in CONDITIONP2 are skipped, so an untaken branch does not
+                // Links whose branch is Discarded are skipped, so an untaken branch does not
                 // hold the milestone back.
-                if (prj.AssociationFor(anchor.Container, milestone).TrackingBranchSatate != BranchState.CONDITIONP2)
+                if (prj.AssociationFor(anchor.Container, milestone).TrackingBranchSatate != BranchState.Discarded)
                 {
                     if (anchor.IsFinished())
                     {
@@ -63,15 +63,15 @@ namespace Selledor.Baseline.ProjectModel.Tracking
             IList<Association> asoc = prj.ProbabilisticAssociationsTo(milestone);
             foreach (Association aso in asoc)
             {
-                // Every probabilistic and conditional link into the milestone must be in
-                // CONDITIONP3 for it to count as reached.
-                hasFinished &= aso.TrackingBranchSatate == BranchState.CONDITIONP3;               
+                // Every probabilistic and conditional link into the milestone must be
+                // Selected for it to count as reached.
+                hasFinished &= aso.TrackingBranchSatate == BranchState.Selected;               
             }
 
             asoc = prj.ConditionalAssociationsTo(milestone);
             foreach (Association aso in asoc)
             {
-                hasFinished &= aso.TrackingBranchSatate == BranchState.CONDITIONP3;
+                hasFinished &= aso.TrackingBranchSatate == BranchState.Selected;
             }
 
             if (hasFinished)

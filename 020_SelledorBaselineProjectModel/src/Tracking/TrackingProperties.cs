@@ -9,7 +9,7 @@ namespace Selledor.Baseline.ProjectModel.Tracking
 {
     public class TrackingProperties
     {
-        TaskStates status = TaskStates.None;
+        TaskStates status = TaskStates.Future;
         DateTime startReported;
         DateTime finishReported;
         int cummulatedDelay;
@@ -18,11 +18,11 @@ namespace Selledor.Baseline.ProjectModel.Tracking
         int currentStep;
         bool discared;
         DateTime lastReport;
-        TaskStates lastReportPrevStatus = TaskStates.None;
-        TaskStates lastReportPostStatus = TaskStates.None;
+        TaskStates lastReportPrevStatus = TaskStates.Future;
+        TaskStates lastReportPostStatus = TaskStates.Future;
         int lastRequestedStep;
         DateTime lastRequestDate;
-        TrackingEventKind lastRequestKind = TrackingEventKind.NONE;
+        TrackingEventKind lastRequestKind = TrackingEventKind.None;
         decimal actualCost;
 
         double timeEarnedValue;

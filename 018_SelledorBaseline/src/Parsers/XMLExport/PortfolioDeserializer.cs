@@ -82,8 +82,8 @@ namespace Selledor.Baseline.Parsers.XMLExport
 
  
 
-	    public Risk Deserialize(XMLEntities.Risk risk){
-            return new Risk(risk.best, risk.probable, risk.worst);
+	    public ProjectModel.Risk Deserialize(XMLEntities.Risk risk){
+            return new ProjectModel.Risk(risk.best, risk.probable, risk.worst);
         }
 
         /// <summary>
@@ -567,9 +567,9 @@ namespace Selledor.Baseline.Parsers.XMLExport
             switch(serializableAnchorType)
             {
                 case XMLEntities.AnchorType.TASK:
-                    return AnchorType.TASK;
+                    return AnchorType.Task;
                 case XMLEntities.AnchorType.MILESTONE:
-                    return AnchorType.MILESTONE;
+                    return AnchorType.Milestone;
                 default:
                     throw new Exception("inconsistent data in Incoming Relationship: Anchor type not supported.");
             }
@@ -768,22 +768,22 @@ namespace Selledor.Baseline.Parsers.XMLExport
             // A time unit not listed here leaves the Resource's default unchanged.
             switch(res.time){
                 case XMLEntities.ResourceTime.USE:
-                    rv.Time = Resource.TimeUnit.USE;
+                    rv.Time = Resource.TimeUnit.Use;
                     break;
                 case XMLEntities.ResourceTime.HOUR:
-                    rv.Time = Resource.TimeUnit.HOUR;
+                    rv.Time = Resource.TimeUnit.Hour;
                     break;
                 case XMLEntities.ResourceTime.DAY:
-                    rv.Time = Resource.TimeUnit.DAY;
+                    rv.Time = Resource.TimeUnit.Day;
                     break;
                 case XMLEntities.ResourceTime.WEEK:
-                    rv.Time = Resource.TimeUnit.WEEK;
+                    rv.Time = Resource.TimeUnit.Week;
                     break;
                 case XMLEntities.ResourceTime.MONTH:
-                    rv.Time = Resource.TimeUnit.MONTH;
+                    rv.Time = Resource.TimeUnit.Month;
                     break;
                 case XMLEntities.ResourceTime.YEAR:
-                    rv.Time = Resource.TimeUnit.YEAR;
+                    rv.Time = Resource.TimeUnit.Year;
                     break;
             }
             return rv;
@@ -872,10 +872,10 @@ namespace Selledor.Baseline.Parsers.XMLExport
             switch (extralRiskAssoc.external_risk_type)
             {
                 case XMLEntities.ExternalRiskAssociationExternal_risk_type.CostRisk:
-                    result.RiskType = ExternalRiskType.COSTRISK;
+                    result.RiskType = ExternalRiskType.CostRisk;
                     break;
                 case XMLEntities.ExternalRiskAssociationExternal_risk_type.TimeRisk:
-                    result.RiskType = ExternalRiskType.TIMERISK;
+                    result.RiskType = ExternalRiskType.TimeRisk;
                     break;
             }
             return result;

@@ -9,7 +9,6 @@ using XMLEntities=Selledor.Baseline.XMLEntities;
 using Selledor.Baseline.ProjectModel;
 using Selledor.Baseline.Security.Common;
 using Selledor.Utils.Time;
-using Selledor.Utils.Data;
 using Selledor.Baseline.XMLEntities;
 using ProjectModel = Selledor.Baseline.ProjectModel;
 using Selledor.Baseline.Tracking.Common;
@@ -417,8 +416,7 @@ namespace Selledor.Baseline.Parsers.XMLExport
         }
 
         /// <summary>
-        /// Only milestone and task anchors can be exported. Step markers and project step markers
-        /// throw.
+        /// Only milestone and task anchors can be exported. Benefit anchors throw.
         /// </summary>
         private XML.AnchorType GetSerializableAnchorType(Projects.AnchorType modelAnchorType)
         {
@@ -428,8 +426,7 @@ namespace Selledor.Baseline.Parsers.XMLExport
                     return XML.AnchorType.MILESTONE;
                 case Selledor.Baseline.ProjectModel.AnchorType.Task:
                     return XML.AnchorType.TASK;                    
-                case Selledor.Baseline.ProjectModel.AnchorType.StepMarker:
-                case Selledor.Baseline.ProjectModel.AnchorType.ProjectStepMarker:
+                case Selledor.Baseline.ProjectModel.AnchorType.Benefit:
                 default:
                     throw new Exception("inconsistent data in Incoming Relationship: Anchor type not supported.");
             }
@@ -648,7 +645,7 @@ namespace Selledor.Baseline.Parsers.XMLExport
 
 		private void StepHelper (XML.LeafEntity rv, Projects.LeafEntity entity){
             // Steps keep model order, which the anchor index in relationships relies on.
-            Step[] steps = new Step[entity.StepMarkers.Count];
+            XML.Step[] steps = new XML.Step[entity.StepMarkers.Count];
 			int i = 0;
 			foreach (var step in entity.StepMarkers) {
 				steps [i++] = this.Serialize (step);
@@ -656,7 +653,7 @@ namespace Selledor.Baseline.Parsers.XMLExport
 			rv.step = steps;
 		}
 
-        private Step Serialize(Projects.StepMarker step)
+        private XML.Step Serialize(Projects.StepMarker step)
         {
             var rv = new XML.Step();
             rv.name = step.Name;
@@ -685,7 +682,7 @@ namespace Selledor.Baseline.Parsers.XMLExport
             int i = 0;
             foreach (var to in rel.To)
             {
-                rv.to[i++] = this.Serialize(to);
+                rv.to[i++] = this.Serialize((Projects.ProbabilisticAssociation)to);
             }
             rv.id = rel.Id.ToString();
             return rv;
@@ -710,7 +707,7 @@ namespace Selledor.Baseline.Parsers.XMLExport
             int i = 0;
             foreach (var to in rel.To)
             {
-                rv.to[i++] = this.Serialize(to);
+                rv.to[i++] = this.Serialize((Projects.ConditionalAssociation)to);
             }
             rv.id = rel.Id.ToString();
             return rv;
@@ -840,12 +837,12 @@ namespace Selledor.Baseline.Parsers.XMLExport
 			rv.time = XML.ResourceTime.USE; //hack
             switch (res.Time)
             {
-                case Projects.Resource.TimeUnit.use : rv.time = XML.ResourceTime.USE;break;
-                case Projects.Resource.TimeUnit.hour : rv.time = XML.ResourceTime.HOUR;break;
-                case Projects.Resource.TimeUnit.day : rv.time = XML.ResourceTime.DAY;break;
-                case Projects.Resource.TimeUnit.week : rv.time = XML.ResourceTime.WEEK;break;
-                case Projects.Resource.TimeUnit.month : rv.time = XML.ResourceTime.MONTH;break;
-                case Projects.Resource.TimeUnit.year : rv.time = XML.ResourceTime.YEAR;break;
+                case Projects.Resource.TimeUnit.Use : rv.time = XML.ResourceTime.USE;break;
+                case Projects.Resource.TimeUnit.Hour : rv.time = XML.ResourceTime.HOUR;break;
+                case Projects.Resource.TimeUnit.Day : rv.time = XML.ResourceTime.DAY;break;
+                case Projects.Resource.TimeUnit.Week : rv.time = XML.ResourceTime.WEEK;break;
+                case Projects.Resource.TimeUnit.Month : rv.time = XML.ResourceTime.MONTH;break;
+                case Projects.Resource.TimeUnit.Year : rv.time = XML.ResourceTime.YEAR;break;
             }
             resourcePool.Add(res, rv.id);
             return rv;
