@@ -51,8 +51,7 @@ namespace Selledor.Baseline.Parsers
 
 		public void AddTask(string name) { AddTask(name, 5); }
 		/// <summary>
-		/// New tasks get the project calendar and a fresh tracking object; durationInDays is not
-		/// passed on, so every task gets the same duration as the first one.
+		/// New tasks get the project calendar, a fresh tracking object and the given duration.
 		/// </summary>
 		public void AddTask(string name, int durationInDays)
 		{
@@ -60,7 +59,7 @@ namespace Selledor.Baseline.Parsers
 			task.Name = name;
 			task.Start.WorkingCalendar = projectSchema.Project.Calendar;
 			task.Tracking = new TrackingProperties();
-			controller.ChangeTaskDurationWithRisk(task, 1, 1, 1, 1, false);
+			controller.ChangeTaskDurationWithRisk(task, durationInDays, durationInDays, durationInDays, durationInDays, false);
 		}
 
 		public void SaveTo(string filename)

@@ -19,19 +19,25 @@ namespace Selledor.Tests.Model
             Project project = schema.Project;
             project.Calendar = new StandardIntervalBasedWorkingCalendarFactory().NewCalendar();
             project.Calendar.AddAsNonWorkingDay(new DateTime(2026, 3, 6));
-            controller = new ProjectController(project);
+            var editor = new ProjectController(project);
+            controller = editor;
             controller.ModifyStartDate(new DateTime(2026, 3, 2));
 
             Task design = (Task)project.WbsSummaryRoot.Children[0];
             design.Name = "Design";
             controller.ChangeTaskDurationWithRisk(design, 5, 4, 5, 8, false);
-            Task build = controller.CreateTask();
-            build.Name = "Build";
+            // As the editor does, new tasks start on the project's first day, on its calendar.
+            Func<string, Task> create = name =>
+            {
+                Task task = editor.CreateTask();
+                task.Name = name;
+                task.Start = project.Start.NewTimePoint(0);
+                return task;
+            };
+            Task build = create("Build");
             controller.ChangeTaskDurationWithRisk(build, 10, 8, 10, 15, false);
-            Task test = controller.CreateTask();
-            test.Name = "Test";
-            Task rework = controller.CreateTask();
-            rework.Name = "Rework";
+            Task test = create("Test");
+            Task rework = create("Rework");
             build.CostRisk = new Risk(900, 1000, 1500);
 
             var risk = new ExternalRisk(Guid.NewGuid(), "Supplier late", 255);
