@@ -67,9 +67,8 @@ namespace Selledor.Baseline.Risk
 						ExternalRiskAssociation issueOrRiskFactor = projectModel.projectDigest.taskDigest[ task ].extTimeRiskAssoc[ i ];
 						workingDuration = workingDuration * externalTimeRiskDigest[ issueOrRiskFactor ].generatedFactor;					
 					}
-					// WBS-level factors apply only to tasks that are not complete, whether on time
-					// or late.
-					if( task.Tracking.Status != Tracking.Common.TaskStates.COMPLETE && task.Tracking.Status != Tracking.Common.TaskStates.COMPLETE_LATE )
+					// WBS-level factors apply only to tasks that are not finished.
+					if( task.Tracking.Status != Tracking.Common.TaskStates.Finished )
 					{
 						foreach( ExternalRiskAssociation issueOrRiskFactor in projectModel.projectDigest.WBSLevelTimeRiskDigest )
 						{

@@ -133,13 +133,13 @@ namespace Selledor.Baseline.Risk
                     // association's probability.
                     switch (assoc.TrackingBranchSatate)
                     {
-                        case Tracking.Common.BranchState.UNDEFINED:
+                        case Tracking.Common.BranchState.None:
                             a = assoc.Probability;
                             break;
-                        case Tracking.Common.BranchState.NOT_TAKEN:
+                        case Tracking.Common.BranchState.Discarded:
                             a = 0;
                             break;
-                        case Tracking.Common.BranchState.TAKEN:
+                        case Tracking.Common.BranchState.Selected:
                             a = 1;
                             break;
                     }

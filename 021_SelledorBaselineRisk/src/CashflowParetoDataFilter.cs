@@ -68,9 +68,9 @@ namespace Selledor.Baseline.Risk
 
                 // These names are inverted: a draw above PlannedCost increments lessThanPlanned.
                 // Equal draws count in neither.
-                if (generatedValue.generatedNumber > leaf.PlannedCost)
+                if (generatedValue.generatedNumber > (double)leaf.PlannedCost)
                     inherentValues.lessThanPlanned++;
-                else if (generatedValue.generatedNumber < leaf.PlannedCost)
+                else if (generatedValue.generatedNumber < (double)leaf.PlannedCost)
                     inherentValues.moreThanPlanned++;
 
                 affectedValues.entityData.AddObservation(generatedValue.generatedNumberWithExtRiskInfluence);

@@ -30,7 +30,7 @@ namespace Selledor.Baseline.Risk
                 weightPath = relAnchors2Nodes[condRelation.From].pathWeight;
                 foreach (ConditionalAssociation condAssoc in condRelation.To)
                 {
-                    if(condAssoc.TrackingBranchSatate == BranchState.NOT_ACTIVATED)
+                    if(condAssoc.TrackingBranchSatate == BranchState.None)
                     {
                         lowerLimit = (int)timeAdapter.GetDuration(condAssoc.LimitInferior);
                         upperLimit = (int)timeAdapter.GetDuration(condAssoc.LimitSuperior);
@@ -42,7 +42,7 @@ namespace Selledor.Baseline.Risk
                             BranchUtils.MarkBrachAsDisabled(relAnchors2Nodes[condRelation.From], relAnchors2Nodes[condAssoc.Anchor]);
                         }
                     }
-                    else if(condAssoc.TrackingBranchSatate == BranchState.DEACTIVATED)
+                    else if(condAssoc.TrackingBranchSatate == BranchState.Discarded)
                     {
                         BranchUtils.MarkBrachAsDisabled(relAnchors2Nodes[condRelation.From], relAnchors2Nodes[condAssoc.Anchor]);
                     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Selledor.Baseline.Risk.Config;
 using Selledor.Baseline.ProjectModel;
 
+using Task = Selledor.Baseline.ProjectModel.Task;
 namespace Selledor.Baseline.Risk
 {
     /// <summary>

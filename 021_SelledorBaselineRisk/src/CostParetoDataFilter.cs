@@ -4,6 +4,7 @@ using Selledor.Baseline.Risk.Config;
 using Selledor.Baseline.Risk.RandomGenerators;
 using Selledor.Utils.Statistics;
 
+using Task = Selledor.Baseline.ProjectModel.Task;
 namespace Selledor.Baseline.Risk
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Selledor.Utils;
 using Selledor.Baseline.ProjectModel;
-using Selledor.Baseline.ProjectModel.Exceptions;
 
 namespace Selledor.Baseline.Risk
 {

@@ -63,16 +63,10 @@ namespace Selledor.Baseline.Risk
             {
                 switch (globalDistr.Profile)
                 {
-                    case (DistributionProfile.Norm):
+                    case (DistributionProfile.Normal):
                         desiredSize = 10;
                         break;
-                    case (DistributionProfile.LognormLeft):
-                        desiredSize = 2;
-                        break;
-                    case (DistributionProfile.LognormRight):
-                        desiredSize = 2;
-                        break;
-                    case (DistributionProfile.Uniform):
+                    case (DistributionProfile.LogNormal):
                         desiredSize = 2;
                         break;
                     default:

@@ -150,8 +150,8 @@ namespace Selledor.Baseline.Risk
             {
                 foreach (ExternalRiskAssociation ex in leaf.ExtarlRisks)
                 {
-                    // Only Potential external risks are modelled; other types are skipped.
-                    if (ex.RiskType == ExternalRiskType.Potential)
+                    // Only cost external risks are modelled; other types are skipped.
+                    if (ex.RiskType == ExternalRiskType.CostRisk)
                     {
                         ExternalRiskValues erv = new ExternalRiskValues();
                         Selledor.Baseline.ProjectModel.Distribution distType;

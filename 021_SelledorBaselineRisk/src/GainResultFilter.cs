@@ -47,7 +47,7 @@ namespace Selledor.Baseline.Risk
                     {
                         r = new Entity();
                         r.id = externalRiskValue.risk.Id.ToString();
-                        r.type = EntityType.Causa;
+                        r.type = EntityType.External;
                         dict_causes[externalRiskValue.risk.Id] = r;
                         r.name = externalRiskValue.risk.Name;
                         ll_causes.AddLast(r);
@@ -114,9 +114,9 @@ namespace Selledor.Baseline.Risk
                     partialEffect.lars_stddev_negative_percentage = partialEffect.lars_stddev_percentage * g.WorstCaseContribution;
                     partialEffect.lars_stddev_positive_percentage = partialEffect.lars_stddev_percentage * g.BestCaseContribution;
                     if (gNode.Type == GainType.Benefit)
-                        partialEffect.type = EntityType.Beneficio;
+                        partialEffect.type = EntityType.Benefit;
                     else if (gNode.Type == GainType.Cost)
-                        partialEffect.type = EntityType.Tarea;
+                        partialEffect.type = EntityType.Task;
 
                     partialEffect.cost_or_duration = g.GetEffectiveCostVariation();
                     partialEffect.cost_or_durationSpecified = true;

@@ -353,8 +353,8 @@ namespace Selledor.Baseline.Risk
         public override double GetEffectiveCostVariation()
         {
             NormalDist riskNormal = new NormalDist(0, this.GetForeignAffectedInherentRisk().Var);
-            if (this.originalDistribution.Percentiles == DistributionPercentiles.Percentile80) return riskNormal.InvCDF(80/100d) * 2;
-            if (this.originalDistribution.Percentiles == DistributionPercentiles.Percentile90) return riskNormal.InvCDF(90/100d) * 2;
+            if (this.originalDistribution.Percentiles == DistributionPercentiles.Item80_20) return riskNormal.InvCDF(80/100d) * 2;
+            if (this.originalDistribution.Percentiles == DistributionPercentiles.Item90_10) return riskNormal.InvCDF(90/100d) * 2;
             return riskNormal.InvCDF(99 / 100d) * 2;
         }
     }

@@ -4,6 +4,8 @@ using Selledor.Baseline.ProjectModel;
 using Selledor.Utils.Time;
 using Selledor.Baseline.Risk.Config;
 
+using Task = Selledor.Baseline.ProjectModel.Task;
+using Milestone = Selledor.Baseline.ProjectModel.Milestone;
 namespace Selledor.Baseline.Risk
 {
     /// <summary>

@@ -67,23 +67,23 @@ namespace Selledor.Baseline.Risk {
             PMT.ProcessTask acc = new PMT.ProcessTask(delegate(Task t) {
                 switch (t.Tracking.Status)
                 {
-                    // Rolled-off tasks count in neither sum.
-                    case TaskStates.ROLLED_OFF:
+                    // Discarded tasks count in neither sum.
+                    case TaskStates.Discared:
                         break;
-                    case TaskStates.INACTIVE:
-                    case TaskStates.NOT_STARTED:
-                    case TaskStates.CURRENT:
-                    case TaskStates.PAUSED:
+                    case TaskStates.Future:
+                    case TaskStates.Pending:
+                    case TaskStates.Delayed:
+                    case TaskStates.UnattendedDelayed:
                         totalWorkingDays += t.PlannedDuration;
                         break;
-                    case TaskStates.STARTED_ONSCHEDULE:
-                    case TaskStates.STARTED_OFFSCHEDULE:
+                    case TaskStates.InProgress:
+                    case TaskStates.UnattendedInPogress:
                         totalWorkingDays += t.PlannedDuration;
                         // Progress of a started task is the position of the marker before its
                         // current step.
                         totalWorkedDays += t.StepMarkers[t.Tracking.CurrentStep - 1].Position;
                         break;
-                    case TaskStates.FINISHED_ONSCHEDULE:
+                    case TaskStates.Finished:
                         totalWorkedDays += t.PlannedDuration;
                         totalWorkingDays += t.PlannedDuration;
                         break;

@@ -10,6 +10,8 @@ namespace Selledor.Baseline.Risk
     using Selledor.Baseline.Parsers;
     using Selledor.Utils.Statistics;
     using Selledor.Utils;
+    using Task = Selledor.Baseline.ProjectModel.Task;
+    using DistributionPercentiles = Selledor.Baseline.ProjectModel.DistributionPercentiles;
 
     //This filter is used to generate all results after the simulation is performed
     internal abstract class LichtenbergGainResultFilter : GainResultFilter
@@ -314,14 +316,14 @@ namespace Selledor.Baseline.Risk
 
         /// <summary>
         /// Returns twice the chosen quantile of a zero-mean normal with the effective variance: the
-        /// 0.9 quantile for 15/85 percentiles, 0.8 for 5/95, and 0.99 otherwise.
+        /// 0.9 quantile for 90/10 percentiles, 0.8 for 80/20, and 0.99 otherwise.
         /// </summary>
         protected override double ComputeEfectiveCost(ExternalRiskValues externalRiskValue)
         {
             NormalDist dist = new NormalDist(0, externalRiskValue.efectiveVar);
-            if (externalRiskValue.risk.Distribution.Percentiles == DistributionPercentiles.Vp15_35_50_65_85)
+            if (externalRiskValue.risk.Distribution.Percentiles == DistributionPercentiles.Item90_10)
                 return dist.InvCDF(0.9) * 2;
-            if (externalRiskValue.risk.Distribution.Percentiles == DistributionPercentiles.Vp05_35_50_65_95)
+            if (externalRiskValue.risk.Distribution.Percentiles == DistributionPercentiles.Item80_20)
                 return dist.InvCDF(0.8)*2;
             return dist.InvCDF(0.99) * 2;
         }

@@ -3,12 +3,11 @@ using System;
 using System.Collections.Generic;
 using Selledor.Utils;
 
-using Selledor.Baseline.Parsers.Config;
-using Selledor.Baseline.Exceptions;
-using Selledor.Baseline.Exceptions.Processor;
 using Selledor.Baseline.Risk.RandomGenerators;
 using Selledor.Baseline.Risk.Config;
 using Selledor.Utils.Time;
+using Task = Selledor.Baseline.ProjectModel.Task;
+using Distribution = Selledor.Baseline.ProjectModel.Distribution;
 
 namespace Selledor.Baseline.Risk
 {
@@ -174,7 +173,7 @@ namespace Selledor.Baseline.Risk
             globalExternalRisks = externalRiskValuesList;
         }
 
-        void ApplyExternalRisks(IDictionary<Task, ProjectDigest.TaskValue> taskDigest, Edge edge, Task task, Pair<double, double> taskDist, double stepProportion)
+        void ApplyExternalRisks(IDictionary<ProjectModel.Task, ProjectDigest.TaskValue> taskDigest, Edge edge, ProjectModel.Task task, Pair<double, double> taskDist, double stepProportion)
         {
             RiskDistribution taskRiskDistribution = new RiskDistribution(taskDist);
             double erWorstCase = 0;

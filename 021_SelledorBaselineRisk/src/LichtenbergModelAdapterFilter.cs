@@ -3,11 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selledor.Utils;
-using Selledor.Baseline.Exceptions.Parsers.Config;
-using Selledor.Baseline.Exceptions;
-using Selledor.Baseline.Exceptions.Visitors;
-using Selledor.Baseline.Exceptions.Processor;
-using Selledor.Baseline.Exceptions.Model;
 
 namespace Selledor.Baseline.Risk
 {

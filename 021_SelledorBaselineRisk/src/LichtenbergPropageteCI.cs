@@ -2,9 +2,6 @@ using Selledor.Baseline.ProjectModel;
 using System;
 using Selledor.Utils;
 
-using Selledor.Baseline.Parsers.Config;
-using Selledor.Baseline.Exceptions.Processor;
-using Selledor.Baseline.Exceptions;
 
 namespace Selledor.Baseline.Risk
 {

@@ -4,6 +4,7 @@ using Selledor.Baseline.Risk.Config;
 using Selledor.Baseline.Risk.Result;
 using Selledor.Baseline.ProjectModel;
 using Selledor.Utils.Time;
+using EntityType = Selledor.Baseline.Risk.Result.EntityType;
 
 namespace Selledor.Baseline.Risk
 {
@@ -202,13 +203,13 @@ namespace Selledor.Baseline.Risk
 			}
 			return pareto;
 		}
-		private Path[] AdjustParetoValues (Path[] pareto, double globalErVarFactor, double gloablErPositiveInfluence){
+		private Result.Path[] AdjustParetoValues (Result.Path[] pareto, double globalErVarFactor, double gloablErPositiveInfluence){
 
 
 			if (globalErVarFactor == 0)
 				return pareto;
 
-			foreach (Path entry in pareto) {
+			foreach (Result.Path entry in pareto) {
 				// Paths carry no global entries, so their percentage is used directly as the
 				// weight without rescaling.
 				double var = globalErVarFactor * entry.percentage ;
@@ -506,7 +507,7 @@ namespace Selledor.Baseline.Risk
 			}
 		}
 
-		private Path[] ComputePathParetto_AllPath (int size, int index, Node[] nodes)
+		private Result.Path[] ComputePathParetto_AllPath (int size, int index, Node[] nodes)
 		{
 
 			List<PathValues> paths = new List<PathValues> ();
@@ -518,12 +519,12 @@ namespace Selledor.Baseline.Risk
 			});
 
 			//trimming
-			List<Path> definitivePaths = new List<Path> ();
+			List<Result.Path> definitivePaths = new List<Result.Path> ();
 			for (int i = 0; i < size && i < paths.Count; i++) {
 				PathValues path = paths [i];
 				// Zero-value paths are dropped, so fewer than size paths can be returned.
 				if (path.paretoValue > 0) {
-					Path entry = new Path ();
+					Result.Path entry = new Result.Path ();
 					entry.percentage = path.paretoValue;
 					entry.negative_percentage = entry.percentage * path.worstCaseContribution;
 					entry.positive_percentage = entry.percentage * path.bestCaseContribution;
@@ -533,11 +534,11 @@ namespace Selledor.Baseline.Risk
 					Stack<AnchorReference> anchorReferences = new Stack<AnchorReference> ();
 					foreach (Edge edge in path.edges) {
 						Node dest = edge.dest;
-						if (dest.type == NodeType.MILESTONE || dest.type == NodeType.TASK) {
+						if (dest.type == NodeType.MILESTONE || dest.type == NodeType.STEP_MARKER) {
 							AnchorReference anchorReference = new AnchorReference ();
 							anchorReference.anchor = dest.anchor;
 							anchorReference.id = dest.id.ToString ();
-							if (dest.type == NodeType.TASK) {
+							if (dest.type == NodeType.STEP_MARKER) {
 								anchorReference.type = AnchorReferenceType.Task;
 								anchorReference.name = dest.entityName;
 							}
@@ -563,7 +564,7 @@ namespace Selledor.Baseline.Risk
 				totalValue += entry.paretoValue;
 			}
 
-			foreach (Path entry in definitivePaths) {
+			foreach (Result.Path entry in definitivePaths) {
 				entry.percentage = entry.percentage / totalValue;
 				entry.negative_percentage = entry.negative_percentage / totalValue;
 				entry.positive_percentage = entry.positive_percentage / totalValue;
@@ -573,7 +574,7 @@ namespace Selledor.Baseline.Risk
 			return definitivePaths.ToArray ();
 		}
 
-		private Path[] ComputePathParetto (int size, int index, Node[] nodes)
+		private Result.Path[] ComputePathParetto (int size, int index, Node[] nodes)
 		{
 			return ComputePathParetto_AllPath (size, index, nodes);
 		}
@@ -583,14 +584,14 @@ namespace Selledor.Baseline.Risk
 		/// links back from the target. It needs pathValues and accP filled for every node on the
 		/// way.
 		/// </summary>
-		private Path[] RetriveKMostCriticalPaths (int index, Node[] nodes)
+		private Result.Path[] RetriveKMostCriticalPaths (int index, Node[] nodes)
 		{
-			Path[] parettoPathValues = new Path[nodes [index].pathValues.Length];
+			Result.Path[] parettoPathValues = new Result.Path[nodes [index].pathValues.Length];
 			Node target = nodes [index];
 			double totalValue = target.accP;
 			if (totalValue > 0) {
 				for (int path = 0; path < target.pathValues.Length; path++) {
-					Path entry = new Path ();
+					Result.Path entry = new Result.Path ();
 					Stack<AnchorReference> anchorReferences= new Stack<AnchorReference>();
 					entry.percentage = target.pathValues [path].accumulatedVariance / totalValue;
 					entry.total_value = totalValue;
@@ -605,11 +606,11 @@ namespace Selledor.Baseline.Risk
 					// Walking backwards and pushing onto a stack, ToArray gives references in
 					// start-to-target order.
 					while (currIndex != -1) {//for start node index = -1
-						if (nodes [currIndex].type == NodeType.MILESTONE || nodes [currIndex].type == NodeType.TASK) {
+						if (nodes [currIndex].type == NodeType.MILESTONE || nodes [currIndex].type == NodeType.STEP_MARKER) {
 							AnchorReference anchorReference = new AnchorReference ();
 							anchorReference.anchor = nodes [currIndex].anchor;
 							anchorReference.id = nodes [currIndex].id.ToString ();
-							if (nodes [currIndex].type == NodeType.TASK) {
+							if (nodes [currIndex].type == NodeType.STEP_MARKER) {
 								anchorReference.type = AnchorReferenceType.Task;
 								anchorReference.name = nodes [currIndex].entityName;
 							}
@@ -630,7 +631,7 @@ namespace Selledor.Baseline.Risk
 
 				return parettoPathValues;
 			}
-			return new Path[0];
+			return new Result.Path[0];
 		}
 
 		private void LabelKMostCriticalPaths (int size, int index, Node[] nodes)
@@ -726,7 +727,7 @@ namespace Selledor.Baseline.Risk
 
 			RiskDistribution globalRiskDistribution = LichtenbergExternalRiskFunctions
 				.ApplyExternalRisks (distribution, projectModel.graphModel.globalExternalRisks, 
-				                     addLastContributions:true, isConservative:false);
+				                     affectEfectiveVariance:true, useSimplifiedFormula:false);
 			// The share of final variance that came from project-wide risks. For example, variance
 			// 80 becoming 100 gives 0.2. A final variance of zero gives NaN.
 			globalErVarFactor = Math.Abs (globalRiskDistribution.Var - distribution.Var) / globalRiskDistribution.Var;

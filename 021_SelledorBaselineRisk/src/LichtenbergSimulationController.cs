@@ -8,6 +8,8 @@ using System.Threading;
 using Selledor.Utils.Time;
 using log4net;
 using Selledor.Baseline.XMLEntities;
+using Project = Selledor.Baseline.ProjectModel.Project;
+using MetaEntity = Selledor.Baseline.ProjectModel.MetaEntity;
 
 using Selledor.Baseline.Tracking.Common;
 

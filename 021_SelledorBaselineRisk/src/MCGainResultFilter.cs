@@ -4,6 +4,7 @@ using Selledor.Baseline.ProjectModel;
 using Selledor.Baseline.Risk.Config;
 using Selledor.Baseline.Risk.Result;
 using Selledor.Utils.Statistics;
+using DistributionPercentiles = Selledor.Baseline.ProjectModel.DistributionPercentiles;
 
 namespace Selledor.Baseline.Risk
 {
@@ -124,14 +125,14 @@ namespace Selledor.Baseline.Risk
                     // Accumulates across every task the association affects, so the fields must be
                     // reset between runs by ResetAbstractGainStructure.
                     extrRiskValue.efectiveVar += realN;
-                    if (externalRisk.Distribution.Percentiles == DistributionPercentiles.p10_90)
+                    if (externalRisk.Distribution.Percentiles == DistributionPercentiles.Item90_10)
                     {
                         // Twice the upper percentile of a zero-mean normal gives the width of the
-                        // symmetric band. With realN 20 and p10_90 this is about 2 × 1.2816 × 20 ≈
+                        // symmetric band. With realN 20 and 90/10 percentiles this is about 2 × 1.2816 × 20 ≈
                         // 51.3.
                         extrRiskValue.effectiveValue += new NormalDist(0.0, realN * realN).InvCDF(0.9) * 2.0;
                     }
-                    else if (externalRisk.Distribution.Percentiles == DistributionPercentiles.p20_80)
+                    else if (externalRisk.Distribution.Percentiles == DistributionPercentiles.Item80_20)
                     {
                         extrRiskValue.effectiveValue += new NormalDist(0.0, realN * realN).InvCDF(0.8) * 2.0;
                     }
@@ -175,7 +176,7 @@ namespace Selledor.Baseline.Risk
                 // The band width follows the entity's percentile setting, and anything other than
                 // p10_90 or p20_80 uses the p99 width. The variance is the inherent one unless the
                 // config includes external risks in the pareto.
-                if (entry.Key.Distribution.Percentiles == DistributionPercentiles.p10_90)
+                if (entry.Key.Distribution.Percentiles == DistributionPercentiles.Item90_10)
                 {
                     if (!riskConfig.time_simulation.include_er_in_pareto)
                     {
@@ -186,7 +187,7 @@ namespace Selledor.Baseline.Risk
                         parentStruct.CostVariation = new NormalDist(0.0, hierarchyAffectedRiskData.Var).InvCDF(0.9) * 2.0;
                     }
                 }
-                else if (entry.Key.Distribution.Percentiles == DistributionPercentiles.p20_80)
+                else if (entry.Key.Distribution.Percentiles == DistributionPercentiles.Item80_20)
                 {
                     if (!riskConfig.time_simulation.include_er_in_pareto)
                     {
@@ -338,7 +339,7 @@ namespace Selledor.Baseline.Risk
             {
                 riskResult.cashflow_function = ComputeCashflowFunction(parentStructure);
             }
-			riskResult.calculation_method = CalculationMethod.Monte_Carlo;
+			riskResult.calculation_method = CalculationMethod.MonteCarlo;
 			
 			return riskResult;
 		}

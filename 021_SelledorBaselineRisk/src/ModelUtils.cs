@@ -31,7 +31,7 @@ namespace Selledor.Baseline.Risk
                         anchorRef.id = node.id.ToString();
                         anchorRef.anchor = node.anchor;
                         anchorRef.name = node.entityName;
-                        anchorRef.type = Result.AnchorReferenceType.TASK;
+                        anchorRef.type = Result.AnchorReferenceType.Task;
                         result.Add(anchorRef);
                         break;
                     case NodeType.MILESTONE:
@@ -39,7 +39,7 @@ namespace Selledor.Baseline.Risk
                         milestoneAnchorRef.id = node.id.ToString();
                         milestoneAnchorRef.anchor = node.anchor;
                         milestoneAnchorRef.name = node.entityName;
-                        milestoneAnchorRef.type = Result.AnchorReferenceType.MILESTONE;
+                        milestoneAnchorRef.type = Result.AnchorReferenceType.Milestone;
                         result.Add(milestoneAnchorRef);
                         break;
                }

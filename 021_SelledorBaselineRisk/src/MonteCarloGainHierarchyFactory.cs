@@ -92,7 +92,7 @@ namespace Selledor.Baseline.Risk
                 {
                     // Only cost-type associations are kept. Any other type is skipped without
                     // notice.
-                    if (extR.RiskType == ExternalRiskType.COST) //till now we ONLY accept Cost Risks!
+                    if (extR.RiskType == ExternalRiskType.CostRisk) //till now we ONLY accept Cost Risks!
                     {
                         ExternalRiskValues val = new ExternalRiskValues();
                         val.risk = extR.ExternalRisk;
@@ -116,8 +116,8 @@ namespace Selledor.Baseline.Risk
 
                 // Step positions are offset by the leaf start, so steps are placed on the project
                 // timeline instead of relative to the leaf.
-                gs.Start = timeAdapter.GetDuration(leaf.Start) + timeAdapter.GetDuration(leaf.Start, s.Start.Position);
-                gs.End = timeAdapter.GetDuration(leaf.Start) + timeAdapter.GetDuration(leaf.Start, s.End.Position);
+                gs.Start = (long)timeAdapter.GetDuration(leaf.Start) + (long)timeAdapter.GetDuration(leaf.Start, s.Start.Position);
+                gs.End = (long)timeAdapter.GetDuration(leaf.Start) + (long)timeAdapter.GetDuration(leaf.Start, s.End.Position);
 
                 // CostPercent is turned into a fraction, for example 25 becomes 0.25.
                 gs.StartFactor = s.Start.CostPercent / 100;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Selledor.Baseline.ProjectModel;
-using Selledor.Utils.CalendarAdaptation;
 
 namespace Selledor.Baseline.Risk
 {
@@ -49,7 +48,7 @@ namespace Selledor.Baseline.Risk
             return 1;
         }
 
-		public override void Apply(ProjectModel.Model projectModel)
+		public override void Apply(Model projectModel)
 		{
 			MonteCarloGainHierarchyFactory factory = new MonteCarloGainHierarchyFactory(ExternalRiskFunctionImpl, LocalCorrectionalFactorImpl);
             factory.IncludeExternalRisks = IncludeExternalRisk;

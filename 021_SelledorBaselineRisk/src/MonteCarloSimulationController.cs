@@ -1,9 +1,10 @@
-using Selledor.Baseline.Parsers.Common;
 using Selledor.Baseline.Parsers.XMLExport;
 using Selledor.Baseline.ProjectModel;
 using Selledor.Baseline.Risk.Config;
 using Selledor.Baseline.Risk.Result;
 using Selledor.Baseline.XMLEntities;
+using Project = Selledor.Baseline.ProjectModel.Project;
+using MetaEntity = Selledor.Baseline.ProjectModel.MetaEntity;
 using Selledor.Util;
 using Selledor.Utils.Time;
 using log4net;

@@ -33,14 +33,14 @@ namespace Selledor.Baseline.Risk
                 {
                     // Tracked branches override the draw: a deactivated one is always disabled,
                     // and any other tracked state leaves it enabled.
-                    if(probAssoc.TrackingBranchSatate == BranchState.NOT_ACTIVATED)
+                    if(probAssoc.TrackingBranchSatate == BranchState.None)
                     {
                         if (!(probabilityAcum <= randomN && randomN < probabilityAcum + probAssoc.Probability))
                         {
                             BranchUtils.MarkBrachAsDisabled(relAnchors2Nodes[probRelation.From], relAnchors2Nodes[probAssoc.Anchor]);
                         }
                     }
-                    else if(probAssoc.TrackingBranchSatate == BranchState.DEACTIVATED)
+                    else if(probAssoc.TrackingBranchSatate == BranchState.Discarded)
                     {
                         BranchUtils.MarkBrachAsDisabled(relAnchors2Nodes[probRelation.From], relAnchors2Nodes[probAssoc.Anchor]);
                     }

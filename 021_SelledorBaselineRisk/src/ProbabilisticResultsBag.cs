@@ -318,7 +318,7 @@ namespace Selledor.Baseline.Risk
 
         private List<Pair<Entity[], double>> entityPareto = new List<Pair<Entity[], double>>();
         private List<Pair<Entity[], double>> variancePareto = new List<Pair<Entity[], double>>();
-        private List<Pair<Path[], double>> pathPareto = new List<Pair<Path[], double>>();
+        private List<Pair<Result.Path[], double>> pathPareto = new List<Pair<Result.Path[], double>>();
 
         public ParetoConsolidator()
         {
@@ -339,9 +339,9 @@ namespace Selledor.Baseline.Risk
             variancePareto.Add(new Pair<Entity[], double>(values, probability));
         }
 
-        public void AddPathPareto(Path[] values, double probability)
+        public void AddPathPareto(Result.Path[] values, double probability)
         {
-            pathPareto.Add(new Pair<Path[], double>(values, probability));
+            pathPareto.Add(new Pair<Result.Path[], double>(values, probability));
         }
 
         public Entity[] ConsolidateEntityPareto()
@@ -449,11 +449,11 @@ namespace Selledor.Baseline.Risk
             return result;
         } //ConsolidateVariancePareto()
 
-        public Path[] ConsolidatePathPareto()
+        public Result.Path[] ConsolidatePathPareto()
         {
             double totalDuration = 0;
 
-            foreach (Pair<Path[], double> current in pathPareto)
+            foreach (Pair<Result.Path[], double> current in pathPareto)
             {
                 if (current.A.Length > 0)
                 {
@@ -463,27 +463,27 @@ namespace Selledor.Baseline.Risk
             }
 
             //dictionary which stores the consolidated paretos
-            Dictionary<Path, Path> consolidators = new Dictionary<Path, Path>();
+            Dictionary<Result.Path, Result.Path> consolidators = new Dictionary<Result.Path, Result.Path>();
 
-            foreach (Pair<Path[], double> current in pathPareto)
+            foreach (Pair<Result.Path[], double> current in pathPareto)
             {
                 double probability = current.B;
 
-                foreach (Path path in current.A)
+                foreach (Result.Path path in current.A)
                 {
                     // NaN percentages are skipped, because one NaN would poison the sum for that
                     // path.
                     if (!double.IsNaN(path.percentage)) {
                         if (consolidators.ContainsKey(path))
                         {
-                            Path consolidator = consolidators[path];
+                            Result.Path consolidator = consolidators[path];
                             consolidator.percentage += path.percentage * probability * path.total_value / totalDuration;
                             consolidator.negative_percentage += path.negative_percentage * probability * path.total_value / totalDuration;
                             consolidator.positive_percentage += path.positive_percentage * probability * path.total_value / totalDuration;
                         }
                         else
                         {
-                            Path consolidator = new Path();
+                            Result.Path consolidator = new Result.Path();
                             consolidator.anchor_reference = path.anchor_reference;
                             consolidator.percentage = path.percentage * probability * path.total_value / totalDuration;
                             consolidator.negative_percentage = path.negative_percentage * probability * path.total_value / totalDuration;
@@ -499,11 +499,11 @@ namespace Selledor.Baseline.Risk
 
 
             // generates the array
-            Path[] result = new Path[consolidators.Count];
+            Result.Path[] result = new Result.Path[consolidators.Count];
             consolidators.Values.CopyTo(result, 0);
 
             // sorts the array
-            Array.Sort(result, new Comparison<Path>((Path a, Path b) => b.percentage < a.percentage ? -1 : b.percentage > a.percentage ? 1 : 0 ));
+            Array.Sort(result, new Comparison<Result.Path>((Result.Path a, Result.Path b) => b.percentage < a.percentage ? -1 : b.percentage > a.percentage ? 1 : 0 ));
 
             // trims the clasification to the configured hight tier
             if (result.Length > parettoSize) {

@@ -89,7 +89,7 @@ namespace Selledor.Baseline.Risk
             List<ExternalRiskAssociation> timeAssoc = new List<ExternalRiskAssociation>();
             foreach (ExternalRiskAssociation association in project.ExtarlRisks)
             {
-               if (association.RiskType == ExternalRiskType.COST)
+               if (association.RiskType == ExternalRiskType.CostRisk)
                {
                   timeAssoc.Add(association);
                }
@@ -100,9 +100,9 @@ namespace Selledor.Baseline.Risk
                project.ExtarlRisks.Remove(assoc);
 
                // new Guid() is the all-zero Guid, not a fresh one.
-               ExternalRiskAssociation newWBSAssoc = project.CreateExternalRiskAssociationAt(project.WbsSummaryRoot, new Guid(), ExternalRiskType.COST, assoc.Risk, assoc.ExternalRisk.Id);
+               ExternalRiskAssociation newWBSAssoc = project.CreateExternalRiskAssociationAt(project.WbsSummaryRoot, new Guid(), ExternalRiskType.CostRisk, assoc.Risk, assoc.ExternalRisk.Id);
 
-               ExternalRiskAssociation newBBSAssoc = project.CreateExternalRiskAssociationAt(project.BbsSummaryRoot, new Guid(), ExternalRiskType.COST, new ProjectModel.Risk(assoc.Risk.Worst, assoc.Risk.Probable, assoc.Risk.Best), assoc.ExternalRisk.Id);
+               ExternalRiskAssociation newBBSAssoc = project.CreateExternalRiskAssociationAt(project.BbsSummaryRoot, new Guid(), ExternalRiskType.CostRisk, new ProjectModel.Risk(assoc.Risk.Worst, assoc.Risk.Probable, assoc.Risk.Best), assoc.ExternalRisk.Id);
 
                project.CreateExternalRiskCorrelation(newWBSAssoc, newBBSAssoc);
             }
@@ -146,7 +146,7 @@ namespace Selledor.Baseline.Risk
             {
                foreach (ExternalRiskAssociation association in project.WbsSummaryRoot.ExtarlRisks)
                {
-                  if (association.RiskType == ExternalRiskType.TIME)
+                  if (association.RiskType == ExternalRiskType.TimeRisk)
                   {
                      this.WBSLevelTimeRiskDigest.Add(association);
                   }
@@ -160,7 +160,7 @@ namespace Selledor.Baseline.Risk
                {
                   foreach (ExternalRiskAssociation association in project.WbsSummaryRoot.ExtarlRisks)
                   {
-                     if (association.RiskType == ExternalRiskType.TIME)
+                     if (association.RiskType == ExternalRiskType.TimeRisk)
                      {
                         ExternalRiskAssociation clone = new ExternalRiskAssociation();
                         clone.Id = Guid.NewGuid();
@@ -224,9 +224,9 @@ namespace Selledor.Baseline.Risk
                Array.Copy(extTimeRisksCollecter, localTimeCollecter, extTimeRisksCollecter.Length);
                ExternalRiskAssociation[] localCostCollecter = new ExternalRiskAssociation[extCostRisksCollecter.Length];
                Array.Copy(extCostRisksCollecter, localCostCollecter, extCostRisksCollecter.Length);
-               // Completed and partially completed tasks get no external risks at all, not even
-               // inherited ones.
-               if (task.Tracking.Status != TaskStates.COMPLETE && task.Tracking.Status != TaskStates.PARTIAL_COMPLETE)
+               // Finished and discarded tasks get no external risks at all, not even inherited
+               // ones.
+               if (task.Tracking.Status != TaskStates.Finished && task.Tracking.Status != TaskStates.Discared)
                {
                   if (task.ExtarlRisks.Count > 0)
                   {
@@ -325,7 +325,7 @@ namespace Selledor.Baseline.Risk
       /// <param name="collecter">Collecter where the association will be added.</param>
       private void FillExternalTimeRiskDigest(ICollection<ExternalRiskAssociation> externalRisks, ref ExternalRiskAssociation[] collecter)
       {
-         this.FillExternalRiskDigest(externalRisks, ref collecter, ExternalRiskType.TIME, this.externalTimeRiskDigest);
+         this.FillExternalRiskDigest(externalRisks, ref collecter, ExternalRiskType.TimeRisk, this.externalTimeRiskDigest);
       }
 
       /// <summary>
@@ -335,7 +335,7 @@ namespace Selledor.Baseline.Risk
       /// <param name="collecter">Collecter where the association will be added.</param>
       private void FillExternalCostRiskDigest(ICollection<ExternalRiskAssociation> externalRisks, ref ExternalRiskAssociation[] collecter)
       {
-         this.FillExternalRiskDigest(externalRisks, ref collecter, ExternalRiskType.COST, this.externalCostRiskDigest);
+         this.FillExternalRiskDigest(externalRisks, ref collecter, ExternalRiskType.CostRisk, this.externalCostRiskDigest);
       }
 
       /// <summary>

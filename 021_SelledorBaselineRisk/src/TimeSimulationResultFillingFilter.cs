@@ -4,6 +4,9 @@ using System.Linq;
 using Selledor.Baseline.ProjectModel;
 using Selledor.Baseline.Risk.Config;
 using Selledor.Baseline.Risk.Result;
+using Task = Selledor.Baseline.ProjectModel.Task;
+using Milestone = Selledor.Baseline.ProjectModel.Milestone;
+using EntityType = Selledor.Baseline.Risk.Result.EntityType;
 
 namespace Selledor.Baseline.Risk
 {
@@ -536,5 +539,10 @@ namespace Selledor.Baseline.Risk
             return paretoEntities;
         }
 
+
+        protected override double ComputeEfectiveCost(ExternalRiskValues externalRiskValue)
+        {
+            return externalRiskValue.effectiveValue;
+        }
     }
 }

@@ -4,6 +4,8 @@ using Selledor.Baseline.ProjectModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Milestone = Selledor.Baseline.Risk.Config.Milestone;
+using Summary = Selledor.Baseline.Risk.Config.Summary;
 
 namespace Selledor.Baseline.Risk.RiskCache
 {
@@ -255,10 +257,10 @@ namespace Selledor.Baseline.Risk.RiskCache
                 {
                     switch (relation.SourceAnchorType)
                     {
-                        case AnchorType.milestone:
+                        case AnchorType.Milestone:
                             target.Type = TargetType.Milestone;
                             break;
-                        case AnchorType.task:
+                        case AnchorType.Task:
                             target.Type = TargetType.Task;
                             break;
                     }

@@ -114,9 +114,9 @@ namespace Selledor.Baseline.Risk.RandomGenerators
 
       public static RandomGenerator GetRandomGenerator(ProjectModel.Risk risk, Distribution distribution)
       {
-         double best = risk.Best;
-         double probable = risk.Probable;
-         double worst = risk.Worst;
+         double best = (double)risk.Best;
+         double probable = (double)risk.Probable;
+         double worst = (double)risk.Worst;
          return GetRandomGenerator(best, probable, worst, distribution);
       }
 
@@ -131,13 +131,13 @@ namespace Selledor.Baseline.Risk.RandomGenerators
 
          switch (distribution.Profile)
          {
-            case DistributionProfile.NORMAL:
+            case DistributionProfile.Normal:
                return RandomGeneratorFactory.CreateNormalRandomGenerator(mean, stdev);
-            case DistributionProfile.ERLANG_K2:
+            case DistributionProfile.Erlang2:
                return RandomGeneratorFactory.CreateErlang2Generator(mean, stdev);
-            case DistributionProfile.ERLANG_K10:
+            case DistributionProfile.Erlang10:
                return RandomGeneratorFactory.CreateErlang10Generator(mean, stdev);
-            case DistributionProfile.LOGNORMAL:
+            case DistributionProfile.LogNormal:
                return RandomGeneratorFactory.CreateLogNormalRandomGenerator(mean, stdev);
             default:
                throw new Exception("Distribution not supported.");
