@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Spring.Context;
-using Spring.Context.Support;
 
 namespace Selledor.Baseline.ControlPanel.Common
 {

@@ -7,8 +7,6 @@ using System.Security.Principal;
 using log4net;
 
 using SelleDor.Baseline.Security.Common;
-using SelleDor.Baseline.Configuration;
-using SelleDor.Baseline.Portfolio;
 
 namespace Selledor.Baseline.DAO
 {

@@ -5,7 +5,6 @@ using System.Text;
 using Selledor.Baseline.Portfolio;
 using System.Data.SqlClient;
 using System.Xml;
-using Selledor.Baseline.Parser;
 using Selledor.Util;
 using System.Data;
 

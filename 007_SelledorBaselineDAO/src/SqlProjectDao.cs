@@ -25,7 +25,7 @@ namespace Selledor.Baseline.DAO
         private string                  selectRepositoryEntry_Project_Timestamp = "SELECT Id, Timestamp, XmlDoc, isSchema, UpdateDiff, userSid FROM Repository WHERE IdProject = @idProject AND timestamp = @timestamp";
         private string                  selectRepositoryEntries_FromTo = "SELECT Id, Timestamp, XmlDoc, isSchema, UpdateDiff, userSid FROM Repository WHERE Timestamp BETWEEN @from AND @to ORDER BY Timestamp";
         private string                  selectRepositoryEntries_FromTo_WithoutSchemas = "SELECT Id, Timestamp, isSchema, userSid FROM Repository WHERE Timestamp BETWEEN @from AND @to ORDER BY Timestamp";
-        private string                  selectRepositoryEntries_FromTo_IdProject = "SELECT Id, Timestamp, XmlDoc, isSchema, UpdateDiff FROM Repository WHERE Timestamp BETWEEN @from AND @to AND IdProject = @idProject ORDER BY Timestamp"; 
+        private string                  selectRepositoryEntries_FromTo_IdProject = "SELECT Id, Timestamp, XmlDoc, isSchema, UpdateDiff, userSid FROM Repository WHERE Timestamp BETWEEN @from AND @to AND IdProject = @idProject ORDER BY Timestamp"; 
         private string                  selectRepositoryEntries_FromTo_IdProject_WithoutSchemas = "SELECT Id, Timestamp, isSchema, userSid FROM Repository WHERE Timestamp BETWEEN @from AND @to AND IdProject = @idProject ORDER BY Timestamp";
         private string                  selectExistProject = "SELECT count(*) as cant FROM project WHERE IdProject = @idProject";     
         /// <summary>

@@ -220,7 +220,7 @@ namespace Selledor.Baseline.DAO
         {
 
             // Project mode paramaters
-            if (filter.ProjectMode == TaskStatusFilter.PrjMode.SINGLE)
+            if (filter.ProjectMode == TaskStatusFilter.PrjMode.Single)
             {
                 // A null ProjectId in SINGLE mode sends NULL, which is the same value sent for
                 // all-projects mode.
@@ -245,7 +245,7 @@ namespace Selledor.Baseline.DAO
             switch (filter.SubUserMode)
             {
                 //None is selected
-                case TaskStatusFilter.SUMode.None:
+                case TaskStatusFilter.SUMode.Owner:
                     selectCmd.Parameters[P_SHOW_SUB_USERS].Value = 0;
                     selectCmd.Parameters[P_SUB_USER].Value = DBNull.Value;
                     break;

@@ -1,6 +1,6 @@
 using System;
 
-using Selledor.Baseline.Lifecycle;
+using LogicalThreadContext = Spring.Threading.LogicalThreadContext;
 using System.Data;
 using Spring.Threading;
 using log4net;

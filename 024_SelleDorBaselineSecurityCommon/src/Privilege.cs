@@ -12,6 +12,10 @@ namespace SelleDor.Baseline.Security.Common
         Read    = 1,
         Analyze = 2,
         Write   = 4,
-        Owner   = 8
+        Owner   = 8,
+        /// <summary>
+        /// Every privilege; what an entity's owner gets when the entity is added.
+        /// </summary>
+        FullControl = Read | Analyze | Write | Owner
     }
 }

@@ -6,6 +6,8 @@ using SelleDor.Baseline.Security.Common;
 
 namespace Selledor.Baseline.Server.Common
 {
+    using Portfolio = Selledor.Baseline.Portfolio.Portfolio;
+
     public interface IPortfolioService
     {
         PortfolioSchema GetPortfolioSchema();

@@ -1,9 +1,6 @@
 using System;
 
-using Spring.Aop;
-using Spring.Aop.Framework;
 using Spring.Objects.Factory;
-using Spring.Proxy;
 using Selledor.Util.AOP;
 
 namespace Selledor.Util.AOP

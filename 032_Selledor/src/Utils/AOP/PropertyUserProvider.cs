@@ -4,6 +4,7 @@ using System.Security.Principal;
 
 using Selledor.Utils.ActiveDirectory;
 using SelleDor.Baseline.Security.Common;
+using User = SelleDor.Baseline.Security.Common.User;
 
 namespace Selledor.Utils.AOP
 {

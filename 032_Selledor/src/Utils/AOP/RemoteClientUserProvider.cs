@@ -5,6 +5,7 @@ using System.Security.Principal;
 
 using Selledor.Utils.ActiveDirectory;
 using SelleDor.Baseline.Security.Common;
+using User = SelleDor.Baseline.Security.Common.User;
 
 using log4net;
 
