@@ -49,6 +49,8 @@ namespace Selledor.Utils.AOP
             }
             catch
             {
+                // A call without a SID must not run as the earlier caller this thread served.
+                ThreadContext.Properties.Remove(RemoteClientUserProvider.THREAD_CONTEXT_PROPERTY_NAME);
             }
             
 
