@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Selledor.Baseline.Portfolio;
 using Selledor.Baseline.Server.Common;
 using Selledor.Baseline.XMLEntities;
+using ProjectStatus = Selledor.Baseline.Portfolio.ProjectStatus;
 
 namespace Selledor.Baseline.DAO
 {

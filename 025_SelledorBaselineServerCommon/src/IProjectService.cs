@@ -1,5 +1,6 @@
 using System;
 using Selledor.Baseline.XMLEntities;
+using ProjectStatus = Selledor.Baseline.Portfolio.ProjectStatus;
 using System.Collections.Generic;
 using Selledor.Baseline.Files.Common;
 using Selledor.Baseline.Portfolio;
