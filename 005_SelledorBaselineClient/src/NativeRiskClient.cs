@@ -5,7 +5,6 @@ using System.Xml.XPath;
 using Selledor.Baseline.Portfolio;
 using Selledor.Util;
 using log4net;
-using Selledor.Baseline.GUI;
 using Selledor.Baseline.Risk;
 using Spring.Remoting;
 using Selledor.Baseline.Configuration;

@@ -42,7 +42,7 @@ namespace Selledor.Tests.Model
 
             var risk = new ExternalRisk(Guid.NewGuid(), "Supplier late", 255);
             project.ExternalRiskPool.Add(risk);
-            build.ExtarlRisks.Add(new ExternalRiskAssociation(risk, new Risk(0, 1, 3)) { RiskType = ExternalRiskType.TimeRisk });
+            build.ExtarlRisks.Add(new ExternalRiskAssociation(risk, new Risk(0.9m, 1, 1.3m)) { RiskType = ExternalRiskType.TimeRisk });
 
             controller.CreateRelationship(design.StepMarkers.Last(), build.StepMarkers[0]);
             var toTest = (SimpleRelationship)controller.CreateRelationship(build.StepMarkers.Last(), test.StepMarkers[0]);

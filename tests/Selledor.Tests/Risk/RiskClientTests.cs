@@ -1,0 +1,159 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Selledor.Baseline.Client;
+using Selledor.Baseline.Parsers.XMLExport;
+using Selledor.Baseline.ProjectModel;
+using Selledor.Baseline.Risk.Result;
+using Selledor.Tests.Model;
+using Selledor.Util;
+using Xunit;
+
+namespace Selledor.Tests.Simulation
+{
+    public class RiskClientTests
+    {
+        internal static string ProjectXml()
+        {
+            ProjectController controller;
+            ProjectSchema schema = ProjectXmlTests.SampleSchema(out controller);
+            // The engine draws only from custom distributions: the weights of best, probable and
+            // worst, and the spread that makes one standard deviation (a normal's 1/99 values).
+            foreach (LeafEntity leaf in schema.Project.GetTasks().Cast<LeafEntity>().Concat(schema.Project.BbsSummaryRoot.Children.Cast<LeafEntity>()))
+            {
+                leaf.Distribution = new Distribution { Custom = true, BestCoefficient = 1, ProbableCoefficient = 1, WorstCoefficient = 1, StdevCoefficient = 4.6527 };
+            }
+            foreach (ExternalRisk risk in schema.Project.ExternalRiskPool)
+            {
+                risk.Distribution = new Distribution { Custom = true, BestCoefficient = 1, ProbableCoefficient = 1, WorstCoefficient = 1, StdevCoefficient = 4.6527 };
+            }
+            new DefaultRefiter().RefitWbs(schema);
+            return Serialization.SerializeToString(new PortfolioSerializer().Serialize(schema));
+        }
+
+        internal static ResultCollection Run(NativeRiskClient client, string project, SimulationType type, Action<NativeRiskClient> start, string config = "")
+        {
+            client.CreateSimulator(project, type, config);
+            start(client);
+            DateTime limit = DateTime.Now.AddMinutes(2);
+            ResultCollection result = null;
+            while (DateTime.Now < limit)
+            {
+                Thread.Sleep(50);
+                if (client.NewResultAvailable())
+                {
+                    string xml = client.GetResult();
+                    result = Serialization.DeserializeFromString<ResultCollection>(xml);
+                    if (xml.Contains("finished=\"true\""))
+                    {
+                        return result;
+                    }
+                }
+            }
+            throw new TimeoutException("The simulation did not finish.");
+        }
+
+        // Design 4..8 days, Build 8..15 days stretched by a supplier factor of 0.9..1.3, then Test
+        // or Rework of one day.
+        private const double BestCase = 4 + 8 * 0.9 + 1;
+        private const double WorstCase = 8 + 15 * 1.3 + 1;
+
+        private static void AssertRisingWithin(RiskResultPercentile[] percentiles, double low, double high)
+        {
+            Assert.Equal(99, percentiles.Length);
+            for (int i = 1; i < percentiles.Length; i++)
+            {
+                Assert.True(percentiles[i].value >= percentiles[i - 1].value);
+            }
+            Assert.InRange(percentiles[0].value, low, high);
+            Assert.InRange(percentiles[98].value, low, high);
+        }
+
+        [Fact]
+        public void MonteCarloTimeSimulationGivesRisingPercentilesWithinBestAndWorstCase()
+        {
+            RiskResult project = Run(new NativeLocalRiskClient(), ProjectXml(), SimulationType.Montecarlo, c => c.StartTimeSimulation())
+                .time_risk_result.project_duration;
+
+            AssertRisingWithin(project.percentiles, BestCase, WorstCase);
+            Assert.InRange(project.mean, BestCase, WorstCase);
+            Assert.Equal(CalculationMethod.WorkingDays, project.calculation_method);
+            Assert.Equal(new[] { "Build", "Supplier late", "Design" }, project.entity_pareto.Select(e => e.name).Take(3));
+        }
+
+        [Fact]
+        public void LichtenbergTimeSimulationWeighsTheBranchesAndAgreesWithMonteCarlo()
+        {
+            string xml = ProjectXml();
+            RiskResult analytic = Run(new NativeLocalRiskClient(), xml, SimulationType.Lichtenberg, c => c.StartTimeSimulation())
+                .time_risk_result.project_duration;
+            RiskResult sampled = Run(new NativeLocalRiskClient(), xml, SimulationType.Montecarlo, c => c.StartTimeSimulation())
+                .time_risk_result.project_duration;
+
+            Assert.Equal(new[] { 0.8, 0.2 }, analytic.partial_results.Select(r => r.probability));
+            Assert.InRange(analytic.mean, sampled.mean - 0.3, sampled.mean + 0.3);
+            Assert.InRange(analytic.variance, sampled.variance * 0.8, sampled.variance * 1.2);
+        }
+
+        [Fact]
+        public void CostAndCashflowSimulationsAddUpTheCostRisks()
+        {
+            string xml = ProjectXml();
+            // Build's cost is 900, 1000 or 1500; the weights 1, 1, 1 give a mean of 1133.33.
+            RiskResult sampled = Run(new NativeLocalRiskClient(), xml, SimulationType.Montecarlo, c => c.StartCostSimulation())
+                .cost_risk_result.project_cost;
+            RiskResult analytic = Run(new NativeLocalRiskClient(), xml, SimulationType.Lichtenberg, c => c.StartCostSimulation())
+                .cost_risk_result.project_cost;
+            RiskResult cashflow = Run(new NativeLocalRiskClient(), xml, SimulationType.Montecarlo, c => c.StartCashflowSimulation())
+                .cashflow_risk_result.project_cashflow;
+
+            Assert.InRange(sampled.mean, 1133.33 - 15, 1133.33 + 15);
+            AssertRisingWithin(sampled.percentiles, 800, 1600);
+            Assert.Equal(1133.33, analytic.mean, 2);
+            CashflowValue[] curve = cashflow.cashflow_function;
+            Assert.Equal(0, curve[0].mean);
+            for (int i = 1; i < curve.Length; i++)
+            {
+                Assert.True(curve[i].working_day > curve[i - 1].working_day && curve[i].mean <= curve[i - 1].mean);
+            }
+            Assert.InRange(curve.Last().mean, -1133.33 - 15, -1133.33 + 15);
+        }
+
+        [Fact]
+        public void AnErrorInsideASimulationReachesTheCaller()
+        {
+            ProjectController controller;
+            // Without custom distributions the engine can't draw a duration.
+            string xml = Serialization.SerializeToString(new PortfolioSerializer().Serialize(ProjectXmlTests.SampleSchema(out controller)));
+            var client = new NativeLocalRiskClient();
+            client.CreateSimulator(xml, SimulationType.Montecarlo);
+            client.StartTimeSimulation();
+
+            Action poll = () =>
+            {
+                while (!client.NewResultAvailable())
+                {
+                    Thread.Sleep(20);
+                }
+            };
+            var error = Assert.Throws<Selledor.Baseline.Risk.SimulationException>(poll);
+            Assert.Contains("custom distribution", error.Message);
+        }
+
+        [Fact]
+        public void RemoteClientRunsTheSimulationOnTheServer()
+        {
+            var channel = RiskRemoteServer.RiskRemoteServer.Start(7080);
+            try
+            {
+                RiskResult project = Run(new NativeRemoteRiskClient(), ProjectXml(), SimulationType.Lichtenberg, c => c.StartTimeSimulation())
+                    .time_risk_result.project_duration;
+                Assert.InRange(project.mean, BestCase, WorstCase);
+            }
+            finally
+            {
+                System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
+            }
+        }
+    }
+}
