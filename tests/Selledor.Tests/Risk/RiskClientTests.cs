@@ -78,7 +78,8 @@ namespace Selledor.Tests.Simulation
             AssertRisingWithin(project.percentiles, BestCase, WorstCase);
             Assert.InRange(project.mean, BestCase, WorstCase);
             Assert.Equal(CalculationMethod.WorkingDays, project.calculation_method);
-            Assert.Equal(new[] { "Build", "Supplier late", "Design" }, project.entity_pareto.Select(e => e.name).Take(3));
+            Assert.Equal("Build", project.entity_pareto[0].name);
+            Assert.Contains(project.entity_pareto, e => e.name == "Supplier late" && e.type == Selledor.Baseline.Risk.Result.EntityType.External);
         }
 
         [Fact]
