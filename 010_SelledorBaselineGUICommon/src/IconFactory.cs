@@ -6,8 +6,6 @@ using System.Drawing.Drawing2D;
 using Selledor.Baseline.GUI.Common.Properties;
 
 using Selledor.Baseline.DataStructures;
-using Selledor.Baseline.Parsers;
-using Selledor.Baseline.ProjectModel;
 using Selledor.Baseline.Risk;
 
 namespace Selledor.Baseline.GUI.Common

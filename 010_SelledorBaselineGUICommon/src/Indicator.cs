@@ -125,7 +125,7 @@ namespace Selledor.Baseline.GUI.Common
         /// <summary>
         /// Places a value label before its marker, after it, or at the crosshair intersection.
         /// </summary>
-        public enum IndicatorPosition { Before, After,InDrawing }
+        public enum IndicatorPosition { Before, After,InDrawing, Disabled, StuckToTheLeft, StuckToTheBottom, TopObject }
 
         public bool Visible
         {

@@ -1,5 +1,3 @@
-using Selledor.Baseline.Clover.Menu;
-using Selledor.Baseline.ProjectModel;
 
 namespace Selledor.Baseline.GUI.Common
 {

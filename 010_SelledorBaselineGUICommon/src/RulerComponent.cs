@@ -9,7 +9,6 @@ using Selledor.Baseline.GUI.Common.Separators;
 using Selledor.Baseline.GUI.Common.Ruler;
 using Selledor.Utils;
 using Selledor.Utils.Time;
-using Selledor.Baseline.ProjectModel.WBS;
 
 using Selledor.Baseline.GUI.Common.ValueHandlers;
 

@@ -18,6 +18,8 @@ namespace Selledor.Baseline.GUI.Common
 		WorkingDays,
 		Duration,
 		Finalization,
-		None
+		None,
+		TimeOnly,
+		Hours
 	};
 }

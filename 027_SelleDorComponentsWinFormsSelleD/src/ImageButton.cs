@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 #endregion
 
-namespace SelleDor.Components.WinForms.SelleDor.Components.WinForms.BaselineVisualControls
+namespace SelleDor.Components.WinForms.BaselineVisualControls
 {
 	/// <summary>
 	/// ImageButton allows you to specify four images that represent 

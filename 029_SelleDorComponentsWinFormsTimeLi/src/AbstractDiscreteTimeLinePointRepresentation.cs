@@ -49,6 +49,14 @@ namespace SelleDor.Components.WinForms.TimeLine
 		}
 
 
+		/// <summary>
+		/// The painter the time line draws this point with; a point that is not shown has none.
+		/// </summary>
+		public virtual ITimeLinePointPainter Painter
+		{
+			get { return null; }
+		}
+
 		public DiscreteTimeLinePoint DiscreteTimeLinePoint
 		{
 			get { return discreteTimeLinePoint;}

@@ -77,7 +77,7 @@ namespace SelleDor.Components.WinForms.TimeLine
             return new Rectangle(Position - Width / 2, iTop, Width, iBottom - iTop + 1);
         }
 
-        public ITimeLinePointPainter Painter
+        public override ITimeLinePointPainter Painter
         {
             get { return painter; }
         }

@@ -50,7 +50,7 @@ namespace Selledor.Baseline.GUI.Common.GraphicalRepresentation
                 {
                     // Only a hard error rejects the primitive. Soft errors and warnings are still
                     // added, and the returned exception is dropped.
-                    if (exception.Importance == GraphicExceptionImportance.HardError)
+                    if (exception.Importance == GraphicException.GraphicExceptionImportance.HaltingException)
                         throw exception;
                     _primitives.Add(primitive);
                 }

@@ -2,10 +2,8 @@ using System;
 using System.Drawing;
 using Selledor.Utils.Time;
 using Selledor.Baseline.GUI.Common.Separators;
-using Selledor.Baseline.Parsers;
 using Selledor.Utils;
 using Selledor.Baseline.Risk.Result;
-using Selledor.Baseline.ProjectModel;
 
 
 

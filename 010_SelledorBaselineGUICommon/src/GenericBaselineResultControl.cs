@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Selledor.Baseline.Risk.Result;
+
+namespace Selledor.Baseline.GUI.Common
+{
+    /// <summary>
+    /// Base of the controls that show a risk result. A load picks, from a result collection, the
+    /// result of one kind of risk for one target (the project when the target is empty, else the
+    /// task, milestone or summary with that id) and hands it to the subclass through FillControl.
+    /// A list of revisions keeps every revision's result, shows the latest and lets LoadRevision
+    /// switch to another date.
+    /// </summary>
+    public class GenericBaselineResultControl : UserControl, IResultCollectionControl
+    {
+        public enum TypeOfRisk
+        {
+            None,
+            Time,
+            Cost,
+            Cashflow
+        }
+
+        /// <summary>
+        /// Whether time results count working days from a base date or plain durations.
+        /// </summary>
+        public enum TimeInputType
+        {
+            None,
+            Date,
+            Duration
+        }
+
+        public enum WorkingMode
+        {
+            OneResult,
+            MultipleResults
+        }
+
+        protected RiskResult _riskResult;
+        protected TypeOfRisk _currentTypeOfRisk = TypeOfRisk.None;
+        protected Guid _currentTarget = Guid.Empty;
+        protected WorkingMode _currentWorkingMode = WorkingMode.OneResult;
+        protected Dictionary<DateTime, ResultCollection> _revisionDates;
+        protected List<RiskResult> _multipleResults = new List<RiskResult>();
+        protected RiskResult _latestResult;
+
+        #region IResultCollectionControl
+
+        public void LoadRiskResult(RiskResult aResult, TypeOfRisk type)
+        {
+            _currentWorkingMode = WorkingMode.OneResult;
+            _currentTypeOfRisk = type;
+            _revisionDates = null;
+            _multipleResults = new List<RiskResult>();
+            _riskResult = aResult;
+            _latestResult = aResult;
+            FillControl();
+        }
+
+        public void LoadResultCollection(ResultCollection aResult, TypeOfRisk type, Guid target)
+        {
+            _currentTarget = target;
+            LoadRiskResult(GetRiskResultFromResultCollection(aResult, type, target), type);
+        }
+
+        /// <summary>
+        /// The COM form: the collection as XML, the kind of risk as its number and the target as
+        /// a Guid string (empty for the project).
+        /// </summary>
+        public void LoadResultCollection(string aResult, int type, string target)
+        {
+            LoadResultCollection(ParseResultCollection(aResult), (TypeOfRisk)type, ParseTarget(target));
+        }
+
+        public void LoadListOfResultCollections(Dictionary<DateTime, ResultCollection> revisions, TypeOfRisk type, Guid target)
+        {
+            _currentWorkingMode = WorkingMode.MultipleResults;
+            _currentTypeOfRisk = type;
+            _currentTarget = target;
+            _revisionDates = revisions;
+            _multipleResults = new List<RiskResult>();
+            _latestResult = null;
+            List<DateTime> dates = new List<DateTime>(revisions.Keys);
+            dates.Sort();
+            foreach (DateTime date in dates)
+            {
+                _latestResult = GetRiskResultFromResultCollection(revisions[date], type, target);
+                _multipleResults.Add(_latestResult);
+            }
+            _riskResult = _latestResult;
+            FillControl();
+        }
+
+        /// <summary>
+        /// The COM form: parallel arrays of dates and result collection XML strings.
+        /// </summary>
+        public void LoadListOfResultCollections(ref object[] datetimes, ref object[] results, int typeOfRisk, string target)
+        {
+            Dictionary<DateTime, ResultCollection> revisions = new Dictionary<DateTime, ResultCollection>();
+            for (int i = 0; i < datetimes.Length && i < results.Length; i++)
+            {
+                revisions[Convert.ToDateTime(datetimes[i])] = ParseResultCollection((string)results[i]);
+            }
+            LoadListOfResultCollections(revisions, (TypeOfRisk)typeOfRisk, ParseTarget(target));
+        }
+
+        /// <summary>
+        /// Shows the result of one loaded revision; a date that was not loaded changes nothing.
+        /// </summary>
+        public void LoadRevision(DateTime date)
+        {
+            if (_revisionDates != null && _revisionDates.ContainsKey(date))
+            {
+                _riskResult = GetRiskResultFromResultCollection(_revisionDates[date], _currentTypeOfRisk, _currentTarget);
+                FillControl();
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The result of the given kind for the target, or null when the collection has none.
+        /// </summary>
+        public RiskResult GetRiskResultFromResultCollection(ResultCollection collection, TypeOfRisk type, Guid target)
+        {
+            if (collection == null)
+                return null;
+            switch (type)
+            {
+                case TypeOfRisk.Time:
+                    TimeRiskResult time = collection.time_risk_result;
+                    if (time == null)
+                        return null;
+                    if (target == Guid.Empty)
+                        return time.project_duration;
+                    return FindTask(time.tasks_duration, target) ?? FindMilestone(time.milestones_duration, target)
+                        ?? FindSummary(time.summaries_duration, target);
+                case TypeOfRisk.Cost:
+                    CostRiskResult cost = collection.cost_risk_result;
+                    if (cost == null)
+                        return null;
+                    if (target == Guid.Empty)
+                        return cost.project_cost;
+                    return FindTask(cost.tasks_cost, target) ?? FindSummary(cost.summaries_cost, target);
+                case TypeOfRisk.Cashflow:
+                    CashflowRiskResult cashflow = collection.cashflow_risk_result;
+                    if (cashflow == null)
+                        return null;
+                    if (target == Guid.Empty)
+                        return cashflow.project_cashflow;
+                    return FindSummary(cashflow.summaries_cashflow, target);
+                default:
+                    return null;
+            }
+        }
+
+        private static bool IsTarget(string id, Guid target)
+        {
+            Guid guid;
+            return id != null && Guid.TryParse(id, out guid) && guid == target;
+        }
+
+        private static RiskResult FindTask(TaskResult[] results, Guid target)
+        {
+            if (results != null)
+                foreach (TaskResult r in results)
+                    if (IsTarget(r.id, target))
+                        return r.result;
+            return null;
+        }
+
+        private static RiskResult FindMilestone(MilestoneResult[] results, Guid target)
+        {
+            if (results != null)
+                foreach (MilestoneResult r in results)
+                    if (IsTarget(r.id, target))
+                        return r.result;
+            return null;
+        }
+
+        private static RiskResult FindSummary(SummaryResult[] results, Guid target)
+        {
+            if (results != null)
+                foreach (SummaryResult r in results)
+                    if (IsTarget(r.id, target))
+                        return r.result;
+            return null;
+        }
+
+        private static ResultCollection ParseResultCollection(string xml)
+        {
+            using (StringReader reader = new StringReader(xml))
+            {
+                return (ResultCollection)new XmlSerializer(typeof(ResultCollection)).Deserialize(reader);
+            }
+        }
+
+        private static Guid ParseTarget(string target)
+        {
+            return string.IsNullOrEmpty(target) ? Guid.Empty : new Guid(target);
+        }
+
+        /// <summary>
+        /// Shows the current result; by default through FillDefinitiveControl and a repaint of the
+        /// chart surface.
+        /// </summary>
+        protected virtual void FillControl()
+        {
+            FillDefinitiveControl();
+            GenericBaselineGraphicControl control = GetControl();
+            if (control != null)
+                control.ForceInvalidate();
+        }
+
+        /// <summary>
+        /// Puts the current result into the chart.
+        /// </summary>
+        protected virtual void FillDefinitiveControl()
+        {
+        }
+
+        /// <summary>
+        /// The chart surface the result is drawn on.
+        /// </summary>
+        protected virtual GenericBaselineGraphicControl GetControl()
+        {
+            return null;
+        }
+    }
+}
