@@ -1134,6 +1134,11 @@ namespace SelleDor.Components.WinForms.TimeLine.DateTimeLine
             {
                 return;
             }
+            // PeekMessage is a Win32 call; elsewhere (Mono) there is no such queue to clear.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                return;
+            }
             MSG msg = new MSG();
             IntPtr wnd = this.Handle;
             // The body is empty on purpose. With the last argument 1, PeekMessage removes each
