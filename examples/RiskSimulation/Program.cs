@@ -1,0 +1,58 @@
+// Does what the COM host of the risk client does: creates a simulator for a project file, starts a
+// time, cost or cashflow simulation, polls until it finishes and writes the result XML.
+//   RiskSimulation <project.xml> <montecarlo|lichtenberg> <time|cost|cashflow> [config.xml] [--remote]
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Http;
+using System.Threading;
+using Selledor.Baseline.Client;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        bool remote = args.Contains("--remote");
+        string[] files = args.Where(a => a != "--remote").ToArray();
+        if (files.Length < 3)
+        {
+            Console.Error.WriteLine("usage: RiskSimulation <project.xml> <montecarlo|lichtenberg> <time|cost|cashflow> [config.xml] [--remote]");
+            return 2;
+        }
+        string project = File.ReadAllText(files[0]);
+        SimulationType type = (SimulationType)Enum.Parse(typeof(SimulationType), files[1], true);
+        string config = files.Length > 3 ? File.ReadAllText(files[3]) : string.Empty;
+
+        NativeRiskClient client;
+        if (remote)
+        {
+            ChannelServices.RegisterChannel(new HttpClientChannel(), false);
+            client = new NativeRemoteRiskClient();
+        }
+        else
+        {
+            client = new NativeLocalRiskClient();
+        }
+        client.CreateSimulator(project, type, config);
+        switch (files[2].ToLowerInvariant())
+        {
+            case "cost": client.StartCostSimulation(); break;
+            case "cashflow": client.StartCashflowSimulation(); break;
+            default: client.StartTimeSimulation(); break;
+        }
+
+        string result = string.Empty;
+        while (!result.Contains("finished=\"true\""))
+        {
+            Thread.Sleep(100);
+            if (client.NewResultAvailable())
+            {
+                result = client.GetResult();
+            }
+        }
+        client.ReleaseSimulator();
+        Console.WriteLine(result);
+        return 0;
+    }
+}
