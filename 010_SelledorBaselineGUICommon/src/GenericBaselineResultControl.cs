@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Windows.Forms;
-using System.Xml.Serialization;
 using Selledor.Baseline.Risk.Result;
+using Selledor.Util;
 
 namespace Selledor.Baseline.GUI.Common
 {
@@ -73,7 +72,7 @@ namespace Selledor.Baseline.GUI.Common
         /// </summary>
         public void LoadResultCollection(string aResult, int type, string target)
         {
-            LoadResultCollection(ParseResultCollection(aResult), (TypeOfRisk)type, ParseTarget(target));
+            LoadResultCollection(Serialization.DeserializeFromString<ResultCollection>(aResult), (TypeOfRisk)type, ParseTarget(target));
         }
 
         public void LoadListOfResultCollections(Dictionary<DateTime, ResultCollection> revisions, TypeOfRisk type, Guid target)
@@ -103,7 +102,7 @@ namespace Selledor.Baseline.GUI.Common
             Dictionary<DateTime, ResultCollection> revisions = new Dictionary<DateTime, ResultCollection>();
             for (int i = 0; i < datetimes.Length && i < results.Length; i++)
             {
-                revisions[Convert.ToDateTime(datetimes[i])] = ParseResultCollection((string)results[i]);
+                revisions[Convert.ToDateTime(datetimes[i])] = Serialization.DeserializeFromString<ResultCollection>((string)results[i]);
             }
             LoadListOfResultCollections(revisions, (TypeOfRisk)typeOfRisk, ParseTarget(target));
         }
@@ -137,22 +136,24 @@ namespace Selledor.Baseline.GUI.Common
                         return null;
                     if (target == Guid.Empty)
                         return time.project_duration;
-                    return FindTask(time.tasks_duration, target) ?? FindMilestone(time.milestones_duration, target)
-                        ?? FindSummary(time.summaries_duration, target);
+                    return Find(time.tasks_duration, r => r.id, r => r.result, target)
+                        ?? Find(time.milestones_duration, r => r.id, r => r.result, target)
+                        ?? Find(time.summaries_duration, r => r.id, r => r.result, target);
                 case TypeOfRisk.Cost:
                     CostRiskResult cost = collection.cost_risk_result;
                     if (cost == null)
                         return null;
                     if (target == Guid.Empty)
                         return cost.project_cost;
-                    return FindTask(cost.tasks_cost, target) ?? FindSummary(cost.summaries_cost, target);
+                    return Find(cost.tasks_cost, r => r.id, r => r.result, target)
+                        ?? Find(cost.summaries_cost, r => r.id, r => r.result, target);
                 case TypeOfRisk.Cashflow:
                     CashflowRiskResult cashflow = collection.cashflow_risk_result;
                     if (cashflow == null)
                         return null;
                     if (target == Guid.Empty)
                         return cashflow.project_cashflow;
-                    return FindSummary(cashflow.summaries_cashflow, target);
+                    return Find(cashflow.summaries_cashflow, r => r.id, r => r.result, target);
                 default:
                     return null;
             }
@@ -164,39 +165,16 @@ namespace Selledor.Baseline.GUI.Common
             return id != null && Guid.TryParse(id, out guid) && guid == target;
         }
 
-        private static RiskResult FindTask(TaskResult[] results, Guid target)
+        /// <summary>
+        /// The result of the entry whose id is the target, or null when none is.
+        /// </summary>
+        private static RiskResult Find<T>(T[] results, Func<T, string> id, Func<T, RiskResult> result, Guid target)
         {
             if (results != null)
-                foreach (TaskResult r in results)
-                    if (IsTarget(r.id, target))
-                        return r.result;
+                foreach (T r in results)
+                    if (IsTarget(id(r), target))
+                        return result(r);
             return null;
-        }
-
-        private static RiskResult FindMilestone(MilestoneResult[] results, Guid target)
-        {
-            if (results != null)
-                foreach (MilestoneResult r in results)
-                    if (IsTarget(r.id, target))
-                        return r.result;
-            return null;
-        }
-
-        private static RiskResult FindSummary(SummaryResult[] results, Guid target)
-        {
-            if (results != null)
-                foreach (SummaryResult r in results)
-                    if (IsTarget(r.id, target))
-                        return r.result;
-            return null;
-        }
-
-        private static ResultCollection ParseResultCollection(string xml)
-        {
-            using (StringReader reader = new StringReader(xml))
-            {
-                return (ResultCollection)new XmlSerializer(typeof(ResultCollection)).Deserialize(reader);
-            }
         }
 
         private static Guid ParseTarget(string target)

@@ -173,7 +173,7 @@ namespace Selledor.Baseline.Risk
             globalExternalRisks = externalRiskValuesList;
         }
 
-        void ApplyExternalRisks(IDictionary<ProjectModel.Task, ProjectDigest.TaskValue> taskDigest, Edge edge, ProjectModel.Task task, Pair<double, double> taskDist, double stepProportion)
+        void ApplyExternalRisks(IDictionary<Task, ProjectDigest.TaskValue> taskDigest, Edge edge, Task task, Pair<double, double> taskDist, double stepProportion)
         {
             RiskDistribution taskRiskDistribution = new RiskDistribution(taskDist);
             double erWorstCase = 0;
