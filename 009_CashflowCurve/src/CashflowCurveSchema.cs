@@ -369,3 +369,147 @@ public class font {
         }
     }
 }
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+public class sCurveDiagramSCurveProb {
+    
+    private linelook linelookField;
+    
+    /// <remarks/>
+    public linelook linelook {
+        get {
+            return this.linelookField;
+        }
+        set {
+            this.linelookField = value;
+        }
+    }
+}
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+public class sCurveDiagramSCurveBest {
+    
+    private linelook linelookField;
+    
+    /// <remarks/>
+    public linelook linelook {
+        get {
+            return this.linelookField;
+        }
+        set {
+            this.linelookField = value;
+        }
+    }
+}
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+public class sCurveDiagramLabels {
+    
+    private sbyte gridStyleField;
+    
+    private sbyte axisStyleField;
+    
+    private string currencyField;
+    
+    private string costAxisField;
+    
+    private string timeAxisField;
+    
+    private sCurveDiagramLabelsLabelLook labelLookField;
+    
+    /// <remarks/>
+    public sbyte gridStyle {
+        get {
+            return this.gridStyleField;
+        }
+        set {
+            this.gridStyleField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public sbyte axisStyle {
+        get {
+            return this.axisStyleField;
+        }
+        set {
+            this.axisStyleField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string currency {
+        get {
+            return this.currencyField;
+        }
+        set {
+            this.currencyField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string costAxis {
+        get {
+            return this.costAxisField;
+        }
+        set {
+            this.costAxisField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string timeAxis {
+        get {
+            return this.timeAxisField;
+        }
+        set {
+            this.timeAxisField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public sCurveDiagramLabelsLabelLook labelLook {
+        get {
+            return this.labelLookField;
+        }
+        set {
+            this.labelLookField = value;
+        }
+    }
+}
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+public class sCurveDiagramLabelsLabelLook {
+    
+    private font fontField;
+    
+    /// <remarks/>
+    public font font {
+        get {
+            return this.fontField;
+        }
+        set {
+            this.fontField = value;
+        }
+    }
+}

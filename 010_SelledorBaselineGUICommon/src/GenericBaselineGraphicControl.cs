@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using Selledor.Baseline.GUI.Common.Properties;
 
 namespace Selledor.Baseline.GUI.Common
 {
@@ -20,12 +21,45 @@ namespace Selledor.Baseline.GUI.Common
         }
 
         /// <summary>
+        /// Set while the owner has no result to show: a notice is drawn instead of the chart.
+        /// </summary>
+        public bool ShowNotAvailable { get; set; }
+
+        /// <summary>
+        /// Set while the owner's target is not in the loaded result collection.
+        /// </summary>
+        public bool ShowTargetNotFound { get; set; }
+
+        /// <summary>
         /// Draws the chart alone, without the PrePaint and PostPaint layers; printing calls it on
         /// its own Graphics.
         /// </summary>
         public void DrawControl(Graphics g)
         {
-            DrawDefinitiveControl(g);
+            if (ShowTargetNotFound)
+                DrawNotice(g, Resources.targetNotFound);
+            else if (ShowNotAvailable)
+                DrawNotice(g, Resources.notAvailable);
+            else
+                DrawDefinitiveControl(g);
+        }
+
+        /// <summary>
+        /// Drawn by a chart whose result has no spread to show.
+        /// </summary>
+        protected void DrawNoVariance(Graphics g)
+        {
+            DrawNotice(g, Resources.noVariance);
+        }
+
+        private void DrawNotice(Graphics g, string text)
+        {
+            using (StringFormat format = new StringFormat())
+            {
+                format.Alignment = StringAlignment.Center;
+                format.LineAlignment = StringAlignment.Center;
+                g.DrawString(text, Font, Brushes.Gray, ClientRectangle, format);
+            }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Selledor.Baseline.Risk.Result;
 using Selledor.Util;
@@ -46,6 +47,95 @@ namespace Selledor.Baseline.GUI.Common
         protected Dictionary<DateTime, ResultCollection> _revisionDates;
         protected List<RiskResult> _multipleResults = new List<RiskResult>();
         protected RiskResult _latestResult;
+        protected bool _isVerticallyScrollable;
+        /// <summary>
+        /// The bar that shows a result is being worked on; hidden until a host starts it.
+        /// </summary>
+        protected MarqueeControl _processControl;
+        private string _projectName = string.Empty;
+
+        public GenericBaselineResultControl()
+        {
+            _processControl = new MarqueeControl();
+            _processControl.Dock = DockStyle.Top;
+            _processControl.Visible = false;
+            Controls.Add(_processControl);
+        }
+
+        /// <summary>
+        /// The project the result belongs to; printing puts it above the chart.
+        /// </summary>
+        public string ProjectName
+        {
+            get { return _projectName; }
+            set { _projectName = value ?? string.Empty; }
+        }
+
+        public string GetProjectName()
+        {
+            return ProjectName;
+        }
+
+        public void SetProjectName(string value)
+        {
+            ProjectName = value;
+            Invalidate();
+        }
+
+        /// <summary>
+        /// Forgets every loaded result and shows the control empty.
+        /// </summary>
+        public void InitializeControl()
+        {
+            _riskResult = null;
+            _latestResult = null;
+            _revisionDates = null;
+            _multipleResults = new List<RiskResult>();
+            ShowResult(null);
+        }
+
+        public void SetControlSize(int width, int height)
+        {
+            InvokeMethods.SetControlSize(this, new Size(width, height));
+        }
+
+        /// <summary>
+        /// Draws the strip above the chart: the background and the project name.
+        /// </summary>
+        public void DrawControl(Graphics g)
+        {
+            using (Brush back = new SolidBrush(BackColor))
+                g.FillRectangle(back, 0, 0, Width, 20);
+            using (Brush text = new SolidBrush(ForeColor))
+                g.DrawString(ProjectName, Font, text, 2, 3);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            DrawControl(e.Graphics);
+        }
+
+        /// <summary>
+        /// Whether the current result holds what this chart draws.
+        /// </summary>
+        public virtual bool HasSomethingToShow()
+        {
+            return _riskResult != null;
+        }
+
+        /// <summary>
+        /// Shows or hides the chart's options for what the result holds; called before each fill.
+        /// </summary>
+        protected virtual void SetButtonVisibility(RiskResult aResult)
+        {
+        }
+
+        private void ShowResult(RiskResult aResult)
+        {
+            SetButtonVisibility(aResult);
+            FillControl();
+        }
 
         #region IResultCollectionControl
 
@@ -57,7 +147,7 @@ namespace Selledor.Baseline.GUI.Common
             _multipleResults = new List<RiskResult>();
             _riskResult = aResult;
             _latestResult = aResult;
-            FillControl();
+            ShowResult(aResult);
         }
 
         public void LoadResultCollection(ResultCollection aResult, TypeOfRisk type, Guid target)
@@ -91,7 +181,7 @@ namespace Selledor.Baseline.GUI.Common
                 _multipleResults.Add(_latestResult);
             }
             _riskResult = _latestResult;
-            FillControl();
+            ShowResult(_riskResult);
         }
 
         /// <summary>
@@ -115,7 +205,7 @@ namespace Selledor.Baseline.GUI.Common
             if (_revisionDates != null && _revisionDates.ContainsKey(date))
             {
                 _riskResult = GetRiskResultFromResultCollection(_revisionDates[date], _currentTypeOfRisk, _currentTarget);
-                FillControl();
+                ShowResult(_riskResult);
             }
         }
 
@@ -184,14 +274,20 @@ namespace Selledor.Baseline.GUI.Common
 
         /// <summary>
         /// Shows the current result; by default through FillDefinitiveControl and a repaint of the
-        /// chart surface.
+        /// chart surface, which shows a notice instead when there is nothing to draw.
         /// </summary>
         protected virtual void FillControl()
         {
-            FillDefinitiveControl();
+            bool show = _riskResult != null && HasSomethingToShow();
+            if (show)
+                FillDefinitiveControl();
             GenericBaselineGraphicControl control = GetControl();
             if (control != null)
+            {
+                control.ShowTargetNotFound = _riskResult == null && _currentTarget != Guid.Empty;
+                control.ShowNotAvailable = !show;
                 control.ForceInvalidate();
+            }
         }
 
         /// <summary>

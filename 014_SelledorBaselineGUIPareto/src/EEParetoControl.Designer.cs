@@ -153,8 +153,8 @@ namespace Selledor.Baseline.GUI.Pareto
                            if (guid1 != guid2) return guid1.CompareTo(guid2);
 
                            //Second: sort by type, risk must be before that benefit
-                           if (e1.type == EntityType.RISK && e2.type == EntityType.BENEFIT) return -1;
-                           if (e1.type == EntityType.BENEFIT && e2.type == EntityType.RISK) return 1;
+                           if (e1.type == EntityType.Task && e2.type == EntityType.Benefit) return -1;
+                           if (e1.type == EntityType.Benefit && e2.type == EntityType.Task) return 1;
 
                            //third: the result does not matter
                            return 0;
@@ -180,18 +180,18 @@ namespace Selledor.Baseline.GUI.Pareto
                     item.Guid = e.id;
                     if (e.valueSpecified) item.Value = e.value;
 
-                    if (e.type == EntityType.BENEFIT)
+                    if (e.type == EntityType.Benefit)
                     {
                         item.OptionalParetoColor = this.benefitColor;
                     }
-                    else if (e.type == EntityType.EXTERNAL_RISK)
+                    else if (e.type == EntityType.External)
                     {
                         item.OptionalParetoColor = GetExternalRiskColor(e.id);
                     }
-                    else if (e.type == EntityType.RISK)
+                    else if (e.type == EntityType.Task)
                     {
                         //Look the next one
-                        if (i + 1 < anEntityPareto.Length && anEntityPareto[i + 1].type == EntityType.BENEFIT)
+                        if (i + 1 < anEntityPareto.Length && anEntityPareto[i + 1].type == EntityType.Benefit)
                         {
                             var rawName = item.Name;
                             item.Name = GetNameOfParetoCheto(rawName);
@@ -313,7 +313,7 @@ namespace Selledor.Baseline.GUI.Pareto
 
         protected override void FillControl()
         {
-            if (this._currentTypeOfRisk == GenericBaselineResultControl.TypeOfRisk.External)
+            if (this._currentTypeOfRisk == GenericBaselineResultControl.TypeOfRisk.Cashflow)
             {
                 paretoCheto = true;
                 this.paretoChetoMenuItem.Visible = true;

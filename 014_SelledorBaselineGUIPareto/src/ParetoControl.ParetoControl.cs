@@ -351,7 +351,7 @@ namespace Selledor.Baseline.GUI.Pareto
 		{
 			// Outside ControlAlone mode the cost options and the precision button are always
 			// hidden.
-			if (_currentWorkingMode == GenericBaselineResultControl.WorkingMode.ControlAlone)
+			if (_currentWorkingMode == GenericBaselineResultControl.WorkingMode.OneResult)
 			{
 				bool hasCost = false;
 				// Cost is only looked for in the critical task and task views. Every other view
@@ -387,7 +387,7 @@ namespace Selledor.Baseline.GUI.Pareto
 
 		private void ShowOrHideStatsMenuItem()
 		{
-			if (_currentWorkingMode == GenericBaselineResultControl.WorkingMode.ControlAlone)
+			if (_currentWorkingMode == GenericBaselineResultControl.WorkingMode.OneResult)
 			{
 				// Statistics are treated as always available in ControlAlone mode.
 				bool hasStats = true;
@@ -541,12 +541,12 @@ namespace Selledor.Baseline.GUI.Pareto
 					
 					// The type checks set the bar colour. An entity of any other type keeps the
 					// item's default colour unless a project colour matches below.
-					if (item.type == EntityType.BENEFIT)
+					if (item.type == EntityType.Benefit)
 						paretoItem.OptionalParetoColor = benefitColor;
-					if (item.type == EntityType.EXTERNALRISK)
+					if (item.type == EntityType.External)
 						paretoItem.OptionalParetoColor = GetExternalRiskColor(item.id);
 
-					if (item.type ==  EntityType.TASK) 
+					if (item.type ==  EntityType.Task) 
 						paretoItem.OptionalParetoColor = taskColor;
 
 					// The project colour is checked last, so it wins over the type colour set
@@ -1229,7 +1229,7 @@ namespace Selledor.Baseline.GUI.Pareto
             else
             {
                 if (mi == this.standardDeviationToolStripMenuItem)
-                    this.pareto.BarRepresentation = ParetoBarRepresentation.StandardDeviation;
+                    this.pareto.BarRepresentation = ParetoBarRepresentation.Stddev;
                 else
                     this.pareto.BarRepresentation = ParetoBarRepresentation.Variance;
             }
@@ -1245,7 +1245,7 @@ namespace Selledor.Baseline.GUI.Pareto
 		private void standardDeviationToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			this.MenuItemParetoBarGroup_Click(sender, e);
-			this.pareto.BarRepresentation = ParetoBarRepresentation.StandardDeviation;
+			this.pareto.BarRepresentation = ParetoBarRepresentation.Stddev;
 		}
 
 

@@ -139,5 +139,23 @@ namespace Selledor.Baseline.GUI.Common.Properties {
                 return ResourceManager.GetString("mnuHelp", resourceCulture);
             }
         }
+        
+        internal static string notAvailable {
+            get {
+                return ResourceManager.GetString("notAvailable", resourceCulture);
+            }
+        }
+        
+        internal static string noVariance {
+            get {
+                return ResourceManager.GetString("noVariance", resourceCulture);
+            }
+        }
+        
+        internal static string targetNotFound {
+            get {
+                return ResourceManager.GetString("targetNotFound", resourceCulture);
+            }
+        }
     }
 }

@@ -1,15 +1,12 @@
 using System.Windows.Forms;
 using System.Drawing.Design;
 using System.Drawing;
-using Selledor.Baseline.Risk.Data;
-using Selledor.Baseline.Risk.References;
 using Selledor.Baseline.GUI.Common;
 using System.Drawing.Printing;
 using Selledor.Utils;
 using System.Security.Permissions;
-using Selledor.Baseline.GUI.Common.GenericBaselineResultControl;
+using static Selledor.Baseline.GUI.Common.GenericBaselineResultControl;
 using System.Resources;
-using Selledor.Baseline.Risk.Helper;
 using Selledor.Baseline.Configuration;
 
 namespace Selledor.Baseline.GUI.Pareto.GenericControl

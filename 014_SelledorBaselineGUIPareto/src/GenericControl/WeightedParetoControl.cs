@@ -1030,7 +1030,7 @@ namespace Selledor.Baseline.GUI.Pareto.GenericControl
 
             InitializeComponent();
             // Cost, duration and large statistics values are formatted with this custom precision.
-            costValueHandler.Precision = ValueHandlerPrecision.PrecisionCustom4;
+            costValueHandler.Precision = ValueHandlerPrecision.Custom;
         }
         #endregion
 

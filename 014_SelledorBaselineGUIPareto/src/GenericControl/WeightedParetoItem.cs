@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-using Selledor.Baseline.Risk.Data;
 
 namespace Selledor.Baseline.GUI.Pareto.GenericControl
 {

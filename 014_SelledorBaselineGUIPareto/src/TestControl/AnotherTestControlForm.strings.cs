@@ -58,10 +58,10 @@ namespace Selledor.Baseline.GUI.Pareto.TestControl
 
         private void button3_Click(object sender, EventArgs e)
         {
-            // Loads the path typed into the text box as TypeOfRisk.Risk, while the constructor and
+            // Loads the path typed into the text box as TypeOfRisk.Time, while the constructor and
             // button2 use Cashflow.
             ResultCollection tmp = Serialization.DeserializeFromFile<ResultCollection>(resultFile.Text);
-            paretoControl1.LoadResultCollection(tmp, TypeOfRisk.Risk, Guid.Empty);
+            paretoControl1.LoadResultCollection(tmp, TypeOfRisk.Time, Guid.Empty);
 
         }
 

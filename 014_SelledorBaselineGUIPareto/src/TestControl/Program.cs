@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Selledor.Utils;
 using Selledor.Baseline.Risk.Result;
-using Selledor.Baseline.GUI.Common.GenericBaselineResultControl;
+using static Selledor.Baseline.GUI.Common.GenericBaselineResultControl;
 
 namespace Selledor.Baseline.GUI.Pareto.TestControl
 {
@@ -26,7 +26,7 @@ namespace Selledor.Baseline.GUI.Pareto.TestControl
             Application.SetCompatibleTextRenderingDefault(false);
             form = new TestControlForm();
             form.XmlFileName = @"C:\Documents and Settings\tester\Escritorio\Temp\20061017-061224.5894-Result(24).xml";
-            form.TypeOfRisk = TypeOfRisk.Tolerability;
+            form.TypeOfRisk = TypeOfRisk.Time;
             form.InitPareto();
             // Every 500 ms the next sample file is loaded, which exercises repeated reloading of
             // the chart.
@@ -77,7 +77,7 @@ namespace Selledor.Baseline.GUI.Pareto.TestControl
             // single static file.
             TestControlForm form = new TestControlForm();
             form.XmlFileName = ".\\TestControl\\TestFiles\\ControlResult.xml";
-            form.TypeOfRisk = TypeOfRisk.Individual;
+            form.TypeOfRisk = TypeOfRisk.Time;
 
             // The result file text box is filled separately from XmlFileName, so both show the
             // same path.

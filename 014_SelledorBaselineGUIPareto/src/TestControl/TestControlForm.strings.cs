@@ -109,9 +109,9 @@ namespace Selledor.Baseline.GUI.Pareto.TestControl
         private void button4_Click(object sender, EventArgs e)
         {
             ResultCollection tmp = Serialization.DeserializeFromFile<ResultCollection>(resultFile.Text);
-            // Always loads as TypeOfRisk.Risk and ignores the TypeOfRisk property, unlike
+            // Always loads as TypeOfRisk.Time and ignores the TypeOfRisk property, unlike
             // InitPareto.
-            paretoControl1.LoadResultCollection(tmp, TypeOfRisk.Risk, Guid.Empty);
+            paretoControl1.LoadResultCollection(tmp, TypeOfRisk.Time, Guid.Empty);
         }
 
         protected override void Dispose(bool disposing)

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Selledor.Baseline.Risk.Data;
 using Selledor.Baseline.GUI.Pareto.GenericControl;
 using WeightedParetoControl = Selledor.Baseline.GUI.Pareto.GenericControl.WeightedParetoControl;
 using Selledor.Utils;

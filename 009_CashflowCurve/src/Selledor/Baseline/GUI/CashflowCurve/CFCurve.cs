@@ -142,11 +142,11 @@ namespace Selledor.Baseline.GUI.CashflowCurve
             curveControl.InternalRectangle = _ruler.InternalRectangle;
 
             if( _riskResult.calculation_method == CalculationMethod.MonteCarlo )
-                _ruler.TimeInputMode = Baseline.GUI.Common.GenericBaselineResultControl.TimeInputType.DailyInput;
+                _ruler.TimeInputMode = Baseline.GUI.Common.GenericBaselineResultControl.TimeInputType.Date;
             else if( _riskResult.calculation_method == CalculationMethod.WorstCase )
-                _ruler.TimeInputMode = Baseline.GUI.Common.GenericBaselineResultControl.TimeInputType.EnterPrise;
+                _ruler.TimeInputMode = Baseline.GUI.Common.GenericBaselineResultControl.TimeInputType.Duration;
 
-            _ruler.CurrentMode = Common.GenericBaselineResultControl.TypeOfRisk.Loss;
+            _ruler.CurrentMode = Common.GenericBaselineResultControl.TypeOfRisk.Cashflow;
 
             curveControl.AValueHandler = new NumericValueHandler();
             // Indicators are built from _curves and take the ruler's value handler, so this call

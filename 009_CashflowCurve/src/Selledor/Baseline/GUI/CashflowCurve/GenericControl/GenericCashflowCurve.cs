@@ -7,7 +7,6 @@ using Selledor.Baseline.GUI.Common.ValueHandlers;
 using Selledor.Baseline.GUI.Common;
 using SelleDor.Baseline.GUI.Common;
 using Selledor.Baseline.GUI.CashflowCurve.Properties;
-using Selledor.Baseline.GUI.Common.CurveComponents;
 
 namespace Selledor.Baseline.GUI.CashflowCurve.GenericControl
 {

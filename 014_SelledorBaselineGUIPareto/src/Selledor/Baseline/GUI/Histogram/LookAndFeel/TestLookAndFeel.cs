@@ -14,7 +14,7 @@ namespace Selledor.Baseline.GUI.Histogram.LookAndFeel
             Application.SetCompatibleTextRenderingDefault(false);
 
             Selledor.Baseline.GUI.Pareto.TestControl.TestControlForm testControlForm = new Pareto.TestControl.TestControlForm();
-            testControlForm.TypeOfRisk = Common.GenericBaselineResultControl.TypeOfRisk.TaskOnlyRisk;
+            testControlForm.TypeOfRisk = Common.GenericBaselineResultControl.TypeOfRisk.Time;
             testControlForm.XmlFileName = @"TestControl\DurationTimeResult.xml";
             paretoDiagram schema =  Util.Serialization.DeserializeFromFile<paretoDiagram>(@"LookAndFeel\Pareto.xml");
             testControlForm.LookAndFeel = schema;
