@@ -190,8 +190,9 @@ namespace Selledor.Baseline.GUI.Pareto
                     }
                     else if (e.type == EntityType.Task)
                     {
-                        //Look the next one
-                        if (i + 1 < anEntityPareto.Length && anEntityPareto[i + 1].type == EntityType.Benefit)
+                        //Look the next one: the benefit of the same entity
+                        if (i + 1 < anEntityPareto.Length && anEntityPareto[i + 1].type == EntityType.Benefit
+                            && GetProjectIdOfParetoCheto(anEntityPareto[i + 1].name) == GetProjectIdOfParetoCheto(e.name))
                         {
                             var rawName = item.Name;
                             item.Name = GetNameOfParetoCheto(rawName);

@@ -1,5 +1,6 @@
 // Runs a manual harness of the Selledor library the way its host would: by class and method name
-// (e.g. "TestLogListView Test1"), or shows a test form by its class name.
+// (e.g. "TestLogListView Test1"), or shows a test form by its class name, after the method that
+// fills it when one is given (e.g. "TestControlForm InitPareto").
 using System;
 using System.Linq;
 using System.Reflection;
@@ -27,7 +28,7 @@ static class Program
         if (args.Length == 2)
             type.GetMethod(args[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null)
                 .Invoke(instance, null);
-        else
+        if (instance is Form)
             Application.Run((Form)instance);
         return 0;
     }
