@@ -48,6 +48,11 @@ namespace Selledor.Baseline.GUI.CashflowCurve
 
             _lookAndFeelManager = new CashflowLookAndFeelManager( curveControl, _ruler );
 
+            // Once, here: the zero markers follow the ruler's value handler from the first load.
+            _ruler.ModeChange += new RulerComponent.ModeChangeEventHandler( _ruler_ModeChange );
+            _ruler.TimeModeChange += new RulerComponent.TimeModeChangeEventHandler( _ruler_TimeModeChange );
+            _ruler.ValueHandlerChange += new RulerComponent.ValueHandlerEventHandler( _ruler_ValueHandlerChange );
+
             curveControl.ShowNotAvailable = true;
         }
         #endregion Constructors and destructors
@@ -102,10 +107,6 @@ namespace Selledor.Baseline.GUI.CashflowCurve
             curveControl.ResetCurves( true );
             _curves.Clear();
             _zeros.Clear();
-
-            _ruler.ModeChange += new RulerComponent.ModeChangeEventHandler( _ruler_ModeChange );
-            _ruler.TimeModeChange += new RulerComponent.TimeModeChangeEventHandler( _ruler_TimeModeChange );
-            _ruler.ValueHandlerChange += new RulerComponent.ValueHandlerEventHandler( _ruler_ValueHandlerChange );
         }
 
         protected override void FillDefinitiveControl()

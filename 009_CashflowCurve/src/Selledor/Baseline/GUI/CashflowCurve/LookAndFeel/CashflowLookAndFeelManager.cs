@@ -24,6 +24,8 @@ namespace Selledor.Baseline.GUI.CashflowCurve.LookAndFeel
 		public CashflowLookAndFeelManager(Selledor.Baseline.GUI.CashflowCurve.GenericControl.GenericCashflowCurve cfControl, Selledor.Baseline.GUI.Common.RulerComponent ruler):base(cfControl)
 		{
 			_ruler = ruler;
+			// The look before any scheme is applied is what RestoreSchema puts back.
+			SaveValues();
 		}
 
 		/// <summary>
@@ -50,8 +52,7 @@ namespace Selledor.Baseline.GUI.CashflowCurve.LookAndFeel
 		}
 
 		/// <summary>
-		/// Writes back the values last captured by SaveValues; if nothing was captured, the fields
-		/// still hold their default values.
+		/// Writes back the values captured by SaveValues when the manager was made.
 		/// </summary>
 		private void LoadValues()
 		{
