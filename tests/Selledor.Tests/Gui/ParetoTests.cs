@@ -57,6 +57,7 @@ namespace Selledor.Tests.Gui
                 Assert.Equal(Tuple.Create(Array.IndexOf(entities, build), "Build"), clicked.Single());
                 Assert.Equal(Array.IndexOf(entities, build), Bars(pareto).GetSelectedRectangle());
                 Assert.Equal(Array.IndexOf(entities, build), Bars(pareto).GetItemPosition(new Guid(build.id)));
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, pareto.PrintPareto().Take(4));
             }
         }
 
