@@ -5,7 +5,7 @@ using License.Gui.Subscriptions;
 using Seekford.Infrastructure.Commanding;
 using Utilities;
 using WPF;
-using WPF.Dialog;
+using static WPF.Dialog;
 
 namespace License.Gui
 {
