@@ -6,6 +6,7 @@ using System.Linq;
 using Selledor.Baseline.DAO;
 using Selledor.Baseline.Configuration.XML.Schema;
 using Selledor.Baseline.Configuration.XML.Data;
+using Section = Selledor.Baseline.Configuration.XML.Data.Section;
 
 namespace Selledor.Baseline.Configuration
 {

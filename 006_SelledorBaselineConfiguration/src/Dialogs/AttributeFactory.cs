@@ -108,7 +108,7 @@ namespace Selledor.Baseline.Configuration.Dialogs {
 				AddControlValidatorFactory(new TextBoxLengthControlValidatorFactory());
 		}
 		public override bool CanCreateAttributeForSchemaAttribute(Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
-			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.stringType;
+			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.STRING;
 		}
 
 		public override ConfigDialogAttribute CreateAttributeForSchemaAttribute(ConfigDialogSection sectionParent, Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
@@ -141,7 +141,7 @@ namespace Selledor.Baseline.Configuration.Dialogs {
 		}
 
 		public override bool CanCreateAttributeForSchemaAttribute(Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
-			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.boolType;
+			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.BOOLEAN;
 		}
 
 		public override ConfigDialogAttribute CreateAttributeForSchemaAttribute(ConfigDialogSection sectionParent, Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
@@ -175,7 +175,7 @@ namespace Selledor.Baseline.Configuration.Dialogs {
 		}
 
 		public override bool CanCreateAttributeForSchemaAttribute(Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
-			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.enumType;
+			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.ENUM;
 		}
 
 		public override ConfigDialogAttribute CreateAttributeForSchemaAttribute(ConfigDialogSection sectionParent, Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
@@ -246,7 +246,7 @@ namespace Selledor.Baseline.Configuration.Dialogs {
 		}
 
 		public override bool CanCreateAttributeForSchemaAttribute(Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
-			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.longType;
+			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.INT;
 		}
 
 		public override ConfigDialogAttribute CreateAttributeForSchemaAttribute(ConfigDialogSection sectionParent, Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
@@ -281,7 +281,7 @@ namespace Selledor.Baseline.Configuration.Dialogs {
 		}
 
 		public override bool CanCreateAttributeForSchemaAttribute(Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {
-			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.doubleType;
+			return attribute.type == Selledor.Baseline.Configuration.XML.Schema.AttributeType.DOUBLE;
 		}
 
 		public override ConfigDialogAttribute CreateAttributeForSchemaAttribute(ConfigDialogSection sectionParent, Selledor.Baseline.Configuration.XML.Schema.Attribute attribute) {

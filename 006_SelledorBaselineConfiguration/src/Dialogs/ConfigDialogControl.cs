@@ -3,6 +3,57 @@ using System.Windows.Forms;
 
 namespace Selledor.Baseline.Configuration.Dialogs
 {
+	/// <summary>
+	/// The dialog's handle on the control that edits an item: its visibility, enabled state and
+	/// error mark, and one Change event that the typed wrappers below raise.
+	/// </summary>
+	public class ConfigDialogControl
+	{
+		private Control control;
+		private bool bError;
+
+		public ConfigDialogControl(Control control)
+		{
+			this.control = control;
+		}
+
+		public Control Control
+		{
+			get { return control; }
+		}
+
+		public bool Visible
+		{
+			get { return control.Visible; }
+			set { control.Visible = value; }
+		}
+
+		public bool Enabled
+		{
+			get { return control.Enabled; }
+			set { control.Enabled = value; }
+		}
+
+		public bool Error
+		{
+			get { return bError; }
+			set { bError = value; }
+		}
+
+		public Control.ControlCollection Controls
+		{
+			get { return control.Controls; }
+		}
+
+		public event EventHandler Change;
+
+		protected void OnChange(EventArgs e)
+		{
+			if (Change != null)
+				Change(this, e);
+		}
+	}
+
 
 	/// <summary>
 	/// Wraps any control and raises no change events of its own. Sections use it for their layout

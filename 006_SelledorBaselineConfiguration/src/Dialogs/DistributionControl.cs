@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Selledor.Utils;
-using Selledor.Baseline.Configuration.Common;
 using Selledor.Baseline.Configuration.Properties;
 
 namespace Selledor.Baseline.Configuration.Dialogs {

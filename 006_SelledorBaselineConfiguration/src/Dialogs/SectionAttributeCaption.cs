@@ -36,9 +36,7 @@ namespace Selledor.Baseline.Configuration.Dialogs
 					labelCaption.Text = string.Empty;
 					labelCaption.Width = 0;
 					break;
-				case TitlePositionEnum.Above:
-					break;
-				case TitlePositionEnum.Adjacent:
+				case TitlePositionEnum.Left:
 					break;
 			}
 			// Initialize all indicators			UpdateValueInheritanceStatus();			ArrangeIcons();

@@ -1,11 +1,13 @@
 using System;
 using System.Xml.Serialization;
+using Selledor.Util;
 
 namespace Selledor.Baseline.Configuration.XML.Data
 {
     /// <summary>
     /// One node of a context's settings tree (ConfigurationData.xsd): its id, its parent's id (null
-    /// for the root) and its context. The values tree comes with 006.
+    /// for the root), its context and the values, a tree of sections and attributes under the
+    /// schema's root name.
     /// </summary>
     [Serializable]
     [XmlType(Namespace = "http://resources.selledor.com/xml/ConfigurationData.xsd")]
@@ -18,8 +20,27 @@ namespace Selledor.Baseline.Configuration.XML.Data
 
         public DateTime timestamp;
 
+        public Section values;
+
         private Guid id;
         private Guid? parentId;
+
+        public ConfigurationData()
+        {
+        }
+
+        /// <summary>
+        /// A deep copy: the values tree is copied, so changing the copy leaves the original as is.
+        /// </summary>
+        public ConfigurationData(ConfigurationData data)
+        {
+            context = data.context;
+            version = data.version;
+            timestamp = data.timestamp;
+            id = data.id;
+            parentId = data.parentId;
+            values = data.values == null ? null : Serialization.CloneBySerialization(data.values);
+        }
 
         public Guid Id
         {

@@ -4,8 +4,8 @@ using System.Xml.Serialization;
 namespace Selledor.Baseline.Configuration.XML.Schema
 {
     /// <summary>
-    /// The settings a configuration context offers (ConfigurationSchema.xsd). Only the members its
-    /// callers in the DAO and the sources read are here so far; the section tree comes with 006.
+    /// The settings a configuration context offers (ConfigurationSchema.xsd): its context name,
+    /// its version and the root section of its tree.
     /// </summary>
     [Serializable]
     [XmlType(Namespace = "http://resources.selledor.com/xml/ConfigurationSchema.xsd")]
@@ -15,5 +15,7 @@ namespace Selledor.Baseline.Configuration.XML.Schema
         public string context;
 
         public string version;
+
+        public Section root;
     }
 }
