@@ -190,7 +190,7 @@ namespace Selledor.Baseline.Configuration
 
 		public bool IsReadOnly(string key)
 		{
-			return CurrentConfiguration.IsMandatory(key);
+			return CurrentConfiguration.IsReadOnly(key);
 		}
 
 		public void ResetToDefault(string key)
