@@ -75,8 +75,11 @@ namespace Selledor.Tests.Gui
             var wrapper = new DesktopConfigurationWrapper();
             wrapper.InitializeDefaultDesktopConfigurationFor(ConfigurationTests.SampleSchemaXml());
 
+            wrapper.SetKeysToDisable(Day);
+
             bool accepted = ShowAndDo(wrapper, dialog =>
             {
+                Assert.False(ComboFor(dialog, "Friday").Enabled);
                 NumericUpDown interval = Shown(dialog).OfType<NumericUpDown>().Single();
                 // The validator gave the box the schema's range and step.
                 Assert.Equal(10, interval.Minimum);
@@ -127,6 +130,55 @@ namespace Selledor.Tests.Gui
             Assert.Equal("Hourly", wrapper.StringValue(Mode));
             Assert.False(wrapper.wrappedConfiguration.IsLocal(Mode));
             Assert.True(wrapper.wrappedConfiguration.IsLocal(Day));
+        }
+
+        [Fact]
+        public void TheDialogRefusesAValueItsValidatorRefusesAndCommitsNothing()
+        {
+            // A second, wider validation widens the box, so 700 reaches the first one; Enabled
+            // false switches the raising mode off.
+            string schema = ConfigurationTests.SampleSchemaXml()
+                .Replace("max='600' min='10' step='10'/>", "max='600' min='10' step='10'/><validation xsi:type='NumericMinMaxValidation' decimalPlaces='0' max='1000' min='0' step='10'/>")
+                .Replace("<item xsi:type='Attribute'  name='Enabled' type='bool' default='false'>", "<item xsi:type='Attribute'  name='Enabled' type='bool' default='false'><disables><disable value='FALSE'><item>EventRaisingMode</item></disable></disables>");
+            var wrapper = new DesktopConfigurationWrapper();
+            wrapper.InitializeDefaultDesktopConfigurationFor(schema);
+            string message = null;
+
+            bool accepted = ShowAndDo(wrapper, dialog =>
+            {
+                ComboBox mode = ComboFor(dialog, "Weekly");
+                Assert.False(mode.Enabled);
+                Shown(dialog).OfType<CheckBox>().Single().Checked = true;
+                Assert.True(mode.Enabled);
+                ComboBox day = ComboFor(dialog, "Friday");
+                day.SelectedIndex = ((IList<string>)day.Tag).IndexOf("Friday");
+                Shown(dialog).OfType<NumericUpDown>().Single().Value = 700;
+
+                // OK marks the refused value, shows the refusal in a message box and keeps the
+                // dialog open.
+                var closer = new Timer { Interval = 200 };
+                closer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != dialog);
+                    if (box == null)
+                        return;
+                    closer.Stop();
+                    message = box.Text;
+                    box.Close();
+                };
+                closer.Start();
+                PressOk(dialog);
+                closer.Dispose();
+                Assert.True(dialog.Visible);
+                Assert.True(Shown(dialog).OfType<SectionAttributeCaption>().Single(c => c.AttributeTarget.Key == Interval).Error);
+                Shown(dialog).OfType<Button>().Single(b => b.Name == "cmdCancel").PerformClick();
+            });
+
+            Assert.False(accepted);
+            Assert.Equal("Baseline Configuration", message);
+            Assert.Equal(10, wrapper.LongValue(Interval));
+            Assert.Equal("Mondy", wrapper.StringValue(Day));
+            Assert.False(wrapper.BooleanValue("Baseline.Tracking.Enabled"));
         }
     }
 }
