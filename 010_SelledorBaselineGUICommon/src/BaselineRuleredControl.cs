@@ -1,3 +1,5 @@
+using Selledor.Utils.Time;
+
 namespace Selledor.Baseline.GUI.Common
 {
     /// <summary>
@@ -19,6 +21,25 @@ namespace Selledor.Baseline.GUI.Common
         protected virtual void InitializeRuler()
         {
             _ruler = new RulerComponent();
+        }
+
+        /// <summary>
+        /// The ruler labels time values against the calendar.
+        /// </summary>
+        public override void SetCalendar(WorkingCalendar aCalendar)
+        {
+            base.SetCalendar(aCalendar);
+            _ruler.WorkingCalendar = aCalendar;
+        }
+
+        public override bool UseCalendar
+        {
+            get { return base.UseCalendar; }
+            set
+            {
+                base.UseCalendar = value;
+                _ruler.UseCalendar = value;
+            }
         }
 
         /// <summary>

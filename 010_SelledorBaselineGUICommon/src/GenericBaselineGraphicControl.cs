@@ -13,6 +13,34 @@ namespace Selledor.Baseline.GUI.Common
         public event PaintEventHandler PrePaint;
         public event PaintEventHandler PostPaint;
 
+        private bool _showNotAvailable;
+        private bool _showTargetNotFound;
+        private string _notAvailableMessage;
+
+        /// <summary>
+        /// Shows NotAvailableMessage (or "Not available") in place of the chart.
+        /// </summary>
+        public bool ShowNotAvailable
+        {
+            get { return _showNotAvailable; }
+            set { _showNotAvailable = value; }
+        }
+
+        /// <summary>
+        /// Shows that the result collection has no result for the target, in place of the chart.
+        /// </summary>
+        public bool ShowTargetNotFound
+        {
+            get { return _showTargetNotFound; }
+            set { _showTargetNotFound = value; }
+        }
+
+        public string NotAvailableMessage
+        {
+            get { return _notAvailableMessage; }
+            set { _notAvailableMessage = value; }
+        }
+
         public GenericBaselineGraphicControl()
         {
             SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint |
@@ -48,9 +76,34 @@ namespace Selledor.Baseline.GUI.Common
             base.OnPaint(e);
             if (PrePaint != null)
                 PrePaint(this, e);
-            DrawControl(e.Graphics);
-            if (PostPaint != null)
-                PostPaint(this, e);
+            if (_showTargetNotFound)
+                DrawMessage(e.Graphics, "Target not found");
+            else if (_showNotAvailable)
+                DrawMessage(e.Graphics, string.IsNullOrEmpty(_notAvailableMessage) ? "Not available" : _notAvailableMessage);
+            else
+            {
+                DrawControl(e.Graphics);
+                if (PostPaint != null)
+                    PostPaint(this, e);
+            }
+        }
+
+        /// <summary>
+        /// What a chart draws when its result has no spread to show.
+        /// </summary>
+        protected void DrawNoVariance(Graphics g)
+        {
+            DrawMessage(g, "No variance");
+        }
+
+        private void DrawMessage(Graphics g, string message)
+        {
+            using (StringFormat format = new StringFormat())
+            {
+                format.Alignment = StringAlignment.Center;
+                format.LineAlignment = StringAlignment.Center;
+                g.DrawString(message, Font, Brushes.Gray, ClientRectangle, format);
+            }
         }
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
+using Selledor.Baseline.Parsers.XMLExport;
 using Selledor.Baseline.Risk.Result;
 using Selledor.Util;
+using Selledor.Utils.Time;
 
 namespace Selledor.Baseline.GUI.Common
 {
@@ -46,6 +49,140 @@ namespace Selledor.Baseline.GUI.Common
         protected Dictionary<DateTime, ResultCollection> _revisionDates;
         protected List<RiskResult> _multipleResults = new List<RiskResult>();
         protected RiskResult _latestResult;
+        protected WorkingCalendar _workingCalendar;
+        /// <summary>
+        /// The animation shown over the chart while the host is computing the result.
+        /// </summary>
+        protected MarqueeControl _processControl = new MarqueeControl();
+        private string _projectName = "";
+        private bool _useCalendar;
+
+        public GenericBaselineResultControl()
+        {
+            _processControl.Visible = false;
+            Controls.Add(_processControl);
+        }
+
+        /// <summary>
+        /// The project whose result is shown; printing puts it in the chart's legend.
+        /// </summary>
+        public string ProjectName
+        {
+            get { return _projectName; }
+            set
+            {
+                _projectName = value;
+                Invalidate();
+            }
+        }
+
+        /// <summary>
+        /// Whether time results are read against the working calendar.
+        /// </summary>
+        public virtual bool UseCalendar
+        {
+            get { return _useCalendar; }
+            set { _useCalendar = value; }
+        }
+
+        public virtual void SetCalendar(WorkingCalendar aCalendar)
+        {
+            _workingCalendar = aCalendar;
+        }
+
+        /// <summary>
+        /// A calendar of the project XML format.
+        /// </summary>
+        public void SetCalendar(Selledor.Baseline.XMLEntities.Calendar aCalendar)
+        {
+            SetCalendar(new PortfolioDeserializer(null, new IntervalBasedWorkingCalendarFactory()).Deserialize(aCalendar));
+        }
+
+        /// <summary>
+        /// The COM form: the calendar as its XML.
+        /// </summary>
+        public void SetCalendar(string aCalendar)
+        {
+            SetCalendar(Serialization.DeserializeFromString<Selledor.Baseline.XMLEntities.Calendar>(aCalendar));
+        }
+
+        /// <summary>
+        /// Covers the chart with the processing animation until FinishProcessing.
+        /// </summary>
+        public void StartProcessing()
+        {
+            _processControl.Bounds = ClientRectangle;
+            _processControl.Visible = true;
+            _processControl.BringToFront();
+            _processControl.StartAnimation();
+        }
+
+        public void FinishProcessing()
+        {
+            FinishProcessing(null);
+        }
+
+        /// <summary>
+        /// Removes the processing animation; a message, when given, is shown on the chart in
+        /// place of the result.
+        /// </summary>
+        public void FinishProcessing(string messageToShow)
+        {
+            _processControl.StopAnimation();
+            _processControl.Visible = false;
+            GenericBaselineGraphicControl control = GetControl();
+            if (control != null)
+            {
+                control.NotAvailableMessage = messageToShow;
+                control.ShowNotAvailable = !string.IsNullOrEmpty(messageToShow);
+                control.ForceInvalidate();
+            }
+        }
+
+        public void SetControlSize(int width, int height)
+        {
+            InvokeMethods.SetControlSize(this, new Size(width, height));
+        }
+
+        /// <summary>
+        /// The chart's context menu, for a host that shows it itself.
+        /// </summary>
+        public virtual ContextMenuStrip Menu
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Whether the current result has what this chart draws.
+        /// </summary>
+        public virtual bool HasSomethingToShow()
+        {
+            return _riskResult != null;
+        }
+
+        /// <summary>
+        /// Lets a chart show or hide its own buttons for a result before it is filled.
+        /// </summary>
+        protected virtual void SetButtonVisibility(RiskResult aResult)
+        {
+        }
+
+        /// <summary>
+        /// Draws the control's own background and, in the band above the chart, the project name.
+        /// </summary>
+        public void DrawControl(Graphics g)
+        {
+            using (Brush back = new SolidBrush(BackColor))
+                g.FillRectangle(back, ClientRectangle);
+            if (!string.IsNullOrEmpty(_projectName))
+                g.DrawString(_projectName, Font, Brushes.Black, 4, 4);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            DrawControl(e.Graphics);
+        }
 
         #region IResultCollectionControl
 
@@ -188,10 +325,15 @@ namespace Selledor.Baseline.GUI.Common
         /// </summary>
         protected virtual void FillControl()
         {
+            SetButtonVisibility(_riskResult);
             FillDefinitiveControl();
             GenericBaselineGraphicControl control = GetControl();
             if (control != null)
+            {
+                // A target the collection has no result for is said so on the chart.
+                control.ShowTargetNotFound = _riskResult == null && _currentTarget != Guid.Empty;
                 control.ForceInvalidate();
+            }
         }
 
         /// <summary>

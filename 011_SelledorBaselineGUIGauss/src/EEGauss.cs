@@ -4,7 +4,6 @@ using Selledor.Baseline.GUI.Common;
 using Selledor.Baseline.GUI.Common.FunctionDefinition;
 using CarlosAg.ExcelXmlWriter;
 
-using DateFormat = Selledor.Utils.Time.DateFormat;
 
 namespace Selledor.Baseline.GUI.Gauss
 {

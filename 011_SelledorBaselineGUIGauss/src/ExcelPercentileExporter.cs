@@ -8,7 +8,6 @@ using Selledor.Baseline.GUI.Common.FunctionDefinition;
 using Selledor.Baseline.GUI.Common.ValueHandlers;
 using CarlosAg.ExcelXmlWriter;
 
-using DateFormat = Selledor.Utils.Time.DateFormat;
 
 namespace Selledor.Baseline.GUI.Gauss
 {

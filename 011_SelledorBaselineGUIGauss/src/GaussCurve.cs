@@ -168,7 +168,7 @@ namespace Selledor.Baseline.GUI.Gauss
             _ruler.MaxVerticalFrequency = 0.0;
             _ruler.MinVerticalFrequency = 0.0;
             _ruler.TextFont = new System.Drawing.Font("Arial", 8f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            _ruler.TimeInputMode = TimeInputType.IntField;
+            _ruler.TimeInputMode = TimeInputType.Date;
             _ruler.VerticalIsPercentage = true;
             // The ruler stays hidden until FillDefinitiveControl finds something to show.
             _ruler.Visible = false;
@@ -284,13 +284,13 @@ namespace Selledor.Baseline.GUI.Gauss
                     // Selection needs at least one curve, because _curves[0] is read.
                     if (_curves.Count > 0)
                     {
-                        if (_riskResult.calculation_method == CalculationMethod.fixedvalue)
+                        if (_riskResult.calculation_method == CalculationMethod.Duration)
                         {
-                            _ruler.TimeInputMode = TimeInputType.TimeInterval;
+                            _ruler.TimeInputMode = TimeInputType.Duration;
                         }
                         else
                         {
-                            _ruler.TimeInputMode = TimeInputType.DoubleField;
+                            _ruler.TimeInputMode = TimeInputType.Date;
                         }
                         SelectAndIndicateCurve(_curves[0]);
                     }
@@ -303,13 +303,13 @@ namespace Selledor.Baseline.GUI.Gauss
                         FillGaussCurveControl(result, _forceBasicGauss);
                         // This runs for every result, so the input mode set by the last result in
                         // the list is the one that remains.
-                        if (result.calculation_method == CalculationMethod.fixedvalue)
+                        if (result.calculation_method == CalculationMethod.Duration)
                         {
-                            _ruler.TimeInputMode = TimeInputType.TimeInterval;
+                            _ruler.TimeInputMode = TimeInputType.Duration;
                         }
                         else
                         {
-                            _ruler.TimeInputMode = TimeInputType.DoubleField;
+                            _ruler.TimeInputMode = TimeInputType.Date;
                         }
 
                         if (_curves.Count > 0)
@@ -349,7 +349,7 @@ namespace Selledor.Baseline.GUI.Gauss
                     ind.Visible = gaussControl.HasSomethingToShow();
                 }
                 InvokeMethods.SetMenuItemVisible(_deptButton,
-                _currentTypeOfRisk == TypeOfRisk.MeasureTime || _currentTypeOfRisk == TypeOfRisk.RetestTime);
+                _currentTypeOfRisk == TypeOfRisk.Cost || _currentTypeOfRisk == TypeOfRisk.Cashflow);
 
                 int precision = 0;
 

@@ -6,6 +6,8 @@ using Selledor.Utils.Time;
 using Selledor.Baseline.XMLEntities;
 
 using Selledor.Baseline.GUI.Gauss;
+using Selledor.Baseline.Gui.Gauss.Xml;
+using Selledor.Baseline.Parsers;
 using GaussGUI = Selledor.Baseline.GUI.Gauss;
 
 using HistoGUI = Selledor.Baseline.GUI.Histogram;

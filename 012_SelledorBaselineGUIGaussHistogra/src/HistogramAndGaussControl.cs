@@ -9,6 +9,7 @@ using System.Runtime.InteropServices;
 using Selledor.Baseline.GUI.Gauss;
 using Selledor.Baseline.GUI.Histogram;
 using Selledor.Baseline.Parsers;
+using Selledor.Baseline.Gui.Gauss.Xml;
 using Selledor.Baseline.GUI.Common;
 using Selledor.Utils.Time;
 

@@ -12,6 +12,7 @@ using Selledor.Util;
 using Selledor.Baseline.GUI.Histogram.Properties;
 using Selledor.Baseline.GUI.Histogram.GenericControl;
 using Selledor.Baseline.GUI.Histogram.LookAndFeel;
+using Selledor.Baseline.Parsers;
 
 namespace Selledor.Baseline.GUI.Histogram
 {
@@ -165,7 +166,7 @@ namespace Selledor.Baseline.GUI.Histogram
 			base.InitializeRuler();
 			_ruler.DistanceBetweenGeneralBoxAndDrawing = new Padding(20);
 			_ruler.TextFont = new Font("Tahoma",6.75f,FontStyle.Regular,GraphicsUnit.Point,((Byte)(0)));
-			_ruler.TimeInputMode = Common.GenericBaselineResultControl.TimeInputType.FullDate;
+			_ruler.TimeInputMode = Common.GenericBaselineResultControl.TimeInputType.Date;
 			_ruler.VerticalIsPercentage = true;
 			_ruler.ModeChange+=new RulerComponent.ModeChangeEventHandler(_ruler_ModeChange);
 			_ruler.TimeModeChange+=new RulerComponent.TimeModeChangeEventHandler(_ruler_TimeModeChange);
@@ -285,7 +286,7 @@ namespace Selledor.Baseline.GUI.Histogram
 				// Clamped values only move the markers after this refresh.
 				InitializeIndicatorsFromRuler();
 
-				if (_riskResult.calculation_method==Selledor.Baseline.Risk.Result.CalculationMethod.max)
+				if (_riskResult.calculation_method==Selledor.Baseline.Risk.Result.CalculationMethod.Duration)
 				{
 					_ruler.TimeInputMode=Common.GenericBaselineResultControl.TimeInputType.Duration;
 				}

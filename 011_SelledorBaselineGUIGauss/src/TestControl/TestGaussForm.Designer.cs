@@ -28,7 +28,7 @@ namespace Selledor.Baseline.GUI.Gauss.TestControl
         /// </summary>
         private void InitializeComponent()
         {
-            this.gaussCurve1 = new Selledor.Baseline.GUI.Gauss.TestControl.GaussCurve();
+            this.gaussCurve1 = new Selledor.Baseline.GUI.Gauss.GaussCurve();
             this.button1 = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 

@@ -5,6 +5,7 @@ using Selledor.Baseline.Risk.Result;
 using Selledor.Baseline.GUI.Common;
 using Selledor.Utils;
 using Selledor.Utils.Time;
+using Selledor.Baseline.Gui.Gauss.Xml;
 
 namespace Selledor.Baseline.GUI.Gauss.TestControl
 {
@@ -89,7 +90,7 @@ namespace Selledor.Baseline.GUI.Gauss.TestControl
             string data = myFile.ReadToEnd();
             ResultCollection rc = Selledor.Util.Serialization.DeserializeFromString<ResultCollection>(data);
             // Uses a fixed risk type and Guid.Empty, not the form's Type and Guid.
-            gaussCurve1.LoadResultCollection(rc, GenericBaselineResultControl.TypeOfRisk.ISO17025, Guid.Empty);
+            gaussCurve1.LoadResultCollection(rc, GenericBaselineResultControl.TypeOfRisk.Time, Guid.Empty);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Selledor.Baseline.GUI.GaussHistogram.VisualTest
             // An empty Guid and a single sample file are enough for the test form to load a
             // result.
             testForm.Guid  = System.Guid.Empty;
-            testForm.Type  = GenericBaselineResultControl.TypeOfRisk.ttSNCalibration;
+            testForm.Type  = GenericBaselineResultControl.TypeOfRisk.Time;
             testForm.Filenames.Add("HistogramAndGaussResult.xml");
 
             // The test starts before the message loop runs, so loading happens before the form is

@@ -29,7 +29,7 @@ namespace Selledor.Baseline.GUI.Histogram.TestControl
         private void InitializeComponent()
         {
             this.button1 = new System.Windows.Forms.Button();
-            this.histogramControl1 = new Selledor.Baseline.GUI.Histogram.TestControl.HistogramControl();
+            this.histogramControl1 = new Selledor.Baseline.GUI.Histogram.HistogramControl();
             this.button2 = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Selledor.Baseline.GUI.Common;
 using Selledor.Baseline.Risk.Result;
 using Selledor.Utils.Time;
+using Selledor.Baseline.Parsers;
 
 namespace Selledor.Baseline.GUI.Histogram.TestControl
 {

@@ -1,0 +1,88 @@
+namespace Selledor.Baseline.GUI.Gauss.Properties {
+    /// <summary>
+    /// Strongly typed access to the strings and images in Resources.resx: the Gauss chart's menu captions and its add-indicator image.
+    /// </summary>
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        internal Resources() {
+        }
+        
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    resourceMan = new global::System.Resources.ResourceManager("Selledor.Baseline.GUI.Gauss.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+        
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        internal static System.Drawing.Bitmap AddIndicator16x16 {
+            get {
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("AddIndicator16x16", resourceCulture)));
+            }
+        }
+        
+        internal static string mnuShowApproximateGauss {
+            get {
+                return ResourceManager.GetString("mnuShowApproximateGauss", resourceCulture);
+            }
+        }
+        
+        internal static string mnuAddIndicator {
+            get {
+                return ResourceManager.GetString("mnuAddIndicator", resourceCulture);
+            }
+        }
+        
+        internal static string mnuPrecision {
+            get {
+                return ResourceManager.GetString("mnuPrecision", resourceCulture);
+            }
+        }
+        
+        internal static string mnuLow {
+            get {
+                return ResourceManager.GetString("mnuLow", resourceCulture);
+            }
+        }
+        
+        internal static string mnuMedium {
+            get {
+                return ResourceManager.GetString("mnuMedium", resourceCulture);
+            }
+        }
+        
+        internal static string mnuHigh {
+            get {
+                return ResourceManager.GetString("mnuHigh", resourceCulture);
+            }
+        }
+        
+        internal static string mnuMaximum {
+            get {
+                return ResourceManager.GetString("mnuMaximum", resourceCulture);
+            }
+        }
+        
+        internal static string mnuExportExcel {
+            get {
+                return ResourceManager.GetString("mnuExportExcel", resourceCulture);
+            }
+        }
+    }
+}
