@@ -7,7 +7,8 @@ namespace Selledor.Baseline.GUI.Common
 {
     /// <summary>
     /// Turns one function into a line path that spans the given rectangle: the function's first
-    /// X and Y map to the rectangle's left and top, the last ones to its right and bottom.
+    /// X and Y map to the rectangle's left and bottom, the last ones to its right and top, so a
+    /// function that finishes in the top right corner ends there.
     /// </summary>
     public static class FunctionDrawer
     {
@@ -38,10 +39,10 @@ namespace Selledor.Baseline.GUI.Common
                 }
                 points[i] = new PointF(
                     (float)(rect.Left + Scale(x, firstX, lastX) * rect.Width),
-                    (float)(rect.Top + Scale(y, firstY, lastY) * rect.Height));
+                    (float)(rect.Bottom - Scale(y, firstY, lastY) * rect.Height));
             }
             if (function.FinishInTopRightCorner())
-                points[steps] = new PointF(rect.Right, rect.Top + (float)Scale(lastY, firstY, lastY) * rect.Height);
+                points[steps] = new PointF(rect.Right, rect.Top);
             path.AddLines(points);
             return path;
         }

@@ -160,6 +160,8 @@ namespace Selledor.Baseline.GUI.Common
             set
             {
                 _verticalIsPercentage = value;
+                // A percentage is held as a fraction while the ruler's vertical axis is in percent.
+                _leftTriangle.Scale = value ? 100 : 1;
             }
         }
 

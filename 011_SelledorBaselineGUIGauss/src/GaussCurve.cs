@@ -1393,13 +1393,13 @@ namespace Selledor.Baseline.GUI.Gauss
 
         protected virtual void InitializeOneIndicator(Indicator ind, bool addControl)
         {
-            ind.BottomTrianglePosition = Indicator.IndicatorPosition.StuckToTheLeft;
+            ind.BottomTrianglePosition = Indicator.IndicatorPosition.InDrawing;
             if (addControl)
             {
                 ind.Control = gaussControl;
             }
             ind.HorizontallyScrollable = true;
-            ind.LeftTrianglePosition = Indicator.IndicatorPosition.StuckToTheBottom;
+            ind.LeftTrianglePosition = Indicator.IndicatorPosition.InDrawing;
             ind.Provider = this;
             ind.VerticalIsPercentage = true;
             ind.VerticallyScrollable = true;

@@ -187,10 +187,10 @@ namespace Selledor.Baseline.GUI.Histogram
 
 		protected virtual void InitializeOneIndicator(Indicator ind)
 		{
-			ind.BottomTrianglePosition=Indicator.IndicatorPosition.TopObject;
+			ind.BottomTrianglePosition=Indicator.IndicatorPosition.InDrawing;
 			ind.Control= histogram;
 			ind.HorizontallyScrollable = true;
-			ind.LeftTrianglePosition=Indicator.IndicatorPosition.TopObject;
+			ind.LeftTrianglePosition=Indicator.IndicatorPosition.InDrawing;
 			ind.InitializeProvider(this);
 			ind.VerticalIsPercentage=true;
 			ind.VerticallyScrollable=false;

@@ -28,6 +28,7 @@ namespace Selledor.Baseline.GUI.Common.Indicators
         private double _value;
         private Rectangle _globalRectangle;
         private Shape _shape = Shape.Triangle;
+        private double _scale = 1;
 
         public LittleTriangle(TypeOfTriangle type, ValueScreenConversor conversor)
         {
@@ -58,17 +59,31 @@ namespace Selledor.Baseline.GUI.Common.Indicators
         }
 
         /// <summary>
+        /// How many axis units one unit of the value is: 100 for a fraction shown on a ruler in
+        /// percent.
+        /// </summary>
+        public double Scale
+        {
+            get { return _scale; }
+            set
+            {
+                _scale = value;
+                UpdatePosition();
+            }
+        }
+
+        /// <summary>
         /// The axis range the value moves in: the conversor's first and last values of this
-        /// handle's axis.
+        /// handle's axis, in the value's unit.
         /// </summary>
         public double FirstValue
         {
-            get { return _type == TypeOfTriangle.Horizontal ? _conversor.FirstHValue : _conversor.FirstVValue; }
+            get { return (_type == TypeOfTriangle.Horizontal ? _conversor.FirstHValue : _conversor.FirstVValue) / _scale; }
         }
 
         public double LastValue
         {
-            get { return _type == TypeOfTriangle.Horizontal ? _conversor.LastHValue : _conversor.LastVValue; }
+            get { return (_type == TypeOfTriangle.Horizontal ? _conversor.LastHValue : _conversor.LastVValue) / _scale; }
         }
 
         /// <summary>
@@ -129,11 +144,11 @@ namespace Selledor.Baseline.GUI.Common.Indicators
                 return;
             if (_type == TypeOfTriangle.Horizontal)
             {
-                Location = new Point(_conversor.ValueToScreenCoordsH(_value) - Width / 2, _globalRectangle.Bottom);
+                Location = new Point(_conversor.ValueToScreenCoordsH(_value * _scale) - Width / 2, _globalRectangle.Bottom);
             }
             else
             {
-                Location = new Point(_globalRectangle.Left - Width, _conversor.ValueToScreenCoordsV(_value) - Height / 2);
+                Location = new Point(_globalRectangle.Left - Width, _conversor.ValueToScreenCoordsV(_value * _scale) - Height / 2);
             }
         }
 
