@@ -21,6 +21,7 @@ namespace Selledor.Baseline.GUI.Common
         protected virtual void InitializeRuler()
         {
             _ruler = new RulerComponent();
+            _ruler.WorkingCalendar = _workingCalendar;
         }
 
         /// <summary>

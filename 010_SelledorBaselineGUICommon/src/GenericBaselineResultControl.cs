@@ -49,7 +49,10 @@ namespace Selledor.Baseline.GUI.Common
         protected Dictionary<DateTime, ResultCollection> _revisionDates;
         protected List<RiskResult> _multipleResults = new List<RiskResult>();
         protected RiskResult _latestResult;
-        protected WorkingCalendar _workingCalendar;
+        /// <summary>
+        /// Monday to Friday until the host sets the project's calendar.
+        /// </summary>
+        protected WorkingCalendar _workingCalendar = new StandardIntervalBasedWorkingCalendarFactory().NewCalendar();
         /// <summary>
         /// The animation shown over the chart while the host is computing the result.
         /// </summary>

@@ -80,11 +80,14 @@ namespace Selledor.Baseline.GUI.Histogram.GenericControl
             }
         }
 
+        /// <summary>
+        /// Where the bars are drawn; the whole control while no host (a ruler) has set it.
+        /// </summary>
         public Rectangle InternalRectangle
         {
             get
             {
-                return _internalRectangle;
+                return _internalRectangle.IsEmpty ? ClientRectangle : _internalRectangle;
             }
             set
             {
