@@ -84,6 +84,10 @@ namespace Selledor.Tests.Gui
             Assert.Equal(new[] { "10", "50", "90", "25", "75" },
                 read.GetElementsByTagName("quantile").Cast<XmlElement>().Select(q => q.GetAttribute("percentile")));
 
+            // Printing gives the chart as a PNG image.
+            byte[] png = gauss.PrintCurve();
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
+
             // A deleted indicator leaves the chart and its list.
             gauss.ClearIndicators();
             Assert.Empty(gauss.Indicators);
