@@ -14,35 +14,20 @@ namespace Selledor.Baseline.GUI.Gauss.LookAndFeel
     internal class GaussLookAndFeelManager : GenericLookAndFeelManager<GenericGauss>
     {
         private readonly RulerComponent _ruler;
+        private readonly RulerLook _originalRulerLook;
         private readonly List<Indicator> _indicators;
 
         private Color _curveColor;
         private int _curveWidth;
-        private Color _rulerAxisColor;
-        private Color _rulerBackColor;
-        private Color _rulerGridColor;
-        private bool _rulerDrawHorizontalBackgroundLines;
-        private bool _rulerDrawVerticalBackgroundLines;
-        private Font _rulerTextFont;
 
         public GaussLookAndFeelManager(GenericGauss control, RulerComponent ruler, List<Indicator> indicators)
             : base(control)
         {
             _ruler = ruler;
             _indicators = indicators;
-            SaveValues();
-        }
-
-        private void SaveValues()
-        {
             _curveColor = _control.CurveColor;
             _curveWidth = _control.CurveWidth;
-            _rulerAxisColor = _ruler.AxisColor;
-            _rulerBackColor = _ruler.BackColor;
-            _rulerGridColor = _ruler.GridColor;
-            _rulerDrawHorizontalBackgroundLines = _ruler.DrawHorizontalBackgroundLines;
-            _rulerDrawVerticalBackgroundLines = _ruler.DrawVerticalBackgroundLines;
-            _rulerTextFont = _ruler.TextFont;
+            _originalRulerLook = new RulerLook(_ruler);
         }
 
         /// <summary>
@@ -79,12 +64,7 @@ namespace Selledor.Baseline.GUI.Gauss.LookAndFeel
         {
             _control.CurveColor = _curveColor;
             _control.CurveWidth = _curveWidth;
-            _ruler.AxisColor = _rulerAxisColor;
-            _ruler.BackColor = _rulerBackColor;
-            _ruler.GridColor = _rulerGridColor;
-            _ruler.DrawHorizontalBackgroundLines = _rulerDrawHorizontalBackgroundLines;
-            _ruler.DrawVerticalBackgroundLines = _rulerDrawVerticalBackgroundLines;
-            _ruler.TextFont = _rulerTextFont;
+            _originalRulerLook.ApplyTo(_ruler);
             _control.ForceInvalidate();
         }
 

@@ -13,16 +13,11 @@ namespace Selledor.Baseline.GUI.Histogram.LookAndFeel
     internal class HistogramLookAndFeelManager : GenericLookAndFeelManager<GenericHistogramControl>
     {
         private readonly RulerComponent _ruler;
+        private readonly RulerLook _originalRulerLook;
 
         private Color _barBorderColor;
         private Color _barFillColor1;
         private Color _barFillColor2;
-        private Color _rulerAxisColor;
-        private Color _rulerBackColor;
-        private Color _rulerGridColor;
-        private bool _rulerDrawHorizontalBackgroundLines;
-        private bool _rulerDrawVerticalBackgroundLines;
-        private Font _rulerTextFont;
 
         public HistogramLookAndFeelManager(GenericHistogramControl control, RulerComponent ruler)
             : base(control)
@@ -31,12 +26,7 @@ namespace Selledor.Baseline.GUI.Histogram.LookAndFeel
             _barBorderColor = _control.BarBorderColor;
             _barFillColor1 = _control.BarFillColor1;
             _barFillColor2 = _control.BarFillColor2;
-            _rulerAxisColor = _ruler.AxisColor;
-            _rulerBackColor = _ruler.BackColor;
-            _rulerGridColor = _ruler.GridColor;
-            _rulerDrawHorizontalBackgroundLines = _ruler.DrawHorizontalBackgroundLines;
-            _rulerDrawVerticalBackgroundLines = _ruler.DrawVerticalBackgroundLines;
-            _rulerTextFont = _ruler.TextFont;
+            _originalRulerLook = new RulerLook(_ruler);
         }
 
         /// <summary>
@@ -70,12 +60,7 @@ namespace Selledor.Baseline.GUI.Histogram.LookAndFeel
             _control.BarBorderColor = _barBorderColor;
             _control.BarFillColor1 = _barFillColor1;
             _control.BarFillColor2 = _barFillColor2;
-            _ruler.AxisColor = _rulerAxisColor;
-            _ruler.BackColor = _rulerBackColor;
-            _ruler.GridColor = _rulerGridColor;
-            _ruler.DrawHorizontalBackgroundLines = _rulerDrawHorizontalBackgroundLines;
-            _ruler.DrawVerticalBackgroundLines = _rulerDrawVerticalBackgroundLines;
-            _ruler.TextFont = _rulerTextFont;
+            _originalRulerLook.ApplyTo(_ruler);
             _control.ForceInvalidate();
         }
 
