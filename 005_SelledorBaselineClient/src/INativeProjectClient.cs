@@ -1,9 +1,7 @@
-using Selledor.Baseline.Common;
 using Selledor.Utils.Time;
 using System;
 using System.Security.Authentication;
 using System.Runtime.InteropServices;
-using Selledor.Baseline.Client.logger;
 using Selledor.Baseline.Server.Common;
 
 namespace Selledor.Baseline.Client {

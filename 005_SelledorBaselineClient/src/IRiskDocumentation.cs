@@ -1,23 +1,12 @@
-using Selledor.Baseline.Common;
 using Selledor.Baseline.Configuration;
 using Selledor.Baseline.GUI.Common;
 using Selledor.Baseline.GUI.Forms.Common;
-using Selledor.Risk.Metrics.Quantifier;
-using Selledor.Simulator.Utilities.Values;
-using Selledor.Simulator.Utilities.Values.Extensions;
-using Selledor.Simulator.Utilities.Values.Factories;
 using Selledor.Utils;
-using Selledor.Utils.Log.Log4Net;
 using System;
 using System.Windows.Forms;
 using System.Security.Authentication;
 using Selledor.Utils.Time;
 using System.Runtime.InteropServices;
-using Selledor.Baseline.Risk.Metrics.Quantifier;
-using Selledor.Simulation.Probabilities.Uncertainty;
-using Selledor.Simulation.Probabilities.Uncertainty.Normalization;
-using Selledor.Simulator.Utils;
-using Selledor.Simulator.Utils.GUI;
 
 namespace Selledor.Baseline.Client
 {

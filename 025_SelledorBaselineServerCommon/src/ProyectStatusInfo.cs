@@ -7,7 +7,7 @@ namespace Selledor.Baseline.Server.Common
     /// A project's life-cycle status and the dates it entered it; a date not yet reached is null.
     /// </summary>
     [Serializable]
-    public class ProyectStatusInfo
+    public class ProyectStatusInfo : IReadOnlyStatus
     {
         private ProjectStatus status;
         private DateTime? creationDate;

@@ -1,4 +1,5 @@
 using System;
+using System.Net.Sockets;
 
 namespace SelleDor.Utils.Remoting
 {
@@ -12,6 +13,23 @@ namespace SelleDor.Utils.Remoting
     }
 
     /// <summary>
+    /// How a client signs in to a Baseline server: with a Baseline user and password, as the
+    /// Windows user, or to an Express server, which asks for neither.
+    /// </summary>
+    public enum AuthenticationTypes
+    {
+        BaselineSecurity,
+        Integrated,
+        Express
+    }
+
+    public enum ConnectionStatus
+    {
+        Disconnected,
+        Connected
+    }
+
+    /// <summary>
     /// Where a Baseline server listens. Port and Application are empty when the URL has none.
     /// </summary>
     [Serializable]
@@ -21,6 +39,10 @@ namespace SelleDor.Utils.Remoting
         private string host = string.Empty;
         private string port = string.Empty;
         private string application = string.Empty;
+        private AuthenticationTypes authenticationType = AuthenticationTypes.BaselineSecurity;
+        private string userName = string.Empty;
+        private string password = string.Empty;
+        private ConnectionStatus connectionStatus = ConnectionStatus.Disconnected;
 
         public Protocols Protocol
         {
@@ -59,6 +81,55 @@ namespace SelleDor.Utils.Remoting
                 if (!string.IsNullOrEmpty(application))
                     url += "/" + application;
                 return url;
+            }
+        }
+
+        public AuthenticationTypes AuthenticationType
+        {
+            get { return authenticationType; }
+            set { authenticationType = value; }
+        }
+
+        public string UserName
+        {
+            get { return userName; }
+            set { userName = value; }
+        }
+
+        /// <summary>
+        /// Empty while no password is kept for the server.
+        /// </summary>
+        public string Password
+        {
+            get { return password; }
+            set { password = value; }
+        }
+
+        public ConnectionStatus ConnectionStatus
+        {
+            get { return connectionStatus; }
+        }
+
+        /// <summary>
+        /// Checks that the server answers at its host and port (80 for http when none is given)
+        /// and sets ConnectionStatus; a failure is not thrown.
+        /// </summary>
+        public void Connect()
+        {
+            int portNumber;
+            if (!int.TryParse(port, out portNumber))
+                portNumber = protocol == Protocols.http ? 80 : 0;
+            try
+            {
+                using (TcpClient client = new TcpClient())
+                {
+                    client.Connect(host, portNumber);
+                }
+                connectionStatus = ConnectionStatus.Connected;
+            }
+            catch (Exception)
+            {
+                connectionStatus = ConnectionStatus.Disconnected;
             }
         }
     }

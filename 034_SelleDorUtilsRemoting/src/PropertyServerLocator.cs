@@ -1,0 +1,53 @@
+namespace SelleDor.Utils.Remoting
+{
+    /// <summary>
+    /// A server locator whose pieces are set one by one.
+    /// </summary>
+    public class PropertyServerLocator : IServerLocator
+    {
+        private string protocol;
+        private string host;
+        private string port;
+        private string application;
+
+        public string Protocol
+        {
+            get { return protocol; }
+            set { protocol = value; }
+        }
+
+        public string Host
+        {
+            get { return host; }
+            set { host = value; }
+        }
+
+        public string Port
+        {
+            get { return port; }
+            set { port = value; }
+        }
+
+        public string Application
+        {
+            get { return application; }
+            set { application = value; }
+        }
+
+        /// <summary>
+        /// protocol://host[:port][/application].
+        /// </summary>
+        public string Url
+        {
+            get
+            {
+                string url = protocol + "://" + host;
+                if (!string.IsNullOrEmpty(port))
+                    url += ":" + port;
+                if (!string.IsNullOrEmpty(application))
+                    url += "/" + application;
+                return url;
+            }
+        }
+    }
+}
