@@ -25,6 +25,7 @@ namespace Selledor.Baseline.GUI.UserSelectionDialog
             StartPosition = FormStartPosition.CenterScreen;
             ClientSize = new Size(400, 300);
 
+            list.Name = "Users";
             list.View = View.Details;
             list.FullRowSelect = true;
             list.HideSelection = false;
