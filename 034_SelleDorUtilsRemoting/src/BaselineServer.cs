@@ -73,15 +73,17 @@ namespace SelleDor.Utils.Remoting
         /// </summary>
         public string Url
         {
-            get
-            {
-                string url = protocol + "://" + host;
-                if (!string.IsNullOrEmpty(port))
-                    url += ":" + port;
-                if (!string.IsNullOrEmpty(application))
-                    url += "/" + application;
-                return url;
-            }
+            get { return UrlOf(protocol.ToString(), host, port, application); }
+        }
+
+        internal static string UrlOf(string protocol, string host, string port, string application)
+        {
+            string url = protocol + "://" + host;
+            if (!string.IsNullOrEmpty(port))
+                url += ":" + port;
+            if (!string.IsNullOrEmpty(application))
+                url += "/" + application;
+            return url;
         }
 
         public AuthenticationTypes AuthenticationType

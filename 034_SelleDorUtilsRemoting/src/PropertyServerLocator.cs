@@ -39,15 +39,7 @@ namespace SelleDor.Utils.Remoting
         /// </summary>
         public string Url
         {
-            get
-            {
-                string url = protocol + "://" + host;
-                if (!string.IsNullOrEmpty(port))
-                    url += ":" + port;
-                if (!string.IsNullOrEmpty(application))
-                    url += "/" + application;
-                return url;
-            }
+            get { return BaselineServer.UrlOf(protocol, host, port, application); }
         }
     }
 }
