@@ -7,7 +7,6 @@ namespace Selledor.Baseline.GUI.PathManager
     using System.Windows.Forms;
     using Selledor.Utils;
     using Selledor.Baseline;
-    using Selledor.Baseline.Binding;
     using Selledor.Baseline.ProjectModel;
     using Selledor.Baseline.GUI.Common;
 

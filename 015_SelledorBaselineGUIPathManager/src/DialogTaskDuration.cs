@@ -5,7 +5,6 @@ using Selledor.Baseline.GUI.Common;
 
 using SelleDor.Components.WinForms;
 using System.Collections.Generic;
-using Selledor.Baseline.GUI.Forms.Common;
 
 using Selledor.Baseline.GUI.PathManager.Properties;
 using Selledor.Utils;

@@ -19,9 +19,9 @@ namespace Selledor.Baseline.GUI.PathManager
         private MultipleProjectTreeView treeView;
         private MultipleProjectPathManagerItemLibrary itemLibrary;
         public event EventHandler<ItemMouseEventArgs<PortfolioEntityWithRect>> PortfolioEntityMouseUp;
-        public event EventHandler<Utils.Events.ItemEventArgs<PortfolioEntity>> PortfolioEntitySelected;
+        public event EventHandler<Selledor.Utils.Events.ItemEventArgs<PortfolioEntity>> PortfolioEntitySelected;
         public event EventHandler<ItemKeyEventArgs<PortfolioEntity>> PortfolioEntityKeyDown;
-        public event EventHandler<Utils.Events.ItemEventArgs<PortfolioEntityWithRect>> PortfolioEntityDoubleClick;
+        public event EventHandler<Selledor.Utils.Events.ItemEventArgs<PortfolioEntityWithRect>> PortfolioEntityDoubleClick;
 
         public EnterprisePathManager()
         {
@@ -144,7 +144,7 @@ namespace Selledor.Baseline.GUI.PathManager
         /// <summary>
         /// Tree view events are re-raised with this control as the sender.
         /// </summary>
-        private void treeView_PortfolioEntityDoubleClick(object sender, Utils.Events.ItemEventArgs<PortfolioEntityWithRect> e)
+        private void treeView_PortfolioEntityDoubleClick(object sender, Selledor.Utils.Events.ItemEventArgs<PortfolioEntityWithRect> e)
         {
             this.OnPortfolioEntityDoubleClick(e);
         }
@@ -156,7 +156,7 @@ namespace Selledor.Baseline.GUI.PathManager
         {
             this.OnPortfolioEntityMouseUp(e);
         }
-        private void treeView_PortfolioEntitySelected(object sender, Utils.Events.ItemEventArgs<PortfolioEntity> e)
+        private void treeView_PortfolioEntitySelected(object sender, Selledor.Utils.Events.ItemEventArgs<PortfolioEntity> e)
         {
             this.OnPortfolioEntitySelected(e);
         }
@@ -165,7 +165,7 @@ namespace Selledor.Baseline.GUI.PathManager
             if (this.PortfolioEntityMouseUp != null)
                 this.PortfolioEntityMouseUp(this, e);
         }
-        protected virtual void OnPortfolioEntitySelected(Utils.Events.ItemEventArgs<PortfolioEntity> e)
+        protected virtual void OnPortfolioEntitySelected(Selledor.Utils.Events.ItemEventArgs<PortfolioEntity> e)
         {
             if (this.PortfolioEntitySelected != null)
                 this.PortfolioEntitySelected(this, e);
@@ -175,7 +175,7 @@ namespace Selledor.Baseline.GUI.PathManager
             if (this.PortfolioEntityKeyDown != null)
                 this.PortfolioEntityKeyDown(this, e);
         }
-        protected virtual void OnPortfolioEntityDoubleClick(Utils.Events.ItemEventArgs<PortfolioEntityWithRect> e)
+        protected virtual void OnPortfolioEntityDoubleClick(Selledor.Utils.Events.ItemEventArgs<PortfolioEntityWithRect> e)
         {
             if (this.PortfolioEntityDoubleClick != null)
                 this.PortfolioEntityDoubleClick(this, e);

@@ -14,6 +14,8 @@ namespace Selledor.Baseline.GUI.PathManager
         #region Variables
 
         private PortfolioSchemaController portfolioSchemaController;
+        private PortfolioSchema portfolioSchema;
+        private System.Collections.Generic.Dictionary<Guid, Project> projects = new System.Collections.Generic.Dictionary<Guid, Project>();
 
         #endregion Variables
 
@@ -26,6 +28,7 @@ namespace Selledor.Baseline.GUI.PathManager
         public EnterprisePathManagerPortfolioController(PortfolioSchema portfolioSchema)
         {
             portfolioSchemaController = new PortfolioSchemaController(portfolioSchema);
+            this.portfolioSchema = portfolioSchema;
         }
         #endregion Constructors
 
@@ -57,6 +60,24 @@ namespace Selledor.Baseline.GUI.PathManager
 
         #endregion
 
+        #region Projects
+
+        /// <summary>
+        /// The projects this controller was given through TestAddProject.
+        /// </summary>
+        public Project GetProject(Guid projectId)
+        {
+            Project project;
+            return projects.TryGetValue(projectId, out project) ? project : null;
+        }
+
+        public ProjectLink GetProjectLink(Guid projectId)
+        {
+            return portfolioSchema.Root.ProjectLinkFor(projectId);
+        }
+
+        #endregion
+
         #region Events
         public event AddProjectEventHandler AddProject;
         /// <summary>
@@ -65,12 +86,14 @@ namespace Selledor.Baseline.GUI.PathManager
         /// </summary>
         internal void TestRemoveProject(Project project)
         {
+            projects.Remove(project.Id);
             if (RemoveProject != null)
                 RemoveProject(this, new EnterprisePathManagerPortfolioControllerProjectEventArgs(null, project));
         }
 
         internal void TestAddProject(Project project)
         {
+            projects[project.Id] = project;
             if (AddProject != null)
                 AddProject(this, new EnterprisePathManagerPortfolioControllerProjectEventArgs(null, project));
         }

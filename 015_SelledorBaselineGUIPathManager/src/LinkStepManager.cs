@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Resources;
 
 using SelleDor.Components.WinForms.HierarchicalComponent;
-using Selledor.Baseline.GUI.Common.CustomControls;
-using Selledor.Baseline.GUI.Properties;
-using Selledor.Baseline.Framework;
-using Selledor.Baseline.Framework.Branch;
 using Selledor.Baseline.ProjectModel;
-using Selledor.Components.Multiselect;
 
 namespace Selledor.Baseline.GUI.PathManager
 {	

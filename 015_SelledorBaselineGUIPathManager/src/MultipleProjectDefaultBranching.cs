@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using SelleDor.Components.WinForms.HierarchicalComponent;
-using Selledor.Baseline.Framework;
 using Selledor.Baseline.ProjectModel;
-using Selledor.Baseline.Framework.Branch;
 
 namespace Selledor.Baseline.GUI.PathManager
 {

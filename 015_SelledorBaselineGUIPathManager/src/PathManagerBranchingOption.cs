@@ -70,8 +70,8 @@ namespace Selledor.Baseline.GUI.PathManager
       // Class Constructors:   
       public ConditionalBranchingOption(System.Drawing.Image imgSymbol) 
          : base(
-            PathManager.Properties.Resources.conditionalBranching_BranchingName,
-            PathManager.Properties.Resources.conditionalBranching_BranchingSymbol,
+            Properties.Resources.conditionalBranching_BranchingName,
+            Properties.Resources.conditionalBranching_BranchingSymbol,
             imgSymbol)
       {
       }

@@ -118,26 +118,26 @@ namespace Selledor.Baseline.GUI.PathManager
          // Completed and Closed share the finished colors; states not listed here keep the default
          // colors.
          colorsFinisehd.CopyTo(
-            dicColorsPerTaskState[TaskStates.Completed], 0);
+            dicColorsPerTaskState[TaskStates.Finished], 0);
          colorsFinisehd.CopyTo(
-            dicColorsPerTaskState[TaskStates.Closed], 0);
+            dicColorsPerTaskState[TaskStates.Discared], 0);
 
          colorsInProgress.CopyTo(
-            dicColorsPerTaskState[TaskStates.InProgressAsScheduled], 0);
+            dicColorsPerTaskState[TaskStates.InProgress], 0);
          colorsInProgress.CopyTo(
-            dicColorsPerTaskState[TaskStates.InProgressDelayed], 0);
+            dicColorsPerTaskState[TaskStates.UnattendedInPogress], 0);
 
          // CompletedDelayed and ClosedDelayed take the delayed colors, while InProgressDelayed
          // takes the in-progress ones.
          colorsDelayed.CopyTo(
-            dicColorsPerTaskState[TaskStates.CompletedDelayed], 0);
+            dicColorsPerTaskState[TaskStates.Delayed], 0);
          colorsDelayed.CopyTo(
-            dicColorsPerTaskState[TaskStates.ClosedDelayed], 0);
+            dicColorsPerTaskState[TaskStates.UnattendedDelayed], 0);
 
          colorsPending.CopyTo(
-            dicColorsPerTaskState[TaskStates.PendingStart], 0);
+            dicColorsPerTaskState[TaskStates.Pending], 0);
          colorsPending.CopyTo(
-            dicColorsPerTaskState[TaskStates.NotStarted], 0);
+            dicColorsPerTaskState[TaskStates.Future], 0);
 
          colorMain = colorsDefault[0];
       }

@@ -4,7 +4,6 @@ using System.Linq;
 using Selledor.Baseline.ProjectModel;
 using Selledor.Baseline.Portfolio;
 using Selledor.Baseline.Parsers;
-using Selledor.Baseline.Configuration.Common;
 using System.Drawing;
 
 namespace Selledor.Baseline.GUI.PathManager

@@ -28,7 +28,7 @@ namespace Selledor.Baseline.GUI.PathManager
 
       public static DialogResult Show(string strMsg)
       {
-         return Show(strMsg, PathManager.Properties.Resources.namePathManager, MessageBoxIcon.Information);
+         return Show(strMsg, Properties.Resources.namePathManager, MessageBoxIcon.Information);
       }
 
       public static DialogResult Show(string strMsg, string strTitle, MessageBoxIcon icon)
@@ -37,7 +37,7 @@ namespace Selledor.Baseline.GUI.PathManager
          // unchanged.
          if (strTitle == string.Empty)
          {
-            strTitle = PathManager.Properties.Resources.namePathManager;
+            strTitle = Properties.Resources.namePathManager;
          }
 
          if (bUseBaselineEEMessageBoxes)
@@ -57,7 +57,7 @@ namespace Selledor.Baseline.GUI.PathManager
       {
          if (strTitle == string.Empty)
          {
-            strTitle = PathManager.Properties.Resources.namePathManager;
+            strTitle = Properties.Resources.namePathManager;
          }
 
          if (bUseBaselineEEMessageBoxes)

@@ -452,7 +452,7 @@ namespace Selledor.Baseline.GUI.PathManager {
 			// their maximum.
 			refiter.Minimize = true;
 			refiter.MinimizeLevelZeroEntities = false;
-			refiter.LagSettings = DefaultRefiter.LagSettingsEnum.LimitMaximumLag;
+			refiter.LagSettings = DefaultRefiter.LagSettingsEnum.MaintainLag;
 			
 			refiter.RefitWbs(this.projectSchema);
 		}
@@ -789,7 +789,7 @@ namespace Selledor.Baseline.GUI.PathManager {
 			DelegateFormController<DialogNewMilestone, Milestone> formController = new DelegateFormController<DialogNewMilestone, Milestone>(
 				delegate (DialogNewMilestone form) {
 					try {
-						Milestone milestone = this.ProjectController.CreateMilestone(form.MilestoneName, this.Project.Start.NewTimePoint(form.MilestoneDate), this.Project.FindWbsEntity(form.MilestoneParentId));
+						Milestone milestone = this.ProjectController.CreateMilestone(form.MilestoneName, this.Project.Start.NewTimePoint(form.MilestoneDate), (ProjectEntity) this.Project.FindWbsEntity(form.MilestoneParentId));
 						return milestone;
 					} catch (DateOutOfProjectRange drex) {						
 						// The second argument names the dialog control that the error is attached
@@ -905,7 +905,7 @@ namespace Selledor.Baseline.GUI.PathManager {
             } else {
                 // The probable estimate is tied to the duration unless the project is executing.
                 taskDurationDialog.ProbableFixedToDurationValue = !ProjectIsExecuting;
-                if (taskDurationDialog.DoDurationDialog(formController, String.Format(Properties.Resources.nameTaskWithName, task.Name), originalDuration, task.DurationRisk.Best, task.DurationRisk.Probable, task.DurationRisk.Worst, task.DurationRiskMuted, task.StepCount(), originalStepMarkersPosition) != DialogResult.Cancel) {
+                if (taskDurationDialog.DoDurationDialog(formController, String.Format(Properties.Resources.nameTaskWithName, task.Name), originalDuration, (long) task.DurationRisk.Best, (long) task.DurationRisk.Probable, (long) task.DurationRisk.Worst, task.DurationRiskMuted, task.StepCount(), originalStepMarkersPosition) != DialogResult.Cancel) {
                     return ActionOnPathManagerItemResult.ExecutedAffecting(this.DirtItem(taskItemInfo));
                 }
             }

@@ -44,6 +44,12 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
         private bool bDragging;
         private HierarchicalNode nodeHovered;
 
+        private bool bFiltered = true;
+        private bool bAllowDropOnNodes;
+        private NodeDraggingEnum nodeDragging = NodeDraggingEnum.LayoutAllMovedIfNeeded;
+
+        public event EventHandler ZoomChanged;
+        public event EventHandler DiagramScroll;
         public new event HierarchicalKeyEventHandler KeyDown;
         public new event HierarchicalKeyEventHandler KeyUp;
 
@@ -97,7 +103,52 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
                 Point pt = aConverter.MillimitersToPixels(ptTopLeft);
                 AutoScrollPosition = new Point(Math.Max(0, pt.X), Math.Max(0, pt.Y));
                 Invalidate();
+                if (ZoomChanged != null)
+                {
+                    ZoomChanged(this, EventArgs.Empty);
+                }
             }
+        }
+
+        /// <summary>
+        /// The scroll position in diagram units; like AutoScrollPosition it is negative once
+        /// scrolled.
+        /// </summary>
+        public Point ScrollPosition
+        {
+            get { return aConverter.PixelsToMillimiters(AutoScrollPosition); }
+        }
+
+        /// <summary>
+        /// When false the filter is not applied and every node passes.
+        /// </summary>
+        public bool Filtered
+        {
+            get { return bFiltered; }
+            set
+            {
+                bFiltered = value;
+                ApplyFilter();
+                Invalidate();
+            }
+        }
+
+        /// <summary>
+        /// Whether data dragged from another control may be dropped on the nodes.
+        /// </summary>
+        public bool AllowDragpAndDropDroppingOnNodes
+        {
+            get { return bAllowDropOnNodes; }
+            set { bAllowDropOnNodes = value; }
+        }
+
+        /// <summary>
+        /// Whether nodes can be dragged with the mouse.
+        /// </summary>
+        public NodeDraggingEnum NodeDragging
+        {
+            get { return nodeDragging; }
+            set { nodeDragging = value; }
         }
 
         public bool AllowTabStopOnNodes
@@ -168,7 +219,7 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
                     decorator.Parent = this;
                     Controls.Add(decorator);
                 }
-                if (filter == null || filter.FilterNode(this, aChild))
+                if (filter == null || !bFiltered || filter.FilterNode(this, aChild))
                 {
                     filteredNodes.Add(aChild);
                 }
@@ -326,6 +377,53 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             return null;
         }
 
+        /// <summary>
+        /// Removes every node and relationship.
+        /// </summary>
+        public void RemoveAllNodes()
+        {
+            foreach (HierarchicalNode node in nodes.ToArray())
+            {
+                RemoveNode(node, false);
+            }
+            ForceLayout();
+        }
+
+        /// <summary>
+        /// Scrolls so that the node is in view.
+        /// </summary>
+        public void ScrollToNode(HierarchicalNode aNode)
+        {
+            Rectangle rc = NodeNotPaddedClientRectangleOnView(aNode);
+            if (ClientRectangle.Contains(rc))
+            {
+                return;
+            }
+            Point pt = aConverter.MillimitersToPixels(aNode.InternalLocation);
+            AutoScrollPosition = new Point(Math.Max(0, pt.X - ClientSize.Width / 2), Math.Max(0, pt.Y - ClientSize.Height / 2));
+            Invalidate();
+        }
+
+        protected override void OnScroll(ScrollEventArgs se)
+        {
+            base.OnScroll(se);
+            Invalidate();
+            if (DiagramScroll != null)
+            {
+                DiagramScroll(this, EventArgs.Empty);
+            }
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            Invalidate();
+            if (DiagramScroll != null)
+            {
+                DiagramScroll(this, EventArgs.Empty);
+            }
+        }
+
         public virtual void NodeVisibilityChanged(HierarchicalNode aNode, bool visible)
         {
             foreach (HierarchicalRelationship relationship in relationships)
@@ -341,18 +439,19 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
         public void ApplyFilter()
         {
             filteredNodes.Clear();
-            if (filter != null)
+            bool apply = filter != null && bFiltered;
+            if (apply)
             {
                 filter.FilterBegins(this);
             }
             foreach (HierarchicalNode node in nodes)
             {
-                if (filter == null || filter.FilterNode(this, node))
+                if (!apply || filter.FilterNode(this, node))
                 {
                     filteredNodes.Add(node);
                 }
             }
-            if (filter != null)
+            if (apply)
             {
                 filter.FilterEnds(this);
             }
@@ -578,7 +677,7 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             base.OnMouseMove(e);
             if (nodeDown != null && buttonDown != MouseButtons.None)
             {
-                if (!bDragging && (Math.Abs(e.X - ptDown.X) > DragThreshold || Math.Abs(e.Y - ptDown.Y) > DragThreshold))
+                if (!bDragging && nodeDragging != NodeDraggingEnum.None && (Math.Abs(e.X - ptDown.X) > DragThreshold || Math.Abs(e.Y - ptDown.Y) > DragThreshold))
                 {
                     bDragging = true;
                 }

@@ -10,7 +10,7 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
     /// Draws on a Graphics in diagram units: every coordinate given is converted to pixels by the
     /// converter, except the sizes the *SizeInPixels members take.
     /// </summary>
-    public class Canvas
+    public class Canvas : IDisposable
     {
         private Graphics graphics;
         private UnitConverter converter;
@@ -68,6 +68,28 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             {
                 graphics.FillPath(brush, p);
             }
+        }
+
+        /// <summary>
+        /// Draws the image at its own pixel size with its top-left at the location.
+        /// </summary>
+        public void DrawImageUnscaled(Image image, Point location)
+        {
+            graphics.DrawImageUnscaled(image, converter.MillimitersToPixels(location));
+        }
+
+        public void DrawFilledRectangle(Pen pen, Brush brush, Rectangle rc)
+        {
+            Rectangle rcPixels = converter.MillimitersToPixels(rc);
+            graphics.FillRectangle(brush, rcPixels);
+            graphics.DrawRectangle(pen, rcPixels);
+        }
+
+        /// <summary>
+        /// The canvas does not own the Graphics it draws on; the caller disposes that.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         public void DrawPolygon(Pen pen, Point[] points)

@@ -17,9 +17,21 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             aLookAndFeelProvider = aProvider;
         }
 
+        /// <summary>
+        /// Setting it hands every node the new node look and feel and lays the control out.
+        /// </summary>
         public IHierarchicalControlLookAndFeelProvider LookAndFeelProvider
         {
             get { return aLookAndFeelProvider; }
+            set
+            {
+                aLookAndFeelProvider = value;
+                foreach (HierarchicalNode node in nodes)
+                {
+                    OnNodeOwnerChanging(node);
+                }
+                ForceLayout();
+            }
         }
 
         /// <summary>
