@@ -1248,6 +1248,18 @@ namespace Selledor.Baseline.GUI.PathManager
         /// The dependency view must exist before CreatePortfolioTree and AddProject, because both
         /// use it. Relationships are added only when both end projects are loaded.
         /// </summary>
+        /// <summary>
+        /// Empties the item tree of every loaded project; the projects stay loaded.
+        /// </summary>
+        public void ClearItems()
+        {
+            foreach (TreeView treeView in treeViews)
+            {
+                treeView.Nodes.Clear();
+            }
+            dicItems.Clear();
+        }
+
         public void LoadFrom(PathManager pathManager, PathManagerItemLibrary itemLibrary)
         {
             this.itemLibrary = (MultipleProjectPathManagerItemLibrary) itemLibrary;

@@ -51,6 +51,15 @@ namespace Selledor.Baseline.GUI.Common.CollapsableToolbars
             }
         }
 
+        /// <summary>
+        /// The caption shown in the bar.
+        /// </summary>
+        public string Title
+        {
+            get { return Text; }
+            set { Text = value; Invalidate(); }
+        }
+
         public bool CloseBox
         {
             get { return _closeBox; }

@@ -15,6 +15,12 @@ namespace Selledor.Baseline.GUI.Common.Events
             this.item = item;
         }
 
+        public ItemMouseEventArgs(T item, MouseButtons button, int clicks, int x, int y, int delta)
+            : base(button, clicks, x, y, delta)
+        {
+            this.item = item;
+        }
+
         public T Item
         {
             get { return item; }
