@@ -380,7 +380,7 @@ namespace Selledor.Baseline.GUI.PathManager{
         /// </summary>
         /// <param name="strFilename">The input filename.</param>
         /// <returns>A ProjectSchema.</returns>
-        private ProjectSchema ParseProject(string strFilename)
+        internal ProjectSchema ParseProject(string strFilename)
         {
             XMLEntities.Schema schema = Serialization.DeserializeFromFile<XMLEntities.Schema>(strFilename);
             PortfolioDeserializer parser = new PortfolioDeserializer(new IntervalBasedWorkingCalendar(), new IntervalBasedWorkingCalendarFactory());
