@@ -705,29 +705,55 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             }
         }
 
-        protected override void OnMouseUp(MouseEventArgs e)
+        /// <summary>
+        /// A release that ends a press on a node belongs to that node, as if the node were a
+        /// control of its own: it raises the node events and not the control's MouseUp.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            const int WM_LBUTTONUP = 0x0202;
+            const int WM_RBUTTONUP = 0x0205;
+            const int WM_MBUTTONUP = 0x0208;
+            if (nodeDown != null && (m.Msg == WM_LBUTTONUP || m.Msg == WM_RBUTTONUP || m.Msg == WM_MBUTTONUP))
+            {
+                int lParam = (int)m.LParam.ToInt64();
+                MouseButtons button = m.Msg == WM_LBUTTONUP ? MouseButtons.Left : (m.Msg == WM_RBUTTONUP ? MouseButtons.Right : MouseButtons.Middle);
+                Capture = false;
+                NodeMouseUp(new MouseEventArgs(button, 1, (short)(lParam & 0xFFFF), (short)((lParam >> 16) & 0xFFFF), 0));
+                return;
+            }
+            base.WndProc(ref m);
+        }
+
+        private void NodeMouseUp(MouseEventArgs e)
         {
             HierarchicalNode node = nodeDown;
-            HierarchicalRelationship relationship = relationshipDown;
             bool dragged = bDragging;
             nodeDown = null;
             relationshipDown = null;
             bDragging = false;
             buttonDown = MouseButtons.None;
-            base.OnMouseUp(e);
-
-            if (node != null && dragged)
+            if (dragged)
             {
                 Invalidate();
                 Point ptLocation = ToDiagram(new Point(e.X - ptDownInNode.X, e.Y - ptDownInNode.Y));
                 OnNodeMoved(new NodeMovedEventArgs(node, e.Button, ptLocation, ptLocation));
             }
-            else if (node != null)
+            else
             {
                 OnNodeClick(new NodeClickEventArgs(node));
                 OnNodeMouseUp(new NodeMouseEventArgs(node, e));
             }
-            else if (relationship != null)
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            HierarchicalRelationship relationship = relationshipDown;
+            relationshipDown = null;
+            buttonDown = MouseButtons.None;
+            base.OnMouseUp(e);
+
+            if (relationship != null)
             {
                 OnRelationshipClick(new RelationshipClickEventArgs(relationship));
                 OnRelationshipMouseUp(new RelationshipMouseEventArgs(relationship, e));
