@@ -114,12 +114,13 @@ namespace Selledor.Baseline.GUI.PathManager
             ResetControl();
 
             // Disconnecting old collaborators and dependencies
-            controller.ItemsLinked   -= new EventHandler<PathManagerAssociationEventArgs>(controller_ItemsLinked);
-            controller.ItemsUnlinked -= new EventHandler<PathManagerAssociationRemoveEventArgs>(controller_ItemsUnlinked);
-            controlDiagramItemHandler.KeyDown -= new KeyEventHandler(controlDiagramItemHandler_KeyDown);
-            diagramItemHandler.HideItems         -= new EventHandler<PathManagerMultipleItemInfoEventArgs>(diagramItemHandler_HideItems);
-            diagramItemHandler.SelectedItems     -= new EventHandler<PathManagerMultipleItemInfoEventArgs>(diagramItemHandler_SelectedItems);
-            diagramItemHandler.ShowItems         -= new EventHandler<PathManagerMultipleItemInfoEventArgs>(diagramItemHandler_ShowItems);
+            this.controller.ItemsLinked   -= new EventHandler<PathManagerAssociationEventArgs>(controller_ItemsLinked);
+            this.controller.ItemsUnlinked -= new EventHandler<PathManagerAssociationRemoveEventArgs>(controller_ItemsUnlinked);
+            if (this.diagramItemHandler is System.Windows.Forms.Control)
+                ((System.Windows.Forms.Control)this.diagramItemHandler).KeyDown -= new KeyEventHandler(controlDiagramItemHandler_KeyDown);
+            this.diagramItemHandler.HideItems         -= new EventHandler<PathManagerMultipleItemInfoEventArgs>(diagramItemHandler_HideItems);
+            this.diagramItemHandler.SelectedItems     -= new EventHandler<PathManagerMultipleItemInfoEventArgs>(diagramItemHandler_SelectedItems);
+            this.diagramItemHandler.ShowItems         -= new EventHandler<PathManagerMultipleItemInfoEventArgs>(diagramItemHandler_ShowItems);
 
             // Connecting new collaborators and dependencies
             this.controller = controller;
