@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Selledor.Baseline.GUI.Common.InformationDialog;
+using Selledor.Baseline.GUI.PathManager;
+using Selledor.Baseline.GUI.PathManager.Utils;
+using Selledor.Baseline.Parsers.XMLExport;
+using Selledor.Baseline.Portfolio;
+using Selledor.Baseline.ProjectModel;
+using Selledor.Util;
+using Selledor.Utils.Time;
+using SelleDor.Components.WinForms.HierarchicalComponent;
+using Xunit;
+using XML = Selledor.Baseline.XMLEntities;
+
+namespace Selledor.Tests.Gui
+{
+    /// <summary>
+    /// The path manager's jobs on the sample project and portfolio the PathManager program ships,
+    /// driven as the user drives them: links are drawn by dragging one node onto another.
+    /// </summary>
+    public class PathManagerTests
+    {
+        private static string Sample(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PathManagerSamples", name);
+        }
+
+        private static ProjectSchema Parse(string xml)
+        {
+            return new PortfolioDeserializer(new IntervalBasedWorkingCalendar(), new IntervalBasedWorkingCalendarFactory())
+                .Deserialize(Serialization.DeserializeFromString<XML.Schema>(xml));
+        }
+
+        private static T Find<T>(Control root) where T : Control
+        {
+            foreach (Control child in root.Controls)
+            {
+                T found = child as T ?? Find<T>(child);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        private static PathViewNode Node(PathView view, string name)
+        {
+            return view.Nodes.Cast<PathViewNode>().Single(n => n.Name == name);
+        }
+
+        private static void Raise(Control control, string method, MouseEventArgs e)
+        {
+            typeof(BaseHierarchicalControl).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null)
+                .Invoke(control, new object[] { e });
+        }
+
+        /// <summary>
+        /// Presses the right button on one node, drags it onto the other and releases it there.
+        /// </summary>
+        private static void DragLink(PathView view, PathViewNode from, PathViewNode to)
+        {
+            System.Drawing.Rectangle rcFrom = view.NodeNotPaddedClientRectangleOnView(from);
+            System.Drawing.Rectangle rcTo = view.NodeNotPaddedClientRectangleOnView(to);
+            int x0 = rcFrom.X + rcFrom.Width / 2, y0 = rcFrom.Y + rcFrom.Height / 2;
+            int x1 = rcTo.X + rcTo.Width / 2, y1 = rcTo.Y + rcTo.Height / 2;
+            Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, x0, y0, 0));
+            Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Right, 0, x0 + 10, y0 + 10, 0));
+            view.Refresh();
+            Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Right, 0, x1, y1, 0));
+            view.Refresh();
+            Message up = Message.Create(view.Handle, 0x0205, IntPtr.Zero, new IntPtr((y1 << 16) | x1));
+            object[] args = { up };
+            typeof(BaseHierarchicalControl).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, args);
+        }
+
+        /// <summary>
+        /// Runs the action, answering with OK the message dialogs it opens, and returns their texts.
+        /// </summary>
+        private static List<string> AnsweringMessages(Action action)
+        {
+            typeof(PathManager).Assembly.GetType("Selledor.Baseline.GUI.PathManager.PathManagerMessageBox")
+                .GetProperty("UseBaselineEEMessageBoxes").SetValue(null, true, null);
+            List<string> messages = new List<string>();
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (InformationDialog dialog in Application.OpenForms.OfType<InformationDialog>().ToList())
+                    {
+                        messages.Add(dialog.Controls.OfType<Label>().Single().Text);
+                        dialog.DialogResult = DialogResult.OK;
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return messages;
+        }
+
+        private static Form Host(Control control)
+        {
+            Form form = new Form { Size = new System.Drawing.Size(1000, 700) };
+            control.Dock = DockStyle.Fill;
+            form.Controls.Add(control);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        private static SingleProjectPathManager Open(string xml)
+        {
+            SingleProjectPathManager manager = new SingleProjectPathManager();
+            manager.SetProjectSchemaAsString(xml);
+            manager.SetReadOnly(false);
+            return manager;
+        }
+
+        [Fact]
+        public void ALinkDrawnInTheDiagramIsInTheSavedProjectAndOpensAgain()
+        {
+            SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
+            using (Form form = Host(manager))
+            {
+                PathView view = Find<PathView>(manager);
+                Assert.Equal(new[] { "Build", "Design", "Document", "Release", "Test" }, view.Nodes.Cast<PathViewNode>().Select(n => n.Name).OrderBy(n => n));
+
+                DragLink(view, Node(view, "Test"), Node(view, "Document"));
+                Assert.NotNull(view.RelationshipFor(Node(view, "Test"), Node(view, "Document")));
+
+                string saved = manager.GetProjectSchemaAsString();
+                Project project = Parse(saved).Project;
+                Task test = (Task)project.WbsSummaryRoot.Children.Single(c => c.Name == "Test");
+                Task document = (Task)project.WbsSummaryRoot.Children.Single(c => c.Name == "Document");
+                Assert.NotNull(project.AssociationFor(test, document));
+
+                SingleProjectPathManager reopened = Open(saved);
+                form.Controls.Clear();
+                form.Controls.Add(reopened);
+                Application.DoEvents();
+                PathView reopenedView = Find<PathView>(reopened);
+                Assert.NotNull(reopenedView.RelationshipFor(Node(reopenedView, "Test"), Node(reopenedView, "Document")));
+            }
+        }
+
+        [Fact]
+        public void ALinkClosingACycleIsRefusedWithTheModelsError()
+        {
+            string xml = File.ReadAllText(Sample("sample-project.xml"));
+            SingleProjectPathManager manager = Open(xml);
+            using (Form form = Host(manager))
+            {
+                PathView view = Find<PathView>(manager);
+                List<string> messages = AnsweringMessages(() => DragLink(view, Node(view, "Test"), Node(view, "Design")));
+
+                Assert.Contains("cycle", Assert.Single(messages));
+                Assert.Null(view.RelationshipFor(Node(view, "Test"), Node(view, "Design")));
+                Project project = Parse(manager.GetProjectSchemaAsString()).Project;
+                Assert.Equal(2, project.WbsSummaryRoot.Children.OfType<Task>().Sum(t => project.SimpleAssociationsFrom(t.StepMarkers.Last()).Count));
+            }
+        }
+
+        [Fact]
+        public void ADiagramShownByPathIsSavedInTheProjectAndComesBack()
+        {
+            string xml = File.ReadAllText(Sample("sample-project.xml"));
+            SingleProjectPathManager manager = Open(xml);
+            using (Form form = Host(manager))
+            {
+                Project project = Parse(xml).Project;
+                string path = string.Join(",", new[] { "Design", "Build" }.Select(n => project.WbsSummaryRoot.Children.Single(c => c.Name == n).Id.ToString()));
+                manager.ShowPath("Critical", path);
+                Assert.Equal(2, Find<PathView>(manager).Nodes.Count);
+
+                string saved = manager.GetProjectSchemaAsString();
+                ProjectFile diagrams = Parse(saved).ProjectFileSystem.Files.Single();
+                Assert.Equal("PathManager", diagrams.Group);
+                Assert.Equal("Diagrams", diagrams.Name);
+
+                SingleProjectPathManager reopened = Open(saved);
+                form.Controls.Clear();
+                form.Controls.Add(reopened);
+                Application.DoEvents();
+                SheetTabControl tabs = Find<SheetTabControl>(reopened);
+                Assert.Equal(new[] { "Branching Diagram", "Critical" }, tabs.Tabs.Select(t => t.Text));
+                Assert.Equal(5, Find<PathView>(reopened).Nodes.Count);
+            }
+        }
+        /// <summary>
+        /// The portfolio host's controller: it makes the relationships in the portfolio schema and
+        /// records each call.
+        /// </summary>
+        private class RecordingPortfolioController : IEnterprisePathManagerPortfolioController
+        {
+            private readonly PortfolioSchemaController inner;
+            private readonly List<Project> projects;
+            public readonly List<string> Calls = new List<string>();
+
+            public RecordingPortfolioController(PortfolioSchema schema, List<Project> projects)
+            {
+                inner = new PortfolioSchemaController(schema);
+                this.projects = projects;
+            }
+
+            public PortfolioRelationship CreateProjectToProjectRelationship(ProjectLink sourceProject, ProjectLink targetProject)
+            {
+                Calls.Add("projects " + sourceProject.Name + " " + targetProject.Name);
+                return inner.CreateProjectToProjectRelationship(sourceProject, targetProject, DateTime.MinValue);
+            }
+
+            public AnchorToAnchorRelationship CreateAnchorToAnchorRelationship(ProjectLink sourceProject, ProjectLink targetProject, Selledor.Baseline.Portfolio.Anchor sourceAnchor, Selledor.Baseline.Portfolio.Anchor targetAnchor)
+            {
+                Calls.Add("anchors " + sourceProject.Name + " " + sourceAnchor.AnchorIndex + " " + targetProject.Name + " " + targetAnchor.AnchorIndex);
+                return inner.CreateAnchorToAnchorRelationship(sourceProject, targetProject, sourceAnchor, targetAnchor, DateTime.MinValue);
+            }
+
+            public void RemoveRelationship(PortfolioRelationship rel)
+            {
+                Calls.Add("remove");
+                inner.RemoveRelationship(rel);
+            }
+
+            public void ChangeRelationshipLag(PortfolioRelationship relationship, int lag)
+            {
+                Calls.Add("lag " + lag);
+                inner.ChangeRelationshipLag(relationship, lag);
+            }
+
+            public Project GetProject(Guid projectId)
+            {
+                return projects.Single(p => p.Id == projectId);
+            }
+
+            public ProjectLink GetProjectLink(Guid projectId)
+            {
+                return inner.GetProjectLink(projectId);
+            }
+
+            public event AddProjectEventHandler AddProject;
+            public event RemoveProjectEventHandler RemoveProject;
+            public event AddEnterpriseRelationshipEventHandler AddEnterpriseRelationship;
+            public event RemoveEnterpriseRelationshipEventHandler RemoveEnterpriseRelationship;
+            public event ChangeProjectPropertiesEventHandler ChangeProjectProperties;
+            public event PortfolioSchemaChangeEventHandler PortfolioSchemaChange;
+            public event ProjectSchemaChangeEventHandler ProjectSchemaChange;
+            public event PortfolioAndProjectsInternalChangesEventHandler PortfolioAndProjectsInternalChanges;
+        }
+
+        private static void Check(Control root, string item)
+        {
+            foreach (TreeView tree in FindAll<TreeView>(root))
+            {
+                foreach (TreeNode node in All(tree.Nodes).Where(n => n.Text == item))
+                {
+                    node.Checked = true;
+                }
+            }
+            Application.DoEvents();
+        }
+
+        private static IEnumerable<T> FindAll<T>(Control root) where T : Control
+        {
+            foreach (Control child in root.Controls)
+            {
+                if (child is T)
+                {
+                    yield return (T)child;
+                }
+                foreach (T found in FindAll<T>(child))
+                {
+                    yield return found;
+                }
+            }
+        }
+
+        private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                yield return node;
+                foreach (TreeNode child in All(node.Nodes))
+                {
+                    yield return child;
+                }
+            }
+        }
+
+        [Fact]
+        public void LinksBetweenTwoProjectsOfThePortfolioReachThePortfolioController()
+        {
+            PortfolioSchema schema = Serialization.DeserializeFromString<PortfolioSchema>(File.ReadAllText(Sample("portfolio/portfolio.xml")));
+            List<Project> projects = new[] { "alpha.xml", "beta.xml" }.Select(f => Parse(File.ReadAllText(Sample("portfolio/" + f))).Project).ToList();
+            RecordingPortfolioController portfolioController = new RecordingPortfolioController(schema, projects);
+            EnterprisePathManager manager = new EnterprisePathManager();
+            using (Form form = Host(manager))
+            {
+                manager.LoadPortfolio(portfolioController, schema, projects);
+                Application.DoEvents();
+                Check(manager, "Deliver");
+                Check(manager, "Receive");
+                Check(manager, "Develop");
+                PathView view = Find<PathView>(manager);
+
+                DragLink(view, Node(view, "Deliver"), Node(view, "Receive"));
+                List<string> refused = AnsweringMessages(() => DragLink(view, Node(view, "Develop"), Node(view, "Deliver")));
+
+                Assert.Equal(new[] { "anchors Alpha 1 Beta 0" }, portfolioController.Calls);
+                AnchorToAnchorRelationship link = (AnchorToAnchorRelationship)schema.Relationships.Single();
+                Assert.Equal(((PathManagerItemInfo)Node(view, "Deliver").Tag).PathManagerItem.Guid, link.SourceAnchor.EntityId);
+                Assert.NotNull(view.RelationshipFor(Node(view, "Deliver"), Node(view, "Receive")));
+                Assert.Null(view.RelationshipFor(Node(view, "Develop"), Node(view, "Deliver")));
+                Assert.Contains("projects", Assert.Single(refused));
+
+                Dependencies dependencies = Find<Dependencies>(manager);
+                typeof(Dependencies).GetMethod("TryAddDependency", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(dependencies, new object[] { dependencies.DependencyNodes[0], dependencies.DependencyNodes[1] });
+                Assert.Equal("projects Alpha Beta", portfolioController.Calls.Last());
+                Assert.NotNull(dependencies.DependencyFor(dependencies.DependencyNodes[0], dependencies.DependencyNodes[1]));
+            }
+        }
+    }
+}
