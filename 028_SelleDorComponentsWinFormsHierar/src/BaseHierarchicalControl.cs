@@ -3,6 +3,7 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
     using System;
     using System.Collections.Generic;
     using System.Drawing;
+    using System.Linq;
     using System.Windows.Forms;
     using Selledor.Utils.Graph;
 
@@ -251,7 +252,8 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
         }
 
         /// <summary>
-        /// Removes the node and every relationship touching it.
+        /// Takes the node out of this control with the relationships touching it, and its children
+        /// that no other parent keeps here; the nodes keep their parents and children.
         /// </summary>
         public virtual void RemoveNode(HierarchicalNode aNode, bool reLayout)
         {
@@ -263,7 +265,7 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             {
                 if (relationship.Source == aNode || relationship.Target == aNode)
                 {
-                    RemoveRelationship(relationship);
+                    DropRelationship(relationship);
                 }
             }
             foreach (HierarchicalNodeDecorator decorator in aNode.Decorators)
@@ -281,6 +283,13 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
                 glass.Dispose();
             }
             aNode.Owner = null;
+            foreach (HierarchicalNode child in aNode.Children)
+            {
+                if (!child.Parents.Any(p => p != aNode && nodes.Contains(p)))
+                {
+                    RemoveNode(child, false);
+                }
+            }
             if (reLayout)
             {
                 ForceLayout();
@@ -301,11 +310,10 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             relationships.Add(CreateHierarchicalRelationship(aParent, aChild));
         }
 
-        protected virtual void RemoveRelationship(HierarchicalRelationship aRelationship)
+        private void DropRelationship(HierarchicalRelationship aRelationship)
         {
             relationships.Remove(aRelationship);
             hierarchyGraph.RemoveEdgeBetween(aRelationship.Source, aRelationship.Target);
-            aRelationship.Source.Unlink(aRelationship.Target);
             aRelationship.Dispose();
         }
 
@@ -327,7 +335,8 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             HierarchicalRelationship relationship = RelationshipFor(aSource, aTarget);
             if (relationship != null)
             {
-                RemoveRelationship(relationship);
+                DropRelationship(relationship);
+                aSource.Unlink(aTarget);
             }
         }
 
