@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Selledor.Baseline.GUI.Common.Properties;
 
 namespace Selledor.Baseline.GUI.Common
 {
@@ -14,6 +13,34 @@ namespace Selledor.Baseline.GUI.Common
         public event PaintEventHandler PrePaint;
         public event PaintEventHandler PostPaint;
 
+        private bool _showNotAvailable;
+        private bool _showTargetNotFound;
+        private string _notAvailableMessage;
+
+        /// <summary>
+        /// Shows NotAvailableMessage (or "Not available") in place of the chart.
+        /// </summary>
+        public bool ShowNotAvailable
+        {
+            get { return _showNotAvailable; }
+            set { _showNotAvailable = value; }
+        }
+
+        /// <summary>
+        /// Shows that the result collection has no result for the target, in place of the chart.
+        /// </summary>
+        public bool ShowTargetNotFound
+        {
+            get { return _showTargetNotFound; }
+            set { _showTargetNotFound = value; }
+        }
+
+        public string NotAvailableMessage
+        {
+            get { return _notAvailableMessage; }
+            set { _notAvailableMessage = value; }
+        }
+
         public GenericBaselineGraphicControl()
         {
             SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint |
@@ -21,45 +48,17 @@ namespace Selledor.Baseline.GUI.Common
         }
 
         /// <summary>
-        /// Set while the owner has no result to show: a notice is drawn instead of the chart.
-        /// </summary>
-        public bool ShowNotAvailable { get; set; }
-
-        /// <summary>
-        /// Set while the owner's target is not in the loaded result collection.
-        /// </summary>
-        public bool ShowTargetNotFound { get; set; }
-
-        /// <summary>
         /// Draws the chart alone, without the PrePaint and PostPaint layers; printing calls it on
-        /// its own Graphics.
+        /// its own Graphics. While a message is up, the message is drawn instead.
         /// </summary>
         public void DrawControl(Graphics g)
         {
-            if (ShowTargetNotFound)
-                DrawNotice(g, Resources.targetNotFound);
-            else if (ShowNotAvailable)
-                DrawNotice(g, Resources.notAvailable);
+            if (_showTargetNotFound)
+                DrawMessage(g, "Target not found");
+            else if (_showNotAvailable)
+                DrawMessage(g, string.IsNullOrEmpty(_notAvailableMessage) ? "Not available" : _notAvailableMessage);
             else
                 DrawDefinitiveControl(g);
-        }
-
-        /// <summary>
-        /// Drawn by a chart whose result has no spread to show.
-        /// </summary>
-        protected void DrawNoVariance(Graphics g)
-        {
-            DrawNotice(g, Resources.noVariance);
-        }
-
-        private void DrawNotice(Graphics g, string text)
-        {
-            using (StringFormat format = new StringFormat())
-            {
-                format.Alignment = StringAlignment.Center;
-                format.LineAlignment = StringAlignment.Center;
-                g.DrawString(text, Font, Brushes.Gray, ClientRectangle, format);
-            }
         }
 
         /// <summary>
@@ -83,8 +82,26 @@ namespace Selledor.Baseline.GUI.Common
             if (PrePaint != null)
                 PrePaint(this, e);
             DrawControl(e.Graphics);
-            if (PostPaint != null)
+            if (!_showTargetNotFound && !_showNotAvailable && PostPaint != null)
                 PostPaint(this, e);
+        }
+
+        /// <summary>
+        /// What a chart draws when its result has no spread to show.
+        /// </summary>
+        protected void DrawNoVariance(Graphics g)
+        {
+            DrawMessage(g, "No variance");
+        }
+
+        private void DrawMessage(Graphics g, string message)
+        {
+            using (StringFormat format = new StringFormat())
+            {
+                format.Alignment = StringAlignment.Center;
+                format.LineAlignment = StringAlignment.Center;
+                g.DrawString(message, Font, Brushes.Gray, ClientRectangle, format);
+            }
         }
     }
 }

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Selledor.Baseline.Parsers.XMLExport;
 using Selledor.Baseline.Risk.Result;
 using Selledor.Util;
+using Selledor.Utils.Time;
 
 namespace Selledor.Baseline.GUI.Common
 {
@@ -49,26 +51,33 @@ namespace Selledor.Baseline.GUI.Common
         protected RiskResult _latestResult;
         protected bool _isVerticallyScrollable;
         /// <summary>
-        /// The bar that shows a result is being worked on; hidden until a host starts it.
+        /// Monday to Friday until the host sets the project's calendar.
         /// </summary>
-        protected MarqueeControl _processControl;
-        private string _projectName = string.Empty;
+        protected WorkingCalendar _workingCalendar = new StandardIntervalBasedWorkingCalendarFactory().NewCalendar();
+        /// <summary>
+        /// The animation shown over the chart while the host is computing the result.
+        /// </summary>
+        protected MarqueeControl _processControl = new MarqueeControl();
+        private string _projectName = "";
+        private bool _useCalendar;
 
         public GenericBaselineResultControl()
         {
-            _processControl = new MarqueeControl();
-            _processControl.Dock = DockStyle.Top;
             _processControl.Visible = false;
             Controls.Add(_processControl);
         }
 
         /// <summary>
-        /// The project the result belongs to; printing puts it above the chart.
+        /// The project whose result is shown; printing puts it in the chart's legend.
         /// </summary>
         public string ProjectName
         {
             get { return _projectName; }
-            set { _projectName = value ?? string.Empty; }
+            set
+            {
+                _projectName = value;
+                Invalidate();
+            }
         }
 
         public string GetProjectName()
@@ -79,7 +88,6 @@ namespace Selledor.Baseline.GUI.Common
         public void SetProjectName(string value)
         {
             ProjectName = value;
-            Invalidate();
         }
 
         /// <summary>
@@ -94,30 +102,84 @@ namespace Selledor.Baseline.GUI.Common
             ShowResult(null);
         }
 
+        /// <summary>
+        /// Whether time results are read against the working calendar.
+        /// </summary>
+        public virtual bool UseCalendar
+        {
+            get { return _useCalendar; }
+            set { _useCalendar = value; }
+        }
+
+        public virtual void SetCalendar(WorkingCalendar aCalendar)
+        {
+            _workingCalendar = aCalendar;
+        }
+
+        /// <summary>
+        /// A calendar of the project XML format.
+        /// </summary>
+        public void SetCalendar(Selledor.Baseline.XMLEntities.Calendar aCalendar)
+        {
+            SetCalendar(new PortfolioDeserializer(null, new IntervalBasedWorkingCalendarFactory()).Deserialize(aCalendar));
+        }
+
+        /// <summary>
+        /// The COM form: the calendar as its XML.
+        /// </summary>
+        public void SetCalendar(string aCalendar)
+        {
+            SetCalendar(Serialization.DeserializeFromString<Selledor.Baseline.XMLEntities.Calendar>(aCalendar));
+        }
+
+        /// <summary>
+        /// Covers the chart with the processing animation until FinishProcessing.
+        /// </summary>
+        public void StartProcessing()
+        {
+            _processControl.Bounds = ClientRectangle;
+            _processControl.Visible = true;
+            _processControl.BringToFront();
+            _processControl.StartAnimation();
+        }
+
+        public void FinishProcessing()
+        {
+            FinishProcessing(null);
+        }
+
+        /// <summary>
+        /// Removes the processing animation; a message, when given, is shown on the chart in
+        /// place of the result.
+        /// </summary>
+        public void FinishProcessing(string messageToShow)
+        {
+            _processControl.StopAnimation();
+            _processControl.Visible = false;
+            GenericBaselineGraphicControl control = GetControl();
+            if (control != null)
+            {
+                control.NotAvailableMessage = messageToShow;
+                control.ShowNotAvailable = !string.IsNullOrEmpty(messageToShow);
+                control.ForceInvalidate();
+            }
+        }
+
         public void SetControlSize(int width, int height)
         {
             InvokeMethods.SetControlSize(this, new Size(width, height));
         }
 
         /// <summary>
-        /// Draws the strip above the chart: the background and the project name.
+        /// The chart's context menu, for a host that shows it itself.
         /// </summary>
-        public void DrawControl(Graphics g)
+        public virtual ContextMenuStrip Menu
         {
-            using (Brush back = new SolidBrush(BackColor))
-                g.FillRectangle(back, 0, 0, Width, 20);
-            using (Brush text = new SolidBrush(ForeColor))
-                g.DrawString(ProjectName, Font, text, 2, 3);
-        }
-
-        protected override void OnPaint(PaintEventArgs e)
-        {
-            base.OnPaint(e);
-            DrawControl(e.Graphics);
+            get { return null; }
         }
 
         /// <summary>
-        /// Whether the current result holds what this chart draws.
+        /// Whether the current result has what this chart draws.
         /// </summary>
         public virtual bool HasSomethingToShow()
         {
@@ -125,16 +187,37 @@ namespace Selledor.Baseline.GUI.Common
         }
 
         /// <summary>
-        /// Shows or hides the chart's options for what the result holds; called before each fill.
+        /// Lets a chart show or hide its own buttons for a result before it is filled.
         /// </summary>
         protected virtual void SetButtonVisibility(RiskResult aResult)
         {
         }
 
+        /// <summary>
+        /// Every load ends here: the chart's buttons for the result, then the fill, which a chart
+        /// may override whole.
+        /// </summary>
         private void ShowResult(RiskResult aResult)
         {
             SetButtonVisibility(aResult);
             FillControl();
+        }
+
+        /// <summary>
+        /// Draws the control's own background and, in the band above the chart, the project name.
+        /// </summary>
+        public void DrawControl(Graphics g)
+        {
+            using (Brush back = new SolidBrush(BackColor))
+                g.FillRectangle(back, ClientRectangle);
+            if (!string.IsNullOrEmpty(_projectName))
+                g.DrawString(_projectName, Font, Brushes.Black, 4, 4);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            DrawControl(e.Graphics);
         }
 
         #region IResultCollectionControl
@@ -274,16 +357,17 @@ namespace Selledor.Baseline.GUI.Common
 
         /// <summary>
         /// Shows the current result; by default through FillDefinitiveControl and a repaint of the
-        /// chart surface, which shows a notice instead when there is nothing to draw.
+        /// chart surface, which says "not available" instead while there is nothing to show.
         /// </summary>
         protected virtual void FillControl()
         {
-            bool show = _riskResult != null && HasSomethingToShow();
+            bool show = HasSomethingToShow();
             if (show)
                 FillDefinitiveControl();
             GenericBaselineGraphicControl control = GetControl();
             if (control != null)
             {
+                // A target the collection has no result for is said so on the chart.
                 control.ShowTargetNotFound = _riskResult == null && _currentTarget != Guid.Empty;
                 control.ShowNotAvailable = !show;
                 control.ForceInvalidate();
