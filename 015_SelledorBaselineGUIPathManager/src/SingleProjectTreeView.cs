@@ -390,7 +390,7 @@ namespace Selledor.Baseline.GUI.PathManager
         {
             // The node is removed only if the controller reports the milestone deleted.
             if (Controller.DoDeleteMilestone(ItemInfoFor(treeViewPopUpMenuNodeSelected)))
-                treeView.Nodes.Remove(treeViewPopUpMenuNodeSelected);
+                treeViewPopUpMenuNodeSelected.Remove();
         }
 
         private void toolStripMenuItem_AddMilestone_Click(object sender, EventArgs e)

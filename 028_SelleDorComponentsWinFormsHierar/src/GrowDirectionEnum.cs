@@ -12,6 +12,8 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
         Left = 2,
         Up = 4,
         Center = 8,
-        DownRight = 16,
+        // Anchored at the top right corner, as the minimap in the path view's corner: it grows
+        // down, and to the left of its right edge.
+        DownRight = Left | 16,
     }
 }

@@ -93,6 +93,18 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
             }
         }
 
+        /// <summary>
+        /// Growing moves the panel before it resizes it; a leave reported while the pointer is
+        /// still over the grown minimap is not a leave.
+        /// </summary>
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            if (!ClientRectangle.Contains(PointToClient(Cursor.Position)))
+            {
+                base.OnMouseLeave(e);
+            }
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);

@@ -190,6 +190,42 @@ namespace Selledor.Tests.Gui
                 Assert.Equal(5, Find<PathView>(reopened).Nodes.Count);
             }
         }
+        [Fact]
+        public void TheMinimapOpensInsideTheDiagramsCornerAndStaysOpenUnderThePointer()
+        {
+            SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
+            using (Form form = Host(manager))
+            {
+                Minimap minimap = Find<Minimap>(manager);
+                System.Drawing.Rectangle inactive = minimap.Bounds;
+                minimap.Active = true;
+                Assert.True(minimap.Width > inactive.Width);
+                Assert.True(minimap.Parent.ClientRectangle.Contains(minimap.Bounds));
+
+                Cursor.Position = minimap.PointToScreen(new System.Drawing.Point(minimap.Width / 2, minimap.Height / 2));
+                typeof(Control).GetMethod("OnMouseLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(minimap, new object[] { EventArgs.Empty });
+                Assert.True(minimap.Active);
+            }
+        }
+
+        [Fact]
+        public void AMilestoneDeletedFromTheTreeMenuLeavesTheTreeAndTheProject()
+        {
+            SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
+            using (Form form = Host(manager))
+            {
+                SingleProjectTreeView treeView = Find<SingleProjectTreeView>(manager);
+                TreeView tree = Find<TreeView>(treeView);
+                TreeNode release = All(tree.Nodes).Single(n => n.Text == "Release");
+                typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(release, MouseButtons.Right, 1, release.Bounds.X, release.Bounds.Y) });
+                ((ToolStripMenuItem)typeof(SingleProjectTreeView).GetField("toolStripMenuItem_deleteMilestone", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(treeView)).PerformClick();
+
+                Assert.DoesNotContain(All(tree.Nodes), n => n.Text == "Release");
+                Assert.Empty(Parse(manager.GetProjectSchemaAsString()).Project.Milestones);
+            }
+        }
+
         /// <summary>
         /// The portfolio host's controller: it makes the relationships in the portfolio schema and
         /// records each call.
