@@ -191,11 +191,14 @@ namespace Selledor.Tests.Gui
             }
         }
         [Fact]
-        public void TheMinimapOpensInsideTheDiagramsCornerAndStaysOpenUnderThePointer()
+        public void TheProgramsMinimapOpensInsideTheDiagramsCornerAndStaysOpenUnderThePointer()
         {
-            SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
-            using (Form form = Host(manager))
+            using (Form form = new Form1())
             {
+                form.Show();
+                SingleProjectPathManager manager = Find<SingleProjectPathManager>(form);
+                manager.SetProjectSchemaAsString(File.ReadAllText(Sample("sample-project.xml")));
+                Application.DoEvents();
                 Minimap minimap = Find<Minimap>(manager);
                 System.Drawing.Rectangle inactive = minimap.Bounds;
                 minimap.Active = true;
