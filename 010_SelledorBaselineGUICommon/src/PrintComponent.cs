@@ -82,9 +82,12 @@ namespace Selledor.Baseline.GUI.Common
             }
         }
 
+        /// <summary>
+        /// Refreshes the menu texts; the chart has already set the language (LanguageManager)
+        /// before it calls this, as it does for its indicators.
+        /// </summary>
         public void SetLanguage(LanguageManager.Languages lang)
         {
-            LanguageManager.SetLanguage(lang);
             UpdateStrings();
         }
 
