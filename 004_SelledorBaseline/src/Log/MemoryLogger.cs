@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace Selledor.Baseline.Log
@@ -33,36 +32,26 @@ namespace Selledor.Baseline.Log
   }
 
   /// <summary>
-  /// Keeps every entry in memory, in the order logged, and one list for each level.
+  /// Keeps every entry in memory, in the order logged; the lists of one level are taken from it.
   /// </summary>
   public class MemoryLogger : LoggerBase
   {
     private readonly object synchro = new object();
     private readonly List<LogEntry> entries = new List<LogEntry>();
-    private readonly Dictionary<LogLevel, List<LogEntry>> byLevel = new Dictionary<LogLevel, List<LogEntry>>();
-
-    public MemoryLogger()
-    {
-      foreach (LogLevel level in Enum.GetValues(typeof(LogLevel)))
-      {
-        byLevel[level] = new List<LogEntry>();
-      }
-    }
 
     protected override void Log(LogEntry entry)
     {
       lock (synchro)
       {
         entries.Add(entry);
-        byLevel[entry.Level].Add(entry);
       }
     }
 
-    public IList<LogEntry> DebugLogEntries { get { return Copy(byLevel[LogLevel.Debug]); } }
-    public IList<LogEntry> InfoLogEntries { get { return Copy(byLevel[LogLevel.Info]); } }
-    public IList<LogEntry> WarningLogEntries { get { return Copy(byLevel[LogLevel.Warning]); } }
-    public IList<LogEntry> ErrorLogEntries { get { return Copy(byLevel[LogLevel.Error]); } }
-    public IList<LogEntry> FatalLogEntries { get { return Copy(byLevel[LogLevel.Fatal]); } }
+    public IList<LogEntry> DebugLogEntries { get { return EntriesOf(LogLevel.Debug); } }
+    public IList<LogEntry> InfoLogEntries { get { return EntriesOf(LogLevel.Info); } }
+    public IList<LogEntry> WarningLogEntries { get { return EntriesOf(LogLevel.Warning); } }
+    public IList<LogEntry> ErrorLogEntries { get { return EntriesOf(LogLevel.Error); } }
+    public IList<LogEntry> FatalLogEntries { get { return EntriesOf(LogLevel.Fatal); } }
 
     /// <summary>
     /// The entries the filter accepts, in the order logged.
@@ -75,11 +64,11 @@ namespace Selledor.Baseline.Log
       }
     }
 
-    private IList<LogEntry> Copy(List<LogEntry> list)
+    private IList<LogEntry> EntriesOf(LogLevel level)
     {
       lock (synchro)
       {
-        return list.ToArray();
+        return entries.FindAll(entry => entry.Level == level);
       }
     }
   }
