@@ -24,10 +24,11 @@ namespace WPF
             {
                 string[] parts = File.ReadAllText(file).Split(';');
                 double[] bounds = new double[4];
-                if (parts.Length == 4 && Array.TrueForAll(parts, p => double.TryParse(p, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+                bool valid = parts.Length == 4;
+                for (int i = 0; valid && i < 4; i++)
+                    valid = double.TryParse(parts[i], NumberStyles.Float, CultureInfo.InvariantCulture, out bounds[i]);
+                if (valid)
                 {
-                    for (int i = 0; i < 4; i++)
-                        bounds[i] = double.Parse(parts[i], CultureInfo.InvariantCulture);
                     window.WindowStartupLocation = WindowStartupLocation.Manual;
                     window.Left = bounds[0];
                     window.Top = bounds[1];
