@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace Utilities.Localization
 {
@@ -84,14 +85,12 @@ namespace Utilities.Localization
 
         private static LocalizationResource FindResource(FrameworkElement element)
         {
-            for (DependencyObject o = element; o != null; o = LogicalTreeHelper.GetParent(o) ?? System.Windows.Media.VisualTreeHelper.GetParent(o as System.Windows.Media.Visual))
+            for (DependencyObject o = element; o != null; o = LogicalTreeHelper.GetParent(o) ?? (o is Visual ? VisualTreeHelper.GetParent(o) : null))
             {
                 var fe = o as FrameworkElement;
                 var found = fe == null ? null : fe.Resources.Values.OfType<LocalizationResource>().FirstOrDefault();
                 if (found != null)
                     return found;
-                if (!(o is System.Windows.Media.Visual) && LogicalTreeHelper.GetParent(o) == null)
-                    break;
             }
             return Application.Current == null ? null : Application.Current.Resources.Values.OfType<LocalizationResource>().FirstOrDefault();
         }
