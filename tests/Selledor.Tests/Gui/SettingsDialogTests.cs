@@ -41,24 +41,19 @@ namespace Selledor.Tests.Gui
         private static bool ShowAndDo(DesktopConfigurationWrapper wrapper, Action<Form> user)
         {
             Exception failure = null;
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
+            Dialogs.OnNext(dialog =>
             {
-                timer.Stop();
-                Form dialog = Application.OpenForms.OfType<ConfigDialog>().Single();
                 try
                 {
-                    user(dialog);
+                    user((ConfigDialog)dialog);
                 }
                 catch (Exception ex)
                 {
                     failure = ex;
                     dialog.Close();
                 }
-            };
-            timer.Start();
+            });
             bool accepted = wrapper.ShowConfigurationDialogOnSection("Settings", "Baseline.Tracking");
-            timer.Dispose();
             if (failure != null)
                 throw failure;
             return accepted;
@@ -66,7 +61,7 @@ namespace Selledor.Tests.Gui
 
         private static void PressOk(Form dialog)
         {
-            Shown(dialog).OfType<Button>().Single(b => b.Name == "cmdOK").PerformClick();
+            dialog.Find<Button>("cmdOK").PerformClick();
         }
 
         [Fact]
@@ -156,22 +151,15 @@ namespace Selledor.Tests.Gui
 
                 // OK marks the refused value, shows the refusal in a message box and keeps the
                 // dialog open.
-                var closer = new Timer { Interval = 200 };
-                closer.Tick += (s, e) =>
+                Dialogs.OnNext(box =>
                 {
-                    Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != dialog);
-                    if (box == null)
-                        return;
-                    closer.Stop();
                     message = box.Text;
                     box.Close();
-                };
-                closer.Start();
+                });
                 PressOk(dialog);
-                closer.Dispose();
                 Assert.True(dialog.Visible);
                 Assert.True(Shown(dialog).OfType<SectionAttributeCaption>().Single(c => c.AttributeTarget.Key == Interval).Error);
-                Shown(dialog).OfType<Button>().Single(b => b.Name == "cmdCancel").PerformClick();
+                dialog.CancelButton.PerformClick();
             });
 
             Assert.False(accepted);
