@@ -11,7 +11,7 @@ namespace Selledor.Tests.Gui
 {
     /// <summary>
     /// Cashflow results computed by the engine on the sample projects of examples/RiskSimulation,
-    /// and a window to put a chart in.
+    /// a window to put a chart or other control in, and what the Gui tests use to reach inside one.
     /// </summary>
     internal static class ChartTestData
     {
@@ -22,14 +22,28 @@ namespace Selledor.Tests.Gui
                 SimulationType.Montecarlo, c => c.StartCashflowSimulation(), File.ReadAllText(Path.Combine(dir, "pareto-config.xml")));
         }
 
-        internal static Form Host(Control chart)
+        internal static Form Host(Control control, int width = 800, int height = 500)
         {
-            Form form = new Form { Width = 800, Height = 500 };
-            chart.Dock = DockStyle.Fill;
-            form.Controls.Add(chart);
+            Form form = new Form { Width = width, Height = height };
+            control.Dock = DockStyle.Fill;
+            form.Controls.Add(control);
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        /// <summary>
+        /// The first control of type T below root, depth first.
+        /// </summary>
+        internal static T Find<T>(Control root) where T : Control
+        {
+            foreach (Control child in root.Controls)
+            {
+                T found = child as T ?? Find<T>(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         internal static T Field<T>(object o, string name)

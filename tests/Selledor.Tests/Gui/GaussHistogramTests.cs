@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Selledor.Baseline.Client;
@@ -45,20 +44,9 @@ namespace Selledor.Tests.Gui
             return new ProbeGauss { Size = new Size(600, 400) };
         }
 
-        private static T Find<T>(Control root) where T : Control
-        {
-            foreach (Control child in root.Controls)
-            {
-                T found = child as T ?? Find<T>(child);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
         private static RiskResult Shown(GenericBaselineResultControl control)
         {
-            return (RiskResult)typeof(GenericBaselineResultControl).GetField("_riskResult", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+            return ChartTestData.Field<RiskResult>(control, "_riskResult");
         }
 
         [Fact]
@@ -161,11 +149,11 @@ namespace Selledor.Tests.Gui
             control.RevisionClicked += d => raised.Add(d);
 
             control.LoadListOfResultCollections(revisions, Risk.Time, Guid.Empty);
-            HistogramControl histogram = Find<HistogramControl>(control);
+            HistogramControl histogram = ChartTestData.Find<HistogramControl>(control);
             Assert.Same(LichtenbergTime.Value.time_risk_result.project_duration, Shown(histogram));
 
             // A click on the first revision's curve: curves are in the order of their dates.
-            GenericGauss curves = Find<GenericGauss>(control);
+            GenericGauss curves = ChartTestData.Find<GenericGauss>(control);
             Assert.Equal(2, curves.Functions.Count);
             curves.SelectCurve(curves.Functions[0], true);
 

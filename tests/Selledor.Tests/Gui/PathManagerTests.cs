@@ -35,28 +35,9 @@ namespace Selledor.Tests.Gui
                 .Deserialize(Serialization.DeserializeFromString<XML.Schema>(xml));
         }
 
-        private static T Find<T>(Control root) where T : Control
-        {
-            foreach (Control child in root.Controls)
-            {
-                T found = child as T ?? Find<T>(child);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
         private static PathViewNode Node(PathView view, string name)
         {
             return view.Nodes.Cast<PathViewNode>().Single(n => n.Name == name);
-        }
-
-        private static void Raise(Control control, string method, MouseEventArgs e)
-        {
-            typeof(BaseHierarchicalControl).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null)
-                .Invoke(control, new object[] { e });
         }
 
         /// <summary>
@@ -68,10 +49,10 @@ namespace Selledor.Tests.Gui
             System.Drawing.Rectangle rcTo = view.NodeNotPaddedClientRectangleOnView(to);
             int x0 = rcFrom.X + rcFrom.Width / 2, y0 = rcFrom.Y + rcFrom.Height / 2;
             int x1 = rcTo.X + rcTo.Width / 2, y1 = rcTo.Y + rcTo.Height / 2;
-            Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, x0, y0, 0));
-            Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Right, 0, x0 + 10, y0 + 10, 0));
+            ChartTestData.Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, x0, y0, 0));
+            ChartTestData.Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Right, 0, x0 + 10, y0 + 10, 0));
             view.Refresh();
-            Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Right, 0, x1, y1, 0));
+            ChartTestData.Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Right, 0, x1, y1, 0));
             view.Refresh();
             Message up = Message.Create(view.Handle, 0x0205, IntPtr.Zero, new IntPtr((y1 << 16) | x1));
             object[] args = { up };
@@ -102,16 +83,6 @@ namespace Selledor.Tests.Gui
             return messages;
         }
 
-        private static Form Host(Control control)
-        {
-            Form form = new Form { Size = new System.Drawing.Size(1000, 700) };
-            control.Dock = DockStyle.Fill;
-            form.Controls.Add(control);
-            form.Show();
-            Application.DoEvents();
-            return form;
-        }
-
         private static SingleProjectPathManager Open(string xml)
         {
             SingleProjectPathManager manager = new SingleProjectPathManager();
@@ -124,9 +95,9 @@ namespace Selledor.Tests.Gui
         public void ALinkDrawnInTheDiagramIsInTheSavedProjectAndOpensAgain()
         {
             SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
-            using (Form form = Host(manager))
+            using (Form form = ChartTestData.Host(manager, 1000, 700))
             {
-                PathView view = Find<PathView>(manager);
+                PathView view = ChartTestData.Find<PathView>(manager);
                 Assert.Equal(new[] { "Build", "Design", "Document", "Release", "Test" }, view.Nodes.Cast<PathViewNode>().Select(n => n.Name).OrderBy(n => n));
 
                 DragLink(view, Node(view, "Test"), Node(view, "Document"));
@@ -142,7 +113,7 @@ namespace Selledor.Tests.Gui
                 form.Controls.Clear();
                 form.Controls.Add(reopened);
                 Application.DoEvents();
-                PathView reopenedView = Find<PathView>(reopened);
+                PathView reopenedView = ChartTestData.Find<PathView>(reopened);
                 Assert.NotNull(reopenedView.RelationshipFor(Node(reopenedView, "Test"), Node(reopenedView, "Document")));
             }
         }
@@ -152,9 +123,9 @@ namespace Selledor.Tests.Gui
         {
             string xml = File.ReadAllText(Sample("sample-project.xml"));
             SingleProjectPathManager manager = Open(xml);
-            using (Form form = Host(manager))
+            using (Form form = ChartTestData.Host(manager, 1000, 700))
             {
-                PathView view = Find<PathView>(manager);
+                PathView view = ChartTestData.Find<PathView>(manager);
                 List<string> messages = AnsweringMessages(() => DragLink(view, Node(view, "Test"), Node(view, "Design")));
 
                 Assert.Contains("cycle", Assert.Single(messages));
@@ -169,12 +140,12 @@ namespace Selledor.Tests.Gui
         {
             string xml = File.ReadAllText(Sample("sample-project.xml"));
             SingleProjectPathManager manager = Open(xml);
-            using (Form form = Host(manager))
+            using (Form form = ChartTestData.Host(manager, 1000, 700))
             {
                 Project project = Parse(xml).Project;
                 string path = string.Join(",", new[] { "Design", "Build" }.Select(n => project.WbsSummaryRoot.Children.Single(c => c.Name == n).Id.ToString()));
                 manager.ShowPath("Critical", path);
-                Assert.Equal(2, Find<PathView>(manager).Nodes.Count);
+                Assert.Equal(2, ChartTestData.Find<PathView>(manager).Nodes.Count);
 
                 string saved = manager.GetProjectSchemaAsString();
                 ProjectFile diagrams = Parse(saved).ProjectFileSystem.Files.Single();
@@ -185,9 +156,9 @@ namespace Selledor.Tests.Gui
                 form.Controls.Clear();
                 form.Controls.Add(reopened);
                 Application.DoEvents();
-                SheetTabControl tabs = Find<SheetTabControl>(reopened);
+                SheetTabControl tabs = ChartTestData.Find<SheetTabControl>(reopened);
                 Assert.Equal(new[] { "Branching Diagram", "Critical" }, tabs.Tabs.Select(t => t.Text));
-                Assert.Equal(5, Find<PathView>(reopened).Nodes.Count);
+                Assert.Equal(5, ChartTestData.Find<PathView>(reopened).Nodes.Count);
             }
         }
         [Fact]
@@ -196,17 +167,17 @@ namespace Selledor.Tests.Gui
             using (Form form = new Form1())
             {
                 form.Show();
-                SingleProjectPathManager manager = Find<SingleProjectPathManager>(form);
+                SingleProjectPathManager manager = ChartTestData.Find<SingleProjectPathManager>(form);
                 manager.SetProjectSchemaAsString(File.ReadAllText(Sample("sample-project.xml")));
                 Application.DoEvents();
-                Minimap minimap = Find<Minimap>(manager);
+                Minimap minimap = ChartTestData.Find<Minimap>(manager);
                 System.Drawing.Rectangle inactive = minimap.Bounds;
                 minimap.Active = true;
                 Assert.True(minimap.Width > inactive.Width);
                 Assert.True(minimap.Parent.ClientRectangle.Contains(minimap.Bounds));
 
                 Cursor.Position = minimap.PointToScreen(new System.Drawing.Point(minimap.Width / 2, minimap.Height / 2));
-                typeof(Control).GetMethod("OnMouseLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(minimap, new object[] { EventArgs.Empty });
+                ChartTestData.Raise(minimap, "OnMouseLeave", EventArgs.Empty);
                 Assert.True(minimap.Active);
             }
         }
@@ -215,14 +186,13 @@ namespace Selledor.Tests.Gui
         public void AMilestoneDeletedFromTheTreeMenuLeavesTheTreeAndTheProject()
         {
             SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
-            using (Form form = Host(manager))
+            using (Form form = ChartTestData.Host(manager, 1000, 700))
             {
-                SingleProjectTreeView treeView = Find<SingleProjectTreeView>(manager);
-                TreeView tree = Find<TreeView>(treeView);
+                SingleProjectTreeView treeView = ChartTestData.Find<SingleProjectTreeView>(manager);
+                TreeView tree = ChartTestData.Find<TreeView>(treeView);
                 TreeNode release = All(tree.Nodes).Single(n => n.Text == "Release");
-                typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(release, MouseButtons.Right, 1, release.Bounds.X, release.Bounds.Y) });
-                ((ToolStripMenuItem)typeof(SingleProjectTreeView).GetField("toolStripMenuItem_deleteMilestone", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(treeView)).PerformClick();
+                ChartTestData.Raise(tree, "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(release, MouseButtons.Right, 1, release.Bounds.X, release.Bounds.Y));
+                ChartTestData.Field<ToolStripMenuItem>(treeView, "toolStripMenuItem_deleteMilestone").PerformClick();
 
                 Assert.DoesNotContain(All(tree.Nodes), n => n.Text == "Release");
                 Assert.Empty(Parse(manager.GetProjectSchemaAsString()).Project.Milestones);
@@ -335,14 +305,14 @@ namespace Selledor.Tests.Gui
             List<Project> projects = new[] { "alpha.xml", "beta.xml" }.Select(f => Parse(File.ReadAllText(Sample("portfolio/" + f))).Project).ToList();
             RecordingPortfolioController portfolioController = new RecordingPortfolioController(schema, projects);
             EnterprisePathManager manager = new EnterprisePathManager();
-            using (Form form = Host(manager))
+            using (Form form = ChartTestData.Host(manager, 1000, 700))
             {
                 manager.LoadPortfolio(portfolioController, schema, projects);
                 Application.DoEvents();
                 Check(manager, "Deliver");
                 Check(manager, "Receive");
                 Check(manager, "Develop");
-                PathView view = Find<PathView>(manager);
+                PathView view = ChartTestData.Find<PathView>(manager);
 
                 DragLink(view, Node(view, "Deliver"), Node(view, "Receive"));
                 List<string> refused = AnsweringMessages(() => DragLink(view, Node(view, "Develop"), Node(view, "Deliver")));
@@ -354,7 +324,7 @@ namespace Selledor.Tests.Gui
                 Assert.Null(view.RelationshipFor(Node(view, "Develop"), Node(view, "Deliver")));
                 Assert.Contains("projects", Assert.Single(refused));
 
-                Dependencies dependencies = Find<Dependencies>(manager);
+                Dependencies dependencies = ChartTestData.Find<Dependencies>(manager);
                 typeof(Dependencies).GetMethod("TryAddDependency", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(dependencies, new object[] { dependencies.DependencyNodes[0], dependencies.DependencyNodes[1] });
                 Assert.Equal("projects Alpha Beta", portfolioController.Calls.Last());

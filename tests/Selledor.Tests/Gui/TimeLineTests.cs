@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using SelleDor.Components.WinForms.TimeLine;
 using SelleDor.Components.WinForms.TimeLine.DateTimeLine;
@@ -13,12 +12,6 @@ namespace Selledor.Tests.Gui
         // The middle of the time line strip, in the control's coordinates.
         private const int StripY = 36;
 
-        private static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() == typeof(EventArgs) ? typeof(EventArgs) : typeof(MouseEventArgs) }, null)
-                .Invoke(control, new object[] { e });
-        }
-
         private static MouseEventArgs At(int x)
         {
             return new MouseEventArgs(MouseButtons.Left, 1, x, StripY, 0);
@@ -26,9 +19,9 @@ namespace Selledor.Tests.Gui
 
         private static void Click(Control timeLine, int x)
         {
-            Raise(timeLine, "OnMouseDown", At(x));
-            Raise(timeLine, "OnClick", EventArgs.Empty);
-            Raise(timeLine, "OnMouseUp", At(x));
+            ChartTestData.Raise(timeLine, "OnMouseDown", At(x));
+            ChartTestData.Raise(timeLine, "OnClick", EventArgs.Empty);
+            ChartTestData.Raise(timeLine, "OnMouseUp", At(x));
         }
 
         [Fact]
@@ -51,10 +44,10 @@ namespace Selledor.Tests.Gui
 
                 DateTimeLineIntervalChangedEventArgs changed = null;
                 dateTimeLine.IntervalChanged += (s, e) => changed = e;
-                Raise(timeLine, "OnMouseDown", At(150));
-                Raise(timeLine, "OnMouseMove", At(160));
-                Raise(timeLine, "OnMouseMove", At(600));
-                Raise(timeLine, "OnMouseUp", At(600));
+                ChartTestData.Raise(timeLine, "OnMouseDown", At(150));
+                ChartTestData.Raise(timeLine, "OnMouseMove", At(160));
+                ChartTestData.Raise(timeLine, "OnMouseMove", At(600));
+                ChartTestData.Raise(timeLine, "OnMouseUp", At(600));
 
                 Assert.NotNull(changed);
                 Assert.False(changed.None);
