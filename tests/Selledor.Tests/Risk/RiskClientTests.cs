@@ -126,18 +126,8 @@ namespace Selledor.Tests.Simulation
             ProjectController controller;
             // Without custom distributions the engine can't draw a duration.
             string xml = Serialization.SerializeToString(new PortfolioSerializer().Serialize(ProjectXmlTests.SampleSchema(out controller)));
-            var client = new NativeLocalRiskClient();
-            client.CreateSimulator(xml, SimulationType.Montecarlo);
-            client.StartTimeSimulation();
-
-            Action poll = () =>
-            {
-                while (!client.NewResultAvailable())
-                {
-                    Thread.Sleep(20);
-                }
-            };
-            var error = Assert.Throws<Selledor.Baseline.Risk.SimulationException>(poll);
+            var error = Assert.Throws<Selledor.Baseline.Risk.SimulationException>(
+                () => Run(new NativeLocalRiskClient(), xml, SimulationType.Montecarlo, c => c.StartTimeSimulation()));
             Assert.Contains("custom distribution", error.Message);
         }
 
