@@ -1245,10 +1245,6 @@ namespace Selledor.Baseline.GUI.PathManager
         }
 
         /// <summary>
-        /// The dependency view must exist before CreatePortfolioTree and AddProject, because both
-        /// use it. Relationships are added only when both end projects are loaded.
-        /// </summary>
-        /// <summary>
         /// Empties the item tree of every loaded project; the projects stay loaded.
         /// </summary>
         public void ClearItems()
@@ -1260,6 +1256,10 @@ namespace Selledor.Baseline.GUI.PathManager
             dicItems.Clear();
         }
 
+        /// <summary>
+        /// The dependency view must exist before CreatePortfolioTree and AddProject, because both
+        /// use it. Relationships are added only when both end projects are loaded.
+        /// </summary>
         public void LoadFrom(PathManager pathManager, PathManagerItemLibrary itemLibrary)
         {
             this.itemLibrary = (MultipleProjectPathManagerItemLibrary) itemLibrary;
