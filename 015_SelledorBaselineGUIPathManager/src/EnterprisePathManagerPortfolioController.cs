@@ -14,7 +14,6 @@ namespace Selledor.Baseline.GUI.PathManager
         #region Variables
 
         private PortfolioSchemaController portfolioSchemaController;
-        private PortfolioSchema portfolioSchema;
         private System.Collections.Generic.Dictionary<Guid, Project> projects = new System.Collections.Generic.Dictionary<Guid, Project>();
 
         #endregion Variables
@@ -28,7 +27,6 @@ namespace Selledor.Baseline.GUI.PathManager
         public EnterprisePathManagerPortfolioController(PortfolioSchema portfolioSchema)
         {
             portfolioSchemaController = new PortfolioSchemaController(portfolioSchema);
-            this.portfolioSchema = portfolioSchema;
         }
         #endregion Constructors
 
@@ -73,7 +71,7 @@ namespace Selledor.Baseline.GUI.PathManager
 
         public ProjectLink GetProjectLink(Guid projectId)
         {
-            return portfolioSchema.Root.ProjectLinkFor(projectId);
+            return portfolioSchemaController.PortfolioSchema.Root.ProjectLinkFor(projectId);
         }
 
         #endregion
