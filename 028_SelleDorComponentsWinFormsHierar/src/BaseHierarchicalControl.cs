@@ -571,9 +571,9 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
         protected void UpdateDamagedNodes(Rectangle rectDiagram)
         {
             damagedNodes.Clear();
-            foreach (HierarchicalNode node in nodes)
+            foreach (HierarchicalNode node in filteredNodes)
             {
-                if (node.Visible && filteredNodes.Contains(node) && rectDiagram.IntersectsWith(new Rectangle(node.Location, node.PaddedSize)))
+                if (node.Visible && rectDiagram.IntersectsWith(new Rectangle(node.Location, node.PaddedSize)))
                 {
                     damagedNodes.Add(node);
                 }
