@@ -282,47 +282,7 @@ namespace Selledor.Baseline.GUI.PathManager {
 			PathManagerItem sourceItem = itemInfoSource.PathManagerItem;
 			PathManagerItem targetItem = itemInfoTarget.PathManagerItem;
 			
-			stepView.SourceContainerColor1 = itemInfoSource.PathManagerItem.Color;
-			stepView.SourceContainerColor2 = itemInfoSource.PathManagerItem.Color2;
-			stepView.TargetContainerColor1 = itemInfoTarget.PathManagerItem.Color;
-			stepView.TargetContainerColor2 = itemInfoTarget.PathManagerItem.Color2;
-			
-			IAnchorContainer container1 = sourceItem.AnchorContainer;
-			IAnchorContainer container2 = targetItem.AnchorContainer;
-			// An anchor container with exactly one anchor is treated as a milestone, and anything
-			// else is cast to Task. A non-task container with more than one anchor would fail the
-			// casts below.
-			bool isMilestoneSource = container1.GetAnchors().Count == 1;
-			bool isMilestoneTarget = container2.GetAnchors().Count == 1;
-			stepView.ResetFor(false, isMilestoneSource ? 0 : ((Task)(container1)).PlannedDuration,
-			                  container1.AnchorContainerName,
-			                  isMilestoneSource, !isMilestoneSource && ((Task)(container1)).FixedStart,
-			                  isMilestoneTarget ? 0 : ((Task)(container2)).PlannedDuration,
-			                  container2.AnchorContainerName, isMilestoneTarget,
-			                  !isMilestoneTarget && ((Task)(container2)).FixedStart);
-			
-			stepView.SourceMarkerContainer.Tag = itemInfoSource;
-			stepView.TargetMarkerContainer.Tag = itemInfoTarget;
-			
-            // Only the inner anchors (index 1 to Count-2) are added as step markers here. The
-            // tagging loops below index StepMarkers by every anchor from 0 to Count-1, so after
-            // ResetFor and these additions each container must hold exactly one marker per anchor,
-            // in anchor order.
-            for (int i = 1; i < sourceItem.AnchorContainer.GetAnchors().Count - 1; i++) {
-				stepView.SourceMarkerContainer.AddStepMarker(new StepViewMeasure(((StepMarker)(sourceItem.AnchorContainer.GetAnchors()[i])).Position));
-			}
-
-			for (int j = 1; j < targetItem.AnchorContainer.GetAnchors().Count - 1; j++) {
-				stepView.TargetMarkerContainer.AddStepMarker(new StepViewMeasure(((StepMarker)(targetItem.AnchorContainer.GetAnchors()[j])).Position));
-			}
-			
-			for (int k = 0; k < sourceItem.AnchorContainer.GetAnchors().Count; k++) {
-				stepView.SourceMarkerContainer.StepMarkers[k].Tag = sourceItem.AnchorContainer.GetAnchors()[k];
-			}
-			
-			for (int l = 0; l < targetItem.AnchorContainer.GetAnchors().Count; l++) {
-				stepView.TargetMarkerContainer.StepMarkers[l].Tag = targetItem.AnchorContainer.GetAnchors()[l];
-			}
+			ResetStepViewFor(stepView, itemInfoSource, itemInfoTarget);
 			
 			// Each source anchor is searched in a fixed order: simple associations first, then
 			// conditional, then probabilistic. The first match returns at once, so at most one
@@ -402,6 +362,58 @@ namespace Selledor.Baseline.GUI.PathManager {
 			pendefault.Dispose();
 			
 			return true;
+		}
+		
+		/// <summary>
+		/// Shows the two items in the step view: their colors, names and durations, and one step
+		/// marker per anchor, in anchor order, tagged with its anchor. The multiple project
+		/// controller shows its items the same way.
+		/// </summary>
+		internal static void ResetStepViewFor(StepView stepView, PathManagerItemInfo itemInfoSource, PathManagerItemInfo itemInfoTarget) {
+			PathManagerItem sourceItem = itemInfoSource.PathManagerItem;
+			PathManagerItem targetItem = itemInfoTarget.PathManagerItem;
+			
+			stepView.SourceContainerColor1 = itemInfoSource.PathManagerItem.Color;
+			stepView.SourceContainerColor2 = itemInfoSource.PathManagerItem.Color2;
+			stepView.TargetContainerColor1 = itemInfoTarget.PathManagerItem.Color;
+			stepView.TargetContainerColor2 = itemInfoTarget.PathManagerItem.Color2;
+			
+			IAnchorContainer container1 = sourceItem.AnchorContainer;
+			IAnchorContainer container2 = targetItem.AnchorContainer;
+			// An anchor container with exactly one anchor is treated as a milestone, and anything
+			// else is cast to Task. A non-task container with more than one anchor would fail the
+			// casts below.
+			bool isMilestoneSource = container1.GetAnchors().Count == 1;
+			bool isMilestoneTarget = container2.GetAnchors().Count == 1;
+			stepView.ResetFor(false, isMilestoneSource ? 0 : ((Task)(container1)).PlannedDuration,
+			                  container1.AnchorContainerName,
+			                  isMilestoneSource, !isMilestoneSource && ((Task)(container1)).FixedStart,
+			                  isMilestoneTarget ? 0 : ((Task)(container2)).PlannedDuration,
+			                  container2.AnchorContainerName, isMilestoneTarget,
+			                  !isMilestoneTarget && ((Task)(container2)).FixedStart);
+			
+			stepView.SourceMarkerContainer.Tag = itemInfoSource;
+			stepView.TargetMarkerContainer.Tag = itemInfoTarget;
+			
+            // Only the inner anchors (index 1 to Count-2) are added as step markers here. The
+            // tagging loops below index StepMarkers by every anchor from 0 to Count-1, so after
+            // ResetFor and these additions each container must hold exactly one marker per anchor,
+            // in anchor order.
+            for (int i = 1; i < sourceItem.AnchorContainer.GetAnchors().Count - 1; i++) {
+				stepView.SourceMarkerContainer.AddStepMarker(new StepViewMeasure(((StepMarker)(sourceItem.AnchorContainer.GetAnchors()[i])).Position));
+			}
+
+			for (int j = 1; j < targetItem.AnchorContainer.GetAnchors().Count - 1; j++) {
+				stepView.TargetMarkerContainer.AddStepMarker(new StepViewMeasure(((StepMarker)(targetItem.AnchorContainer.GetAnchors()[j])).Position));
+			}
+			
+			for (int k = 0; k < sourceItem.AnchorContainer.GetAnchors().Count; k++) {
+				stepView.SourceMarkerContainer.StepMarkers[k].Tag = sourceItem.AnchorContainer.GetAnchors()[k];
+			}
+			
+			for (int l = 0; l < targetItem.AnchorContainer.GetAnchors().Count; l++) {
+				stepView.TargetMarkerContainer.StepMarkers[l].Tag = targetItem.AnchorContainer.GetAnchors()[l];
+			}
 		}
 		
 		/// <summary>Changes the source anchor of a relationship between two items.</summary>
