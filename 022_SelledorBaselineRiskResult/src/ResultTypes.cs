@@ -205,8 +205,6 @@ namespace Selledor.Baseline.Risk.Result {
         Duration,
         MonteCarlo,
         WorstCase,
-        fixedvalue,
-        max,
     }
 
     [System.SerializableAttribute()]
