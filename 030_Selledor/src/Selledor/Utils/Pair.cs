@@ -9,8 +9,8 @@ namespace Selledor.Utils
     [Serializable]
     public class Pair<TA, TB>
     {
-        private TA a;
-        private TB b;
+        private readonly TA a;
+        private readonly TB b;
 
         public Pair(TA a, TB b)
         {
@@ -21,13 +21,11 @@ namespace Selledor.Utils
         public TA A
         {
             get { return this.a; }
-            set { this.a = value; }
         }
 
         public TB B
         {
             get { return this.b; }
-            set { this.b = value; }
         }
 
         public override bool Equals(object obj)

@@ -9,7 +9,7 @@ namespace Selledor.Utils
     [Serializable]
     public class Triplet<TA, TB, TC> : Pair<TA, TB>
     {
-        private TC c;
+        private readonly TC c;
 
         public Triplet(TA a, TB b, TC c)
             : base(a, b)
@@ -20,7 +20,6 @@ namespace Selledor.Utils
         public TC C
         {
             get { return this.c; }
-            set { this.c = value; }
         }
 
         public override bool Equals(object obj)
