@@ -28,11 +28,6 @@ namespace Selledor.Utils.Statistics
             this.densities = new double[probabilities.Length];
         }
 
-        public long Count
-        {
-            get { return this.count; }
-        }
-
         public void RegisterObservation(double x)
         {
             this.count++;
