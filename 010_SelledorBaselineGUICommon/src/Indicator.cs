@@ -123,9 +123,10 @@ namespace Selledor.Baseline.GUI.Common
         }
 
         /// <summary>
-        /// Places a value label before its marker, after it, or at the crosshair intersection.
+        /// Places a value label before its marker, after it, or at the crosshair intersection, or
+        /// draws none (Disabled).
         /// </summary>
-        public enum IndicatorPosition { Before, After,InDrawing, Disabled, StuckToTheLeft, StuckToTheBottom, TopObject }
+        public enum IndicatorPosition { Before, After,InDrawing, Disabled }
 
         public bool Visible
         {
@@ -718,7 +719,9 @@ namespace Selledor.Baseline.GUI.Common
                     // The background box is raised by one pixel and widened by 2 on each side to
                     // frame the text.
                     RectangleF rectangleCanvass = new RectangleF(ptInflate, sizeValue);
-                    if (_drawLeftLine) g.DrawString(strPerc, _textFont, Brushes.Black, posPerc);
+                    // A disabled triangle draws no value label.
+                    if (_drawLeftLine && _leftTrianglePosition != IndicatorPosition.Disabled) g.DrawString(strPerc, _textFont, Brushes.Black, posPerc);
+                    if (_bottomTrianglePosition == IndicatorPosition.Disabled) return;
                     rectangleCanvass.Inflate(2, 0);
                     g.DrawPath(Pens.Gray, SelleDor.Baseline.GUI.Common.PaintHelper.GetRoundedRectangle(Rectangle.Round(rectangleCanvass), 3));
                     RectangleF fillRectangle = new RectangleF(

@@ -1,6 +1,6 @@
 // Does what the COM host of the risk client does: creates a simulator for a project file, starts a
 // time, cost or cashflow simulation, polls until it finishes and writes the result XML.
-//   RiskSimulation <project.xml> <montecarlo|lichtenberg> <time|cost|cashflow> [config.xml] [--remote]
+//   RiskSimulation <project.xml> <montecarlo|lichtenberg> <time|cost|cashflow>[,...] [config.xml] [--remote]
 using System;
 using System.IO;
 using System.Linq;
@@ -8,6 +8,8 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
 using System.Threading;
 using Selledor.Baseline.Client;
+using Selledor.Baseline.Risk.Result;
+using Selledor.Util;
 
 public static class Program
 {
@@ -17,7 +19,7 @@ public static class Program
         string[] files = args.Where(a => a != "--remote").ToArray();
         if (files.Length < 3)
         {
-            Console.Error.WriteLine("usage: RiskSimulation <project.xml> <montecarlo|lichtenberg> <time|cost|cashflow> [config.xml] [--remote]");
+            Console.Error.WriteLine("usage: RiskSimulation <project.xml> <montecarlo|lichtenberg> <time|cost|cashflow>[,...] [config.xml] [--remote]");
             return 2;
         }
         string project = File.ReadAllText(files[0]);
@@ -34,25 +36,35 @@ public static class Program
         {
             client = new NativeLocalRiskClient();
         }
-        client.CreateSimulator(project, type, config);
-        switch (files[2].ToLowerInvariant())
+        // Several kinds, comma separated, are simulated one after the other and written as one
+        // result_collection, which holds a time, a cost and a cashflow result side by side.
+        ResultCollection collection = new ResultCollection();
+        foreach (string kind in files[2].ToLowerInvariant().Split(','))
         {
-            case "cost": client.StartCostSimulation(); break;
-            case "cashflow": client.StartCashflowSimulation(); break;
-            default: client.StartTimeSimulation(); break;
-        }
-
-        string result = string.Empty;
-        while (!result.Contains("finished=\"true\""))
-        {
-            Thread.Sleep(100);
-            if (client.NewResultAvailable())
+            client.CreateSimulator(project, type, config);
+            switch (kind)
             {
-                result = client.GetResult();
+                case "cost": client.StartCostSimulation(); break;
+                case "cashflow": client.StartCashflowSimulation(); break;
+                default: client.StartTimeSimulation(); break;
             }
+
+            string result = string.Empty;
+            while (!result.Contains("finished=\"true\""))
+            {
+                Thread.Sleep(100);
+                if (client.NewResultAvailable())
+                {
+                    result = client.GetResult();
+                }
+            }
+            client.ReleaseSimulator();
+            ResultCollection part = Serialization.DeserializeFromString<ResultCollection>(result);
+            collection.time_risk_result = part.time_risk_result ?? collection.time_risk_result;
+            collection.cost_risk_result = part.cost_risk_result ?? collection.cost_risk_result;
+            collection.cashflow_risk_result = part.cashflow_risk_result ?? collection.cashflow_risk_result;
         }
-        client.ReleaseSimulator();
-        Console.WriteLine(result);
+        Console.WriteLine(Serialization.SerializeToString(collection));
         return 0;
     }
 }

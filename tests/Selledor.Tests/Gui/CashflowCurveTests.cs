@@ -47,6 +47,25 @@ namespace Selledor.Tests.Gui
         }
 
         [Fact]
+        public void TheZeroMarkersDrawNoValueBoxAtTheTopLeft()
+        {
+            using (Form form = ChartTestData.Host(new CFCurve()))
+            using (Bitmap bitmap = new Bitmap(800, 500))
+            {
+                CFCurve curve = Load(form);
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.White);
+                    foreach (Indicator zero in ChartTestData.Field<List<Indicator>>(curve, "_zeros"))
+                        zero.DrawControl(g);
+                }
+                for (int x = 0; x < 100; x++)
+                    for (int y = 0; y < 20; y++)
+                        Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(x, y).ToArgb());
+            }
+        }
+
+        [Fact]
         public void ATargetTheCollectionHasNoResultForIsSaidSo()
         {
             using (Form form = ChartTestData.Host(new CFCurve()))

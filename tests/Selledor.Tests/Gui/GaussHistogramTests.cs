@@ -162,6 +162,29 @@ namespace Selledor.Tests.Gui
         }
 
         [Fact]
+        public void TheHistogramTestFormsButtonShowsTheSampleProjectsTimeHistogram()
+        {
+            // The form reads its file from the working directory, as the harness runs it.
+            string dir = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Gui");
+            try
+            {
+                using (var form = new Selledor.Baseline.GUI.Histogram.TestControl.TestControlForm())
+                {
+                    form.Show();
+                    ChartTestData.Field<Button>(form, "button1").PerformClick();
+                    RiskResult shown = Shown(ChartTestData.Field<HistogramControl>(form, "histogramControl1"));
+                    Assert.NotNull(shown);
+                    Assert.NotEmpty(shown.histogram);
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = dir;
+            }
+        }
+
+        [Fact]
         public void ExportedWorkbookHoldsTheNinetyNinePercentiles()
         {
             RiskResultPercentile[] percentiles = MonteCarloTime.Value.time_risk_result.project_duration.percentiles;
