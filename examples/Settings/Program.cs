@@ -4,6 +4,9 @@
 //   Settings <schema.xml> [configuration.xml]
 using System;
 using System.IO;
+using System.Text;
+using System.Xml;
+using System.Xml.Linq;
 using Selledor.Baseline.Configuration;
 
 public static class Program
@@ -19,13 +22,22 @@ public static class Program
         string schema = File.ReadAllText(args[0]);
         DesktopConfigurationWrapper wrapper = new DesktopConfigurationWrapper();
         if (args.Length > 1)
-            wrapper.InitializeDesktopConfigurationForWithReconciliation(File.ReadAllText(args[1]), schema);
+        {
+            // The saved configuration is read in the encoding that its declaration names.
+            XmlDocument configuration = new XmlDocument();
+            configuration.Load(args[1]);
+            wrapper.InitializeDesktopConfigurationForWithReconciliation(configuration.OuterXml, schema);
+        }
         else
             wrapper.InitializeDefaultDesktopConfigurationFor(schema);
 
         if (!wrapper.ShowConfigurationDialog("Settings"))
             return 1;
-        Console.WriteLine(wrapper.SerializeCurrentConfiguration());
+        // Written in the encoding that the configuration's declaration names (Windows-1252).
+        string xml = wrapper.SerializeCurrentConfiguration() + Environment.NewLine;
+        byte[] bytes = Encoding.GetEncoding(XDocument.Parse(xml).Declaration.Encoding).GetBytes(xml);
+        using (Stream output = Console.OpenStandardOutput())
+            output.Write(bytes, 0, bytes.Length);
         return 0;
     }
 }

@@ -102,6 +102,10 @@ namespace Selledor.Baseline.Configuration.Dialogs
 			TableLayoutPanel panel = new TableLayoutPanel();
 			panel.AutoSize = true;
 			panel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+			// Captions go in column 0 and controls in column 1. The third column stays empty: a caption
+			// spanning the first two is sized only where a column follows them, so a section of such
+			// captions alone would otherwise come out with no width.
+			panel.ColumnCount = 3;
 			this.control = new UniversalConfigDialogControl(panel);
 			return this.control;
 		}

@@ -38,7 +38,7 @@ namespace Selledor.Tests.Gui
         /// Opens the wrapper's dialog on the Tracking section as the desktop host does, lets the
         /// user's part run on the shown dialog, and gives back what the wrapper returned.
         /// </summary>
-        private static bool ShowAndDo(DesktopConfigurationWrapper wrapper, Action<Form> user)
+        private static bool ShowAndDo(DesktopConfigurationWrapper wrapper, Action<Form> user, string section = "Baseline.Tracking")
         {
             Exception failure = null;
             Dialogs.OnNext(dialog =>
@@ -53,7 +53,7 @@ namespace Selledor.Tests.Gui
                     dialog.Close();
                 }
             });
-            bool accepted = wrapper.ShowConfigurationDialogOnSection("Settings", "Baseline.Tracking");
+            bool accepted = wrapper.ShowConfigurationDialogOnSection("Settings", section);
             if (failure != null)
                 throw failure;
             return accepted;
@@ -91,6 +91,24 @@ namespace Selledor.Tests.Gui
             Assert.Equal(120, wrapper.LongValue(Interval));
             Assert.Equal("Weekly", wrapper.StringValue(Mode));
             Assert.Contains("<value>120</value>", wrapper.SerializeCurrentConfiguration());
+        }
+
+        [Fact]
+        public void ASectionOfCheckBoxesAloneShowsThemAll()
+        {
+            var wrapper = new DesktopConfigurationWrapper();
+            wrapper.InitializeDefaultDesktopConfigurationFor(ConfigurationTests.SampleSchemaXml());
+
+            ShowAndDo(wrapper, dialog =>
+            {
+                CheckBox[] days = Shown(dialog).OfType<CheckBox>().ToArray();
+                Assert.Equal(7, days.Length);
+                // Each box, and every control it stands in, up to the dialog, has a width.
+                foreach (CheckBox day in days)
+                    for (Control c = day; c != dialog; c = c.Parent)
+                        Assert.True(c.Width > 0, c.GetType().Name);
+                dialog.CancelButton.PerformClick();
+            }, "Baseline.Tracking.Behavior.PeriodicReport");
         }
 
         [Fact]
