@@ -2,7 +2,8 @@
 // (TCP, binary formatter) on this machine, the services the project client contacts:
 // SessionProvider.rem (sessions whose GetComponent gives INativeProjectService and
 // IPortfolioService), RemoteUserService.rem, TimeService.rem and RemotePingService.rem. Projects
-// and their revisions are XML files in one folder; a project is locked for the session that
+// and their revisions are XML files in one folder, and a project's status follows the
+// project_status it is saved with; a project is locked for the session that
 // loads or saves it until it is unlocked or the session closes. It knows a few users and takes
 // every caller as the first of them: no sign-in service is rebuilt.
 using System;
@@ -82,6 +83,7 @@ namespace ProjectServer
     {
         private readonly string folder;
         private readonly Dictionary<Guid, Session> locks = new Dictionary<Guid, Session>();
+        private readonly TimeService time = new TimeService();
 
         public Store(string folder)
         {
@@ -133,19 +135,38 @@ namespace ProjectServer
             }
         }
 
+        /// <summary>
+        /// The status follows the project's project_status as SqlProjectDao.UpdateProjectStatus
+        /// has it: a change to Executing stamps the start date, back to Planning clears it, and a
+        /// save with the same status keeps it.
+        /// </summary>
         public void Save(Guid id, string xml, Session session)
         {
-            new XmlDocument().LoadXml(xml);
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xml);
+            string projectStatus = document.DocumentElement.GetAttribute("project_status");
             lock (this)
             {
                 Lock(id, session);
-                if (!File.Exists(StatusFile(id)))
+                ProyectStatusInfo status;
+                if (File.Exists(StatusFile(id)))
                 {
-                    ProyectStatusInfo status = new ProyectStatusInfo();
-                    status.Status = ProjectStatus.Planning;
-                    status.CreationDate = DateTime.Now;
-                    Serialization.SerializeToFile(status, StatusFile(id));
+                    status = Serialization.DeserializeFromFile<ProyectStatusInfo>(StatusFile(id));
                 }
+                else
+                {
+                    status = new ProyectStatusInfo();
+                    status.Status = ProjectStatus.Planning;
+                    status.CreationDate = time.GetServerTime();
+                }
+                ProjectStatus saved = projectStatus == ProjectStatus.Executing.ToString() ? ProjectStatus.Executing : ProjectStatus.Planning;
+                if (status.Status != saved)
+                {
+                    status.Status = saved;
+                    status.StartDate = saved == ProjectStatus.Executing ? time.GetServerTime() : (DateTime?)null;
+                    status.FinishDate = null;
+                }
+                Serialization.SerializeToFile(status, StatusFile(id));
                 File.WriteAllText(ProjectFile(id), xml);
             }
         }

@@ -62,6 +62,24 @@ namespace Selledor.Tests.Server
         }
 
         [Fact]
+        public void AProjectSavedAsExecutingHasAnExecutionDateUntilItIsPlannedAgain()
+        {
+            string uri = Uri(Guid.NewGuid());
+            string executing = "<schema project_status='Executing'><project name='p'/></schema>";
+            client.SaveProject(executing, uri);
+            DateTime started = client.GetProjectExecutionDate(uri);
+            Assert.False(client.SomeError());
+            Assert.InRange(started, client.GetProjectCreationDate(uri), client.GetServerTime(uri));
+
+            // A save with the same status keeps the date; back to planning clears it.
+            client.SaveProject(executing, uri);
+            Assert.Equal(started, client.GetProjectExecutionDate(uri));
+            client.SaveProject("<schema project_status='Planning'><project name='p'/></schema>", uri);
+            Assert.Equal(DateTime.MinValue, client.GetProjectExecutionDate(uri));
+            Assert.True(client.SomeError());
+        }
+
+        [Fact]
         public void RevisionsAreListedAndHoldTheProjectAsItWasWhenTaken()
         {
             string uri = Uri(Guid.NewGuid());
