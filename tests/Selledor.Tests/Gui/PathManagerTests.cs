@@ -183,6 +183,44 @@ namespace Selledor.Tests.Gui
         }
 
         [Fact]
+        public void OpeningAFileThatIsNotAProjectSaysSoAndKeepsTheOpenProject()
+        {
+            string notes = Path.GetTempFileName();
+            File.WriteAllText(notes, "not a project");
+            try
+            {
+                using (Form form = new Form1())
+                {
+                    form.Show();
+                    SingleProjectPathManager manager = ChartTestData.Find<SingleProjectPathManager>(form);
+                    manager.SetProjectSchemaAsString(File.ReadAllText(Sample("sample-project.xml")));
+                    string shown = null;
+                    // The user types the file's name in the file dialog, opens it and closes the
+                    // message that follows.
+                    Dialogs.OnNext(files =>
+                    {
+                        files.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = notes;
+                        Dialogs.OnNext(box =>
+                        {
+                            shown = box.Text;
+                            box.Close();
+                        });
+                        files.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+                    });
+                    ((ToolStripMenuItem)form.MainMenuStrip.Items[0]).DropDownItems[0].PerformClick();
+
+                    Assert.Equal(form.Text, shown);
+                    Assert.True(form.Visible);
+                    Assert.Equal("Sample project", Parse(manager.GetProjectSchemaAsString()).Project.Name);
+                }
+            }
+            finally
+            {
+                File.Delete(notes);
+            }
+        }
+
+        [Fact]
         public void AMilestoneDeletedFromTheTreeMenuLeavesTheTreeAndTheProject()
         {
             SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
