@@ -66,6 +66,37 @@ namespace Selledor.Tests.Gui
         }
 
         [Fact]
+        public void TheIrrIsTheRateOfAYearsReturn()
+        {
+            // An outflow of 100 and, 73 working days (a fifth of a year) later, the inflow that 21 % a
+            // year makes of it: the IRR is 21 %.
+            ResultCollection result = new ResultCollection
+            {
+                cashflow_risk_result = new CashflowRiskResult
+                {
+                    project_cashflow = new RiskResult
+                    {
+                        calculation_method = CalculationMethod.MonteCarlo,
+                        cashflow_function = new[]
+                        {
+                            new CashflowValue { working_day = 0, mean = 0 },
+                            new CashflowValue { working_day = 1, mean = -100 },
+                            new CashflowValue { working_day = 74, mean = 100 * Math.Pow(1.21, 73 / 365.0) - 100 },
+                        }
+                    }
+                }
+            };
+            using (Form form = ChartTestData.Host(new CFCurve()))
+            {
+                CFCurve curve = (CFCurve)form.Controls[0];
+                curve.LoadResultCollection(result, GenericBaselineResultControl.TypeOfRisk.Cashflow, Guid.Empty);
+
+                Control chart = ChartTestData.Field<Control>(curve, "curveControl");
+                Assert.All(ChartTestData.Field<List<KeyValuePair<int, double>>>(chart, "_irr"), irr => Assert.InRange(irr.Value, 0.21 - 1e-5, 0.21 + 1e-5));
+            }
+        }
+
+        [Fact]
         public void ATargetTheCollectionHasNoResultForIsSaidSo()
         {
             using (Form form = ChartTestData.Host(new CFCurve()))

@@ -562,7 +562,7 @@ namespace Selledor.Baseline.GUI.CashflowCurve
 
                     // Working days are divided by 365 to give the time in years that cash_flow_pv
                     // uses as the exponent.
-                    cflow_times.Insert( 0, curveValue.Wc / 365 );
+                    cflow_times.Insert( 0, curveValue.Wc / 365.0 );
                     cflow_amounts.Insert( 0, curveValue.Value - curve[ i - 1 ].Value );
                 }
 

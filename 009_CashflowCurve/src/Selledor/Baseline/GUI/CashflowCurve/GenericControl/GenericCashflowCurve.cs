@@ -439,19 +439,19 @@ namespace Selledor.Baseline.GUI.CashflowCurve.GenericControl
                 using (Font irrFont = new Font("Tahoma", 7))
                 {
                     //We draw three curves values.
-                    g.DrawString(Resources.best + (_irr[2].Value != -1 ? _irr[2].Value.ToString("F") + "%" : "N/A"),
+                    g.DrawString(Resources.best + (_irr[2].Value != -1 ? (_irr[2].Value * 100).ToString("F") + "%" : "N/A"),
                                  irrFont,
                                  Brushes.Black,
                                  new Point(InternalRectangle.Location.X + paddingHorizontal, InternalRectangle.Location.Y + 15));
 
 
-                    g.DrawString(Resources.probable + (_irr[1].Value != -1 ? _irr[1].Value.ToString("F") + "%" : "N/A"),
+                    g.DrawString(Resources.probable + (_irr[1].Value != -1 ? (_irr[1].Value * 100).ToString("F") + "%" : "N/A"),
                                  irrFont,
                                  Brushes.Black,
                                  new Point(InternalRectangle.Location.X + paddingHorizontal, InternalRectangle.Location.Y + 25));
 
 
-                    g.DrawString(Resources.worst + (_irr[0].Value != -1 ? _irr[0].Value.ToString("F") + "%" : "N/A"),
+                    g.DrawString(Resources.worst + (_irr[0].Value != -1 ? (_irr[0].Value * 100).ToString("F") + "%" : "N/A"),
                                  irrFont,
                                  Brushes.Black,
                                  new Point(InternalRectangle.Location.X + paddingHorizontal, InternalRectangle.Location.Y + 35));
