@@ -15,10 +15,10 @@ namespace Selledor.Tests.Gui
         // Costs of Design and Build first, then the Sales benefit: the cashflow turns positive.
         private static readonly ResultCollection Result = ChartTestData.Cashflow("pareto-project.xml");
 
-        private static CFCurve Load(Form form)
+        private static CFCurve Load(Form form, ResultCollection result)
         {
             CFCurve curve = (CFCurve)form.Controls[0];
-            curve.LoadResultCollection(Result, GenericBaselineResultControl.TypeOfRisk.Cashflow, Guid.Empty);
+            curve.LoadResultCollection(result, GenericBaselineResultControl.TypeOfRisk.Cashflow, Guid.Empty);
             Application.DoEvents();
             return curve;
         }
@@ -33,7 +33,7 @@ namespace Selledor.Tests.Gui
 
             using (Form form = ChartTestData.Host(new CFCurve()))
             {
-                CFCurve curve = Load(form);
+                CFCurve curve = Load(form, Result);
 
                 // The probable (median) curve is curve 1; its zero marker is where the mean crosses.
                 Assert.Equal(Math.Round(crossing), curve.GetXFromY(0, 1));
@@ -52,7 +52,7 @@ namespace Selledor.Tests.Gui
             using (Form form = ChartTestData.Host(new CFCurve()))
             using (Bitmap bitmap = new Bitmap(800, 500))
             {
-                CFCurve curve = Load(form);
+                CFCurve curve = Load(form, Result);
                 using (Graphics g = Graphics.FromImage(bitmap))
                 {
                     g.Clear(Color.White);
@@ -88,10 +88,7 @@ namespace Selledor.Tests.Gui
             };
             using (Form form = ChartTestData.Host(new CFCurve()))
             {
-                CFCurve curve = (CFCurve)form.Controls[0];
-                curve.LoadResultCollection(result, GenericBaselineResultControl.TypeOfRisk.Cashflow, Guid.Empty);
-
-                Control chart = ChartTestData.Field<Control>(curve, "curveControl");
+                Control chart = ChartTestData.Field<Control>(Load(form, result), "curveControl");
                 Assert.All(ChartTestData.Field<List<KeyValuePair<int, double>>>(chart, "_irr"), irr => Assert.InRange(irr.Value, 0.21 - 1e-5, 0.21 + 1e-5));
             }
         }
@@ -121,7 +118,7 @@ namespace Selledor.Tests.Gui
         {
             using (Form form = ChartTestData.Host(new CFCurve()))
             {
-                CFCurve curve = Load(form);
+                CFCurve curve = Load(form, Result);
                 RulerComponent ruler = ChartTestData.Field<RulerComponent>(curve, "_ruler");
                 Indicator zero = ChartTestData.Field<List<Indicator>>(curve, "_zeros").First();
                 var before = zero.ValueHandler;
@@ -138,7 +135,7 @@ namespace Selledor.Tests.Gui
         {
             using (Form form = ChartTestData.Host(new CFCurve()))
             {
-                CFCurve curve = Load(form);
+                CFCurve curve = Load(form, Result);
                 RulerComponent ruler = ChartTestData.Field<RulerComponent>(curve, "_ruler");
                 Color axis = ruler.AxisColor;
                 Font font = ruler.TextFont;
