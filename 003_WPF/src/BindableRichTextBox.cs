@@ -48,12 +48,12 @@ namespace WPF
 
         private void BindableRichTextBox_PreviewDrop(object sender, DragEventArgs e)
         {
-            Point dropPoint = Mouse.GetPosition(Document);
+            Point dropPoint = PointToScreen(e.GetPosition(this));
 
             // Derive drop location from drop point
             TextPointer dropLocation = ScreenPointToTextPointer(Document, dropPoint);
 
-            Selection.Select(dropLocation, dropLocation.GetNextInsertionPosition(LogicalDirection.Forward));
+            Selection.Select(dropLocation, dropLocation.GetNextInsertionPosition(LogicalDirection.Forward) ?? dropLocation);
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 var items = (string[])e.Data.GetData(DataFormats.FileDrop);
@@ -82,7 +82,7 @@ namespace WPF
                         Width = bti.Width,
                         Height = bti.Height,
                     };
-                    nextInsertPosition.Paragraph.Inlines.Add(img);
+                    new InlineUIContainer(img, nextInsertPosition);
                     var textRange = new TextRange(position, nextInsertPosition);
                     textRange.Select(position, nextInsertPosition);
                     SaveRTFTextFromControl();
@@ -147,7 +147,6 @@ namespace WPF
             LostFocus -= BindableRichTextBox_LostFocus;
             TextChanged -= BindableRichTextBox_TextChanged;
             _inLostFocus = true;
-            Document = null;
         }
 
         private void BindableRichTextBox_PreviewDragOver(object sender, DragEventArgs a)
