@@ -386,7 +386,7 @@ namespace WPF
             }
             set
             {
-                this._inputField.Text = value.ToString(CultureInfo.InvariantCulture);
+                this._inputField.Text = value.ToString(CultureInfo.CurrentCulture);
             }
         }
 
@@ -405,7 +405,7 @@ namespace WPF
             }
             set
             {
-                this._inputField.Text = value.HasValue ? value.Value.ToString(CultureInfo.InvariantCulture) : "";
+                this._inputField.Text = value.HasValue ? value.Value.ToString(CultureInfo.CurrentCulture) : "";
             }
         }
 
@@ -523,14 +523,14 @@ namespace WPF
 
         public static bool? ShowWarningDialog(string title, string description, string additionalDescription)
         {
-            Dialog dialog = new Dialog((Application.Current != null && Application.Current.MainWindow != null && Application.Current.MainWindow.IsLoaded ? Application.Current.MainWindow : null), DialogType.Message, title, description, additionalDescription, ImageTypes.Default);
+            Dialog dialog = new Dialog((Application.Current != null && Application.Current.MainWindow != null && Application.Current.MainWindow.IsLoaded ? Application.Current.MainWindow : null), DialogType.OkCancel, title, description, additionalDescription, ImageTypes.Default);
 
             return dialog.ShowDialog();
         }
 
         public static bool? ShowWarningDialog(Window owner, string title, string description, string additionalDescription)
         {
-            Dialog dialog = new Dialog(owner, DialogType.Message, title, description, additionalDescription, ImageTypes.Default);
+            Dialog dialog = new Dialog(owner, DialogType.OkCancel, title, description, additionalDescription, ImageTypes.Default);
 
             return dialog.ShowDialog();
         }
@@ -820,7 +820,7 @@ namespace WPF
             if (_type == DialogType.InputDouble)
             {
                 // With AllowNullValue, blank or whitespace text skips the number check. CheckText
-                // still runs after this.
+                // then accepts the empty text.
                 if (AllowNullValue && string.IsNullOrWhiteSpace(_inputField.Text.Trim()))
                 {
                     //skip double parsing and valid value.
@@ -839,7 +839,7 @@ namespace WPF
 
             // Only zero-length text is rejected here; whitespace passes. CheckText is true for all
             // three input types and false for the other dialog types.
-            if (CheckText == true && this._inputField.Text.Length < 1)
+            if (CheckText == true && this._inputField.Text.Length < 1 && !(AllowNullValue && _type == DialogType.InputDouble))
             {
                 ShowInformationDialog(this.Owner, "Informasjon", "Du må skrive inn en tekst!");
 
