@@ -19,8 +19,8 @@ namespace WPF {
         }
 
         /// <summary>
-        /// The first base pass fills in each child's DesiredSize. The height is then the larger of
-        /// DesiredHeight and the tallest child, and the panel is measured again with it. With
+        /// Each child is measured with unbounded height to fill in its DesiredSize. The height is then the larger of
+        /// DesiredHeight and the tallest child, and it is applied as the item height before the panel is measured again. With
         /// DesiredHeight 30 and a 42-high child, rows get 42.
         /// </summary>
         protected override Size MeasureOverride(Size constraint) {
@@ -29,13 +29,17 @@ namespace WPF {
             if (!double.IsNaN(DesiredHeight)) {
                 actualHeight = DesiredHeight;
                 foreach (UIElement item in Children) {
+                    item.Measure(new Size(double.IsNaN(ItemWidth) ? constraint.Width : ItemWidth, double.PositiveInfinity));
                     if (item.DesiredSize.Height > actualHeight) {
                         actualHeight = item.DesiredSize.Height;
                     }
                 }
+                SetCurrentValue(ItemHeightProperty, actualHeight);
+            } else {
+                InvalidateProperty(ItemHeightProperty);
             }
 
-            return base.MeasureOverride(new Size(desiredSize.Width, actualHeight));
+            return base.MeasureOverride(constraint);
         }
 
         /// <summary>
