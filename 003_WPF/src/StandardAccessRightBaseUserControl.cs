@@ -65,13 +65,12 @@ namespace WPF
                 oldValue.PropertyChanged -= Access_PropertyChanged;
 
             if (newValue != null)
-            {
                 newValue.PropertyChanged += Access_PropertyChanged;
-                SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanCreate));
-                SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanDelete));
-                SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanRead));
-                SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanUpdate));
-            }
+
+            SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanCreate));
+            SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanDelete));
+            SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanRead));
+            SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanUpdate));
         }
 
         private void Access_PropertyChanged(object sender, PropertyChangedEventArgs e)
