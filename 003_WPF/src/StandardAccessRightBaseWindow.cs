@@ -67,13 +67,11 @@ namespace WPF
                 if (e.OldValue is ICRUD)
                     ((ICRUD)e.OldValue).PropertyChanged -= IAccessRightControl_PropertyChanged;
                 if (e.NewValue is ICRUD)
-                {
                     ((ICRUD)e.NewValue).PropertyChanged += IAccessRightControl_PropertyChanged;
-                    SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanCreate));
-                    SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanDelete));
-                    SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanRead));
-                    SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanUpdate));
-                }
+                SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanCreate));
+                SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanDelete));
+                SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanRead));
+                SendPropertyChanged(NotifyObject.GetPropertyName<bool>(() => CanUpdate));
             }
         }
 
