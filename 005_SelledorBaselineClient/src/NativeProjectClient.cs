@@ -140,11 +140,13 @@ namespace Selledor.Baseline.Client
         #region Login with server cache
          
         /// <summary>
-        /// This single uri is shared by the session provider, project, user and time caches.
-        /// Contacting one service overwrites the key for the others, which forces the others to
-        /// reconnect when the uri differs.
+        /// This single uri is shared by the session provider, project and session caches.
+        /// Contacting one of them overwrites the key for the others, which forces the others to
+        /// reconnect when the uri differs. The user and time caches keep their own keys.
         /// </summary>
         private string lastCallUri = null;
+        private string lastCallUserUri = null;
+        private string lastCallTimeUri = null;
         private INativeProjectService lastCallProjectService = null;
         private IUserService lastCallUserService = null;
         private ITimeService lastCallTimeService = null;
@@ -504,10 +506,10 @@ namespace Selledor.Baseline.Client
 
         private IUserService ContactUserService(string uri)
         {
-            if (lastCallUri != uri || lastCallUserService == null)
+            if (lastCallUserUri != uri || lastCallUserService == null)
             {
                 lastCallUserService = ContactService<IUserService>("RemoteUserService.rem", uri);
-                lastCallUri = uri;
+                lastCallUserUri = uri;
             }
 
             return lastCallUserService;
@@ -516,12 +518,12 @@ namespace Selledor.Baseline.Client
 
         private ITimeService ContactTimeService(string uri)
         {
-            if (lastCallUri != uri || lastCallTimeService == null)
+            if (lastCallTimeUri != uri || lastCallTimeService == null)
             {
-                // The proxy wraps the remote time service. It is cached under the shared
-                // lastCallUri key.
+                // The proxy wraps the remote time service. It is cached under its own
+                // lastCallTimeUri key.
                 lastCallTimeService = new TimeServiceProxy(ContactService<ITimeService>("TimeService.rem", uri));                
-                lastCallUri = uri;
+                lastCallTimeUri = uri;
             }
 
             return lastCallTimeService;
