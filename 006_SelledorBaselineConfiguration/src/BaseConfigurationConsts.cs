@@ -15,6 +15,6 @@ namespace Selledor.Baseline.Configuration
 		public const string SERVER_PORT				= "SelleDor.Baseline.ServerPort";
 
 		/// <summary>Communication protocol parameter name</summary>
-		public const string SERVER_PROTOCOL			= "SelleDor.Baseline.ServerPort";
+		public const string SERVER_PROTOCOL			= "SelleDor.Baseline.ServerProtocol";
 	}
 }
