@@ -180,13 +180,13 @@ namespace Selledor.Baseline.Configuration {
 		}
 
 		/// <summary>
-		/// Writes each byte as a backslash plus lowercase hex with no separator and no zero
-		/// padding, e.g. { 0x1f, 0x0a } becomes "\1f\a".
+		/// Writes each byte as a backslash plus lowercase hex, separated by single spaces, with no
+		/// zero padding, e.g. { 0x1f, 0x0a } becomes "\1f \a".
 		/// </summary>
 		public static string ToString(byte[] byteArray) {
 			string str = "";
 			for (int count = 0; count < byteArray.Length; count++) {
-				str += string.Format("\\{0}", byteArray[count].ToString("x"));
+				str += string.Format(count > 0 ? " \\{0}" : "\\{0}", byteArray[count].ToString("x"));
 			}
 			return str;
 		}
