@@ -39,7 +39,9 @@ namespace Selledor.Baseline.Configuration.Dialogs
 				case TitlePositionEnum.Left:
 					break;
 			}
-			// Initialize all indicators			UpdateValueInheritanceStatus();			ArrangeIcons();
+			// Initialize all indicators
+			UpdateValueInheritanceStatus();
+			ArrangeIcons();
 		}
 		// Associated config dialog attribute
 		public ConfigDialogAttribute AttributeTarget
