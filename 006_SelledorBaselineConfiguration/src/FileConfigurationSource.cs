@@ -32,7 +32,7 @@ namespace Selledor.Baseline.Configuration
         }
 
         /// <summary>
-        /// Without a schema file name, Refresh has no schema path to read from.
+        /// Without a schema file name, Refresh rereads only the data file.
         /// </summary>
         public FileConfigurationSource(string dataFileName)
         {
@@ -41,11 +41,17 @@ namespace Selledor.Baseline.Configuration
             theConfiguration = new XMLBasedConfiguration(configurationData);
         }
         /// <summary>
-        /// Rereads both files and replaces the configuration object, so instances handed out
-        /// earlier keep the old values.
+        /// Rereads the data file, and the schema file when one was given, and replaces the
+        /// configuration object, so instances handed out earlier keep the old values.
         /// </summary>
         public void Refresh()
         {
+            if (schemaFileName == null)
+            {
+                configurationData = Serialization.DeserializeFromFile<ConfigurationData>(dataFileName);
+                theConfiguration = new XMLBasedConfiguration(configurationData);
+                return;
+            }
             schema = Serialization.DeserializeFromFile<ConfigurationSchema>(schemaFileName);
             configurationData = Serialization.DeserializeFromFile<ConfigurationData>(dataFileName);
             theConfiguration = new XMLBasedConfiguration(configurationData, schema);
