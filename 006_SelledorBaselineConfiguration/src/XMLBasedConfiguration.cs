@@ -52,13 +52,15 @@ namespace Selledor.Baseline.Configuration
 		}
 
         /// <summary>
-        /// The data map is built before the schema is assigned, so data with null values fails in
-        /// CreateMap here.
+        /// The schema is assigned before the data map is built, so data with null values gets a
+        /// root named after the schema root.
         /// </summary>
-        public XMLBasedConfiguration(ConfigurationData data, ConfigurationSchema schema) : this(data)
+        public XMLBasedConfiguration(ConfigurationData data, ConfigurationSchema schema)
         {
             this.schemaItems = CreateMap(schema);
             this.configuratinSchema = schema;
+            this.map = CreateMap(data);
+            this.configuratinData = data;
         }
 
 		public XMLBasedConfiguration(ConfigurationData data)
@@ -85,13 +87,13 @@ namespace Selledor.Baseline.Configuration
         public ConfigurationData ConfigurationData
         {
             get { return configuratinData; }
-            set { configuratinData = value; }
+            set { configuratinData = value; mapParentValues = new Dictionary<Item,string>(); map = value == null ? new Dictionary<string,Item>() : CreateMap(value); }
         }
 
         public ConfigurationSchema ConfigurationSchema
         {
             get { return configuratinSchema; }
-            set { configuratinSchema = value; }
+            set { configuratinSchema = value; schemaItems = value == null ? new Dictionary<string,ConfigurationItem>() : CreateMap(value); }
         }
         
         //Purges the values that are not local or mandatory from the received configuring data
@@ -175,6 +177,7 @@ namespace Selledor.Baseline.Configuration
                 if (keyValuePair.Value is XML.Data.Attribute)
                     ((XML.Data.Attribute)keyValuePair.Value).parentValue = null;
             }
+            mapParentValues.Clear();
         }
 
         /// <summary>
@@ -202,8 +205,8 @@ namespace Selledor.Baseline.Configuration
                 string itemName = keyValuePair.Key;
 				
                 Predicate<string> findAncestor = delegate(string v) {
-                    // Plain prefix test, so "a.b" also counts as an ancestor of "a.bc".
-                    return v.Length <= itemName.Length && v == itemName.Substring(0, v.Length);
+                    // Whole-segment prefix test, so "a.b" is an ancestor of "a.b.c" but not of "a.bc".
+                    return v == itemName || itemName.StartsWith(v + ".", StringComparison.Ordinal);
                 };
                 //If an ancestor is fixed the item becomes MANDATORY
                 if (fixedItemsList.FindIndex(findAncestor) != -1)
@@ -636,10 +639,10 @@ namespace Selledor.Baseline.Configuration
         {
             ValidatePermission(key);
             ValidateAsItem(key);
-            // The status change affects only the removed node, which stays in the data tree; the
-            // next set through CreateOrGetAttr finds no map entry and appends a second node with
-            // the same name.
+            // The node is taken out of its section and the map; the next set through
+            // CreateOrGetAttr appends a fresh node with the same name.
             map[key].status = Status.DEFAULT;
+            (map[key.Substring(0, key.LastIndexOf('.'))] as Section).items.Remove(map[key]);
             map.Remove(key);
         }
         
@@ -764,10 +767,11 @@ namespace Selledor.Baseline.Configuration
         
                 foreach (KeyValuePair<string, ConfigurationItem> pair in this.schemaItems)
                 {
-                    if (pair.Value is Selledor.Baseline.Configuration.XML.Schema.Attribute)
+                    if (pair.Value is Selledor.Baseline.Configuration.XML.Schema.Attribute
+                        && (map.ContainsKey(pair.Key) || (pair.Value as XML.Schema.Attribute).@default != null))
                     {
-                        // A schema attribute with no value and no default makes GetValue throw
-                        // here.
+                        // A schema attribute with no value and no default has nothing to flatten
+                        // and is skipped.
                         localConfig.SetValue(pair.Key, GetValue(pair.Key));
                         
                         if(IsMandatory(pair.Key))
