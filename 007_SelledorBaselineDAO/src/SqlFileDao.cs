@@ -236,9 +236,9 @@ namespace Selledor.Baseline.DAO
             //bug-fix:  round all timestamps to nearest milisecond to avoid conflicts due
             //to remote/local precision issues.
             timestamp = Timestamp.ToTimestamp(timestamp);
-            // The revision must match the stored Timestamp exactly. AddFileRevision drops
-            // sub-second parts, so a caller changing a revision should pass the time it was stored
-            // with, not the original time.
+            // The revision must match the stored Timestamp exactly. AddFileRevision rounds
+            // the same way, so a caller changing a revision can pass the time it was added
+            // with.
             if (RevisionExists(file.FileId, timestamp))
             {
                 SqlConnection conn = (SqlConnection)connectionSource.NewConnection();
@@ -272,10 +272,9 @@ namespace Selledor.Baseline.DAO
         /** {@inheritDoc} */
         public void AddFileRevision(DbFile file, DateTime timestamp)
         {
-            //bug-fix:  truncate all timestamps to whole seconds (UTC) to avoid conflicts due
+            //bug-fix:  round all timestamps to nearest milisecond to avoid conflicts due
             //to remote/local precision issues.
-            timestamp = new DateTime(timestamp.Year, timestamp.Month, timestamp.Day,
-                timestamp.Hour, timestamp.Minute, timestamp.Second, DateTimeKind.Utc);
+            timestamp = Timestamp.ToTimestamp(timestamp);
             // Only files not marked deleted pass this check, so a deleted file can never get a new
             // revision. The check and the insert run on separate connections, not in one
             // transaction.
@@ -479,7 +478,7 @@ namespace Selledor.Baseline.DAO
                 {
                     while (reader.Read())
                     {
-                        // Values are returned as stored, already truncated by AddFileRevision.
+                        // Values are returned as stored, already rounded by AddFileRevision.
                         // They can be passed straight to GetFile to fetch that exact revision.
                         l.Add(reader.GetDateTime(0));
                     }
