@@ -35,14 +35,18 @@ namespace Selledor.Baseline.DAO {
         }
 
         /// <summary>
-        /// The connection here is never returned to the connection source. COUNT(*) returns an int,
+        /// The connection is returned to the connection source when done. COUNT(*) returns an int,
         /// which the cast relies on.
         /// </summary>
         public bool IsPortfolioRepositoryEmpty() {
             SqlConnection connection = (SqlConnection)connectionSource.NewConnection();
             SqlCommand command = new SqlCommand(selectPortfolioRepositoryCount, connection);
 
-            return ((int)command.ExecuteScalar() == 0);
+            try {
+                return ((int)command.ExecuteScalar() == 0);
+            } finally {
+                connectionSource.Close(connection);
+            }
         }
 
         public Guid GetPortfolioId() {
@@ -51,15 +55,19 @@ namespace Selledor.Baseline.DAO {
             command.CommandType = System.Data.CommandType.StoredProcedure;
 
 
-            object id = command.ExecuteScalar();
+            try {
+                object id = command.ExecuteScalar();
 
-            // ExecuteScalar returns null only when there are no rows. A NULL in the first column
-            // comes back as DBNull, and the Guid cast then throws.
-            if (id == null) {
-                throw new RecordNotFoundException();
+                // ExecuteScalar returns null only when there are no rows. A NULL in the first column
+                // comes back as DBNull, and the Guid cast then throws.
+                if (id == null) {
+                    throw new RecordNotFoundException();
+                }
+
+                return (Guid)id;
+            } finally {
+                connectionSource.Close(connection);
             }
-
-            return (Guid)id;
         }
 
         /// <summary>
