@@ -32,7 +32,7 @@ namespace Selledor.Baseline.DAO {
         }
 
         /// <summary>
-        /// The connection is not returned to the connection source here. Whether a second lock on
+        /// The connection is returned to the connection source when done. Whether a second lock on
         /// the same portfolio is rejected depends on the table's constraints.
         /// </summary>
         public void AddLock(Guid portfolio, SecurityIdentifier user) {
@@ -49,7 +49,11 @@ namespace Selledor.Baseline.DAO {
             command.Parameters["@IdPortfolio"].Value = portfolio;
             command.Parameters["@UserSid"].Value = user.ToString();
 
-            command.ExecuteNonQuery();
+            try {
+                command.ExecuteNonQuery();
+            } finally {
+                this.connectionSource.Close(connection);
+            }
         }
 
         /// <summary>
@@ -70,7 +74,11 @@ namespace Selledor.Baseline.DAO {
             command.Parameters["@IdPortfolio"].Value = portfolio;
             command.Parameters["@UserSid"].Value = user.ToString();
 
-            command.ExecuteNonQuery();
+            try {
+                command.ExecuteNonQuery();
+            } finally {
+                this.connectionSource.Close(connection);
+            }
         }
 
         public bool IsLocked(Guid portfolio) {
@@ -125,11 +133,11 @@ namespace Selledor.Baseline.DAO {
             // Execute the query
             SqlDataReader resultReader = command.ExecuteReader();
             SecurityIdentifier owner = null;
-            // Check if the portfolio provided is already locked
-            if (!resultReader.Read()) {
-                throw new ElementDoesntExistException();
-            }
             try {
+                // Check if the portfolio provided is already locked
+                if (!resultReader.Read()) {
+                    throw new ElementDoesntExistException();
+                }
                 owner = new SecurityIdentifier((string)resultReader["UserSid"]);
             } finally {
                 resultReader.Close();
