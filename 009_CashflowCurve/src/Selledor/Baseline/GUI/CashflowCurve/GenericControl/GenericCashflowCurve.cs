@@ -327,18 +327,19 @@ namespace Selledor.Baseline.GUI.CashflowCurve.GenericControl
                         Point point2;
 
                         // Vertical mapping: MaxDistance spans from the negative minimum up to the
-                        // positive maximum, and the offset from _minValue is scaled onto the
-                        // rectangle height. For example, with min -50, max 150 and a height of
-                        // 200, MaxDistance is 200, so 150 lands on Top and -50 on Bottom.
+                        // positive maximum, as the ruler does, and the offset from the lower of
+                        // _minValue and zero is scaled onto the rectangle height. For example,
+                        // with min -50, max 150 and a height of 200, MaxDistance is 200, so 150
+                        // lands on Top and -50 on Bottom.
                         if (MaxDistance != 0)
                         {
                             //First basic version.
                             point1 = new Point((int)(curve.Values[j].Wc * InternalRectangle.Width / maxWc) + InternalRectangle.Left,
-                                InternalRectangle.Bottom - (int)((curve.Values[j].Value - _minValue) * InternalRectangle.Height / (MaxDistance)));
+                                InternalRectangle.Bottom - (int)((curve.Values[j].Value - Math.Min(_minValue, 0)) * InternalRectangle.Height / (MaxDistance)));
                             // Horizontal mapping uses long integer division, so for example Wc 6
                             // of maxWc 12 on a width of 300 gives Left + 150.
                             point2 = new Point((int)(curve.Values[j + 1].Wc * InternalRectangle.Width / maxWc) + InternalRectangle.Left,
-                                InternalRectangle.Bottom - (int)((curve.Values[j + 1].Value - _minValue) * InternalRectangle.Height / (MaxDistance)));
+                                InternalRectangle.Bottom - (int)((curve.Values[j + 1].Value - Math.Min(_minValue, 0)) * InternalRectangle.Height / (MaxDistance)));
                             gp.AddLine(point1, point2);
                         }
                         else
@@ -367,6 +368,9 @@ namespace Selledor.Baseline.GUI.CashflowCurve.GenericControl
                                     break;
                                 case 2:
                                     pen = new Pen(_worstCurveColor, _worstCurveWidth);
+                                    break;
+                                default:
+                                    pen = new Pen(Color.Black, 1);
                                     break;
                             }
                             g.DrawLine(pen, point1, point2);
