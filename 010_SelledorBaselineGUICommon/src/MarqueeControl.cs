@@ -53,9 +53,10 @@ namespace Selledor.Baseline.GUI.Common
             //	Default values
             _speed = DEFAULT_SPEED;
             _startColor = Color.White;
-            // Constructor sets fields directly, so no gradient is built until the control gets a
-            // non-zero size.
+            // Constructor sets fields directly, so the gradient is built explicitly once both
+            // colors are assigned.
             _endColor = Color.FromArgb(0, 84, 227);
+            MakeGradientBitmap();
 
             animationTimer.Interval = DEFAULT_INTERVAL;
         }
@@ -145,8 +146,9 @@ namespace Selledor.Baseline.GUI.Common
         /// </summary>
         private void animationTimer_Tick(object sender, System.EventArgs e)
         {
-            // The modulo keeps the offset inside the width; a zero-width control would divide by
-            // zero here if the timer runs.
+            // The modulo keeps the offset inside the width; a zero-width control skips the tick.
+            if (this.ClientRectangle.Width == 0)
+                return;
             _xPosition = (_xPosition + (int)_speed) % this.ClientRectangle.Width;
             this.Invalidate();
         }
