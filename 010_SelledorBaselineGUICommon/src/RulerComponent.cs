@@ -894,7 +894,8 @@ namespace Selledor.Baseline.GUI.Common
                     {
                         // The first time Time risk is entered, it opens on completion date when a
                         // calendar is in use or input is duration. Otherwise it opens on working
-                        // days. After that it reopens on the view last used.
+                        // days. After that it reopens on the view last used, or on completion
+                        // date if that view was working days and input is now duration.
                         if (_lastTimeMode == TimeMode.None)
                         {
                             if (_useCalendar || _timeInputMode == GenericBaselineResultControl.TimeInputType.Duration)
@@ -908,7 +909,8 @@ namespace Selledor.Baseline.GUI.Common
                         }
                         else
                         {
-                            CurrentTimeMode = _lastTimeMode;
+                            CurrentTimeMode = (_lastTimeMode == TimeMode.WorkingDays && _timeInputMode == GenericBaselineResultControl.TimeInputType.Duration)
+                                ? TimeMode.Finalization : _lastTimeMode;
                         }
                     }
                     else
@@ -1544,7 +1546,7 @@ namespace Selledor.Baseline.GUI.Common
 
         private void DrawVerticalSeparators(Graphics g)
         {
-            if (InternalRectangle.Height > 0 && _maxVerticalFrequency != _minVerticalFrequency && _verticalSeparator != null)
+            if (InternalRectangle.Height > 0 && _maxVerticalFrequency != _minVerticalFrequency && _verticalSeparator != null && _verticalValues != null)
             {
                 foreach (Pair<string, int> posic in _verticalValues)
                 {
