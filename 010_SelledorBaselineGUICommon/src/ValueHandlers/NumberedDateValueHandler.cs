@@ -44,8 +44,8 @@ namespace Selledor.Baseline.GUI.Common.ValueHandlers {
 			if (_number == 0.0)
 				return "0d";
 
-			double days = _number;
-			string text = "";
+			double days = Math.Abs(_number);
+			string text = _number < 0.0 ? "-" : "";
 			// Example: 400.6 gives y=1, then 35.6 remains, giving m=1, then 5.6 remains, which the
 			// "0" format rounds to 6. The result is "1y1m6d".
 			int y = (int)days / 365;
@@ -54,7 +54,7 @@ namespace Selledor.Baseline.GUI.Common.ValueHandlers {
 			days = days % 30;
 
 			if (y>0)
-				text = y.ToString() + yearChar;
+				text = text + y.ToString() + yearChar;
 			if (m>0)
 				text = text + m.ToString() + monthChar;
 			if (days>0)
