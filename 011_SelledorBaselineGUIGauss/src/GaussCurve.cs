@@ -258,6 +258,7 @@ namespace Selledor.Baseline.GUI.Gauss
                 // because FillGaussCurveControl only appends curves and widens bounds.
                 gaussControl.Functions.Clear();
                 gaussControl.ZoomMode = false;
+                _focusedMode = false;
 
                 _curves.Clear();
 
@@ -300,6 +301,7 @@ namespace Selledor.Baseline.GUI.Gauss
                     for (int i = 0; i < _multipleResults.Count; i++)
                     {
                         RiskResult result = _multipleResults[i];
+                        int curvesBefore = _curves.Count;
                         FillGaussCurveControl(result, _forceBasicGauss);
                         // This runs for every result, so the input mode set by the last result in
                         // the list is the one that remains.
@@ -312,7 +314,7 @@ namespace Selledor.Baseline.GUI.Gauss
                             _ruler.TimeInputMode = TimeInputType.Date;
                         }
 
-                        if (_curves.Count > 0)
+                        if (_curves.Count > curvesBefore)
                         {
                             // This maps the result to the last curve added so far. When one result
                             // added both a percentile curve and a partial-results curve, that is
@@ -405,9 +407,12 @@ namespace Selledor.Baseline.GUI.Gauss
             RiskResult result =
                 (this as GenericBaselineResultControl).GetRiskResultFromResultCollection(
                 resultCollection, _currentTypeOfRisk, _currentTarget);
-            // Selecciona la curva en base al mapa tomado
-            SelectAndIndicateCurve(_functionsOfResults[result]);
-            gaussControl.ForceInvalidate();
+            // Selecciona la curva en base al mapa tomado; una revisión sin curva no selecciona nada
+            if (_functionsOfResults.ContainsKey(result))
+            {
+                SelectAndIndicateCurve(_functionsOfResults[result]);
+                gaussControl.ForceInvalidate();
+            }
         }
 
         protected virtual void FillGaussCurveControl(RiskResult riskResult, bool forceBasicGauss)
@@ -1231,7 +1236,8 @@ namespace Selledor.Baseline.GUI.Gauss
                 RiskResult result =
                     (this as GenericBaselineResultControl).GetRiskResultFromResultCollection(_revisionDates[dt],
                     _currentTypeOfRisk, _currentTarget);
-                if (_functionsOfResults[result] == curve)
+                IFunctionDefinition resultCurve;
+                if (_functionsOfResults.TryGetValue(result, out resultCurve) && resultCurve == curve)
                 {
                     return dt;
                 }
