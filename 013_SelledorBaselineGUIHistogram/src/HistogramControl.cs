@@ -96,6 +96,8 @@ namespace Selledor.Baseline.GUI.Histogram
 			{ 
 				_sameWidthBars = value;
 				histogram.AllEqualBars = value;
+				FillHistogramControl();
+				this.Invalidate(true);
 			}
 		}
 		
@@ -130,6 +132,7 @@ namespace Selledor.Baseline.GUI.Histogram
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			histogram.AllEqualBars = _sameWidthBars;
 			// The ruler shows the same menu as right-clicks on the histogram and on the control.
 			_ruler.ContextualMenuControl = contextMenu;
 
@@ -547,6 +550,8 @@ namespace Selledor.Baseline.GUI.Histogram
 
 		private void addIndicatorMenuItem_Click(object sender, EventArgs e)
 		{
+			if (!HasSomethingToShow() || _riskResult.histogram.Length == 0)
+				return;
 			Indicator ind = new Indicator(_ruler);
 			InitializeOneIndicator(ind);
 			// Needs a result with at least one interval, since a new indicator starts at the first
