@@ -156,6 +156,7 @@ namespace Selledor.Baseline.GUI.PathManager
       bIgnoreComboBoxUnitsChange = true;
       numericUpDownTo.Value = numericUpDownFrom.Value;
       dicDurationToUnit[numericUpDownTo].SelectedIndex = dicDurationToUnit[numericUpDownFrom].SelectedIndex;
+      dicLastUnitIndex[dicDurationToUnit[numericUpDownTo]] = dicDurationToUnit[numericUpDownTo].SelectedIndex;
       int iIndex = 0;
       foreach (DurationUnit durationUnit in durationsUnits)
       {
