@@ -85,9 +85,9 @@ namespace Selledor.Baseline.GUI.PathManager
 				if (bVertical)
 				{
 					// Regrows once the window would pass the cache end; the request is three times
-					// the height and the cache builder triples it again.
+					// the height, or the window end if that is further, and the cache builder triples it.
 					if (iOffsetInCache+Height>=bmpCache.Height)
-						MakeCacheVertical(Size.Height*3,false);
+						MakeCacheVertical(Math.Max(Size.Height*3,iOffsetInCache+Height),false);
 
 					Rectangle rcTarget = new Rectangle(0,0,Width,Height);
 					g.DrawImage(bmpCache, rcTarget, new Rectangle(new Point(0,iOffsetInCache), rcTarget.Size),GraphicsUnit.Pixel);
@@ -97,7 +97,7 @@ namespace Selledor.Baseline.GUI.PathManager
 					// The 15 columns subtracted are the corner box, which is not taken from the
 					// cache.
 					if (iOffsetInCache+Width - 15>=bmpCache.Width)
-						MakeCacheHorizontal(Size.Width*3,false);					
+						MakeCacheHorizontal(Math.Max(Size.Width*3,iOffsetInCache+Width-15),false);					
 
 					Rectangle rcTarget = new Rectangle(15,0,Width - 15,Height);
 					g.DrawImage(bmpCache, rcTarget, new Rectangle(new Point(iOffsetInCache,0), rcTarget.Size),GraphicsUnit.Pixel);
@@ -197,7 +197,7 @@ namespace Selledor.Baseline.GUI.PathManager
 		{
 			if (!bFirst)
 			{
-				if (iSize>bmpCache.Height)
+				if (bmpCache!=null)
 					bmpCache.Dispose();
 
 				bmpCache = new Bitmap(Math.Max(Width,1),Math.Max(iSize*3,1));
@@ -280,7 +280,7 @@ namespace Selledor.Baseline.GUI.PathManager
 			//	Remake cache
 			if (!bFirst)
 			{
-				if (iSize>bmpCache.Width)
+				if (bmpCache!=null)
 					bmpCache.Dispose();
 
 				// The bitmap is three times the requested length so scrolling runs a while before
