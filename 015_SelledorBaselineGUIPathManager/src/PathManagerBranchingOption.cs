@@ -151,6 +151,19 @@ namespace Selledor.Baseline.GUI.PathManager
              new DelegateFormController<DialogConditionalBranching, ConditionalRelationship>(
                  delegate(DialogConditionalBranching form)
                  {
+                    ConditionalRelationship previous = project.ConditionalRelationshipFrom(anchorContainer);
+                    List<AssociationInfo> previousInfos = new List<AssociationInfo>();
+                    List<TimePoint> previousDates = new List<TimePoint>();
+                    if (null != previous)
+                    {
+                       for (int i = 0; i < previous.To.Count; i++)
+                       {
+                          ConditionalAssociation previousAssociation = (ConditionalAssociation)(previous.To[i]);
+                          previousInfos.Add(converter.AssociationInfo(previousAssociation));
+                          if (i < previous.To.Count - 1)
+                             previousDates.Add(project.Start.NewTimePoint(previousAssociation.LimitSuperior.GetRealDate()));
+                       }
+                    }
                     controller.RemoveBranching(anchorContainer);
                     List<TimePoint> dates = new List<TimePoint>();
                     List<SimpleRelationship> relationships = new List<SimpleRelationship>();
@@ -183,10 +196,12 @@ namespace Selledor.Baseline.GUI.PathManager
                     }
                     catch (ContainerCannotBeModifiedException ccbme)
                     {
+                       RestoreBranching(project, controller, converter, previousInfos, previousDates);
                        throw new FormControllerException(ccbme, string.Empty);
                     }
                     catch (System.ArgumentException ae)
                     {
+                       RestoreBranching(project, controller, converter, previousInfos, previousDates);
                        throw new FormControllerException(ae, string.Empty);
                     }
                  }
@@ -208,6 +223,36 @@ namespace Selledor.Baseline.GUI.PathManager
          // An OK result alone is not enough; success also needs the controller to have produced a
          // relationship.
          return (null != formController.ReturnValue);
+      }
+
+      /// <summary>
+      /// Rebuilds the branching removed before a rejected change. The removal turned its links
+      /// back into simple relationships, which are looked up again here. A failed rebuild leaves
+      /// them simple, so that the error the user is shown is the one of the change.
+      /// </summary>
+      private static void RestoreBranching(
+         Project project,
+         ProjectController controller,
+         ProjectModelInfoConverter converter,
+         List<AssociationInfo> infos,
+         List<TimePoint> dates)
+      {
+         if (infos.Count == 0)
+            return;
+         List<SimpleRelationship> relationships = new List<SimpleRelationship>();
+         foreach (AssociationInfo info in infos)
+            relationships.Add((SimpleRelationship)project.AssociationFor(
+               converter.RelationshipAnchor(info.From), converter.RelationshipAnchor(info.To)).Relationship);
+         try
+         {
+            controller.AddConditionalBranching(relationships, dates);
+         }
+         catch (ContainerCannotBeModifiedException)
+         {
+         }
+         catch (System.ArgumentException)
+         {
+         }
       }
 
       public override IList<Association> AssociationsFrom(
