@@ -470,7 +470,7 @@ namespace Selledor.Baseline.GUI.PathManager
         {
             if (entity.Children.Count > 0)
             {
-                SummaryItem summaryItem = (SummaryItem)this.ItemFromGuid(entity.Id);
+                SummaryItem summaryItem = this.ItemFromGuid(entity.Id) as SummaryItem;
 
                 if (summaryItem != null)
                 {
