@@ -1810,7 +1810,7 @@ namespace Selledor.Baseline.GUI.PathManager {
             this.relationshipSelectionMenuPopUp = (PathViewRelationship)relationship;
             IList<MenuCommandInstance> menuCommandInstances = MenuCommandInstance.InstanceMenuCommands(this.RelationshipPopUpMenuCommands);
             this.OnRelationshipPopUpMenuOpenning(new RelationshipPopUpMenuOpenningEventArgs((PathViewNode)relationship.Source, (PathViewNode)relationship.Target, menuCommandInstances));
-            ShowPreparedPopUp(menuCommandInstances, ptLocation, new EventHandler(ControlPopUpCustomMenuItem_Click));
+            ShowPreparedPopUp(menuCommandInstances, ptLocation, new EventHandler(RelationshipPopUpCustomMenuItem_Click));
         }
 
         /// <summary>
