@@ -64,16 +64,16 @@ namespace Selledor.Baseline.GUI.PathManager {
         }
 
         /// <summary>
-        /// The X of each end uses InternalLocation while the Y uses Location.
+        /// Both X and Y of each end use InternalLocation.
         /// </summary>
         public IList<Point> AllKnotsLocations {
             get {
                 List<Point> result = new List<Point>();
-                result.Add(new Point(Source.InternalLocation.X + Source.Size.Width /2 , Source.Location.Y + Source.Size.Height /2 ));
+                result.Add(new Point(Source.InternalLocation.X + Source.Size.Width /2 , Source.InternalLocation.Y + Source.Size.Height /2 ));
                 foreach ( PathViewRelationshipKnot knot in knots ) {
                     result.Add(knot.Location);
                 }
-                result.Add(new Point(Target.InternalLocation.X  + Target.Size.Width / 2, Target.Location.Y + Target.Size.Height / 2));
+                result.Add(new Point(Target.InternalLocation.X  + Target.Size.Width / 2, Target.InternalLocation.Y + Target.Size.Height / 2));
                 return result;
             }
         }
