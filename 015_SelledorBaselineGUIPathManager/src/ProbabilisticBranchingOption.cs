@@ -39,6 +39,10 @@ namespace Selledor.Baseline.GUI.PathManager
                 foreach (ProjectModel.ProbabilisticAssociation pa in pr.To) if (pa != associationIgnore) probabilities[pa] = pa.Probability * 100;
             }
             ProjectModelInfoConverter converter = new ProjectModelInfoConverter();
+            List<AssociationInfo> oldInfos = new List<AssociationInfo>();
+            List<double> oldProbs = new List<double>();
+            if (pr != null)
+                foreach (ProjectModel.ProbabilisticAssociation pa in pr.To) { oldInfos.Add(converter.AssociationInfo(pa)); oldProbs.Add(pa.Probability); }
 
 
 
@@ -58,8 +62,8 @@ namespace Selledor.Baseline.GUI.PathManager
             Selledor.Baseline.GUI.Common.DelegateFormController<DialogProbabilisticBranching, ProjectModel.ProbabilisticRelationship> fc = new Common.DelegateFormController<DialogProbabilisticBranching, Selledor.Baseline.ProjectModel.ProbabilisticRelationship>(
               delegate(DialogProbabilisticBranching form)
               {
-                  // The old branching is removed before the new one is built, so a later failure
-                  // leaves the anchor with none.
+                  // The old branching is removed before the new one is built; if the model rejects
+                  // the new one, the old one is rebuilt.
                   pc.RemoveBranching(anchorContainer);
                   List<double> probs = new List<double>();
                   List<Selledor.Baseline.ProjectModel.SimpleRelationship> rs = new List<Selledor.Baseline.ProjectModel.SimpleRelationship>();
@@ -84,10 +88,12 @@ namespace Selledor.Baseline.GUI.PathManager
                   }
                   catch (Baseline.ProjectModel.ContainerCannotBeModifiedException ex)
                   {
+                      RestoreBranching(project, pc, converter, oldInfos, oldProbs);
                       throw new GUI.Common.FormControllerException(ex, string.Empty);
                   }
                   catch (System.ArgumentException ex)
                   {
+                      RestoreBranching(project, pc, converter, oldInfos, oldProbs);
                       throw new GUI.Common.FormControllerException(ex, string.Empty);
                   }
 
@@ -100,6 +106,19 @@ namespace Selledor.Baseline.GUI.PathManager
             }
             // OK alone is not enough; the controller must also have produced a relationship.
             return !(fc.ReturnValue == null);
+        }
+
+        private static void RestoreBranching(ProjectModel.Project project, ProjectModel.ProjectController pc, ProjectModelInfoConverter converter, List<AssociationInfo> oldInfos, List<double> oldProbs)
+        {
+            if (oldInfos.Count == 0) return;
+            List<ProjectModel.SimpleRelationship> rs = new List<ProjectModel.SimpleRelationship>();
+            foreach (AssociationInfo info in oldInfos)
+                rs.Add((ProjectModel.SimpleRelationship)project.AssociationFor(converter.RelationshipAnchor(info.From), converter.RelationshipAnchor(info.To)).Relationship);
+            // A failed rebuild leaves the links simple, so that the error the user is shown is the
+            // one of the change.
+            try { pc.AddProbabilisticBranching(rs, oldProbs); }
+            catch (Baseline.ProjectModel.ContainerCannotBeModifiedException) { }
+            catch (System.ArgumentException) { }
         }
 
         public override System.Collections.Generic.IList<Baseline.ProjectModel.Association> AssociationsFrom(Baseline.ProjectModel.Project project, Baseline.ProjectModel.RelationshipAnchor anchor)
