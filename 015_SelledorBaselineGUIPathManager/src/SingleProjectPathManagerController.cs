@@ -934,6 +934,10 @@ namespace Selledor.Baseline.GUI.PathManager {
 		}
 
 		public ActionOnPathManagerItemResult DoChangeMuteStatus(PathManagerItemInfo pathManagerItemInfo) {
+			if (this.CheckReadOnly()) {
+				return ActionOnPathManagerItemResult.NotExecuted;
+			}
+
 			try {
 				this.ProjectController.ChangeMuteStatus((Task)pathManagerItemInfo.PathManagerItem.ProjectEntity);
 				return ActionOnPathManagerItemResult.ExecutedAffecting(this.DirtItem(pathManagerItemInfo));
