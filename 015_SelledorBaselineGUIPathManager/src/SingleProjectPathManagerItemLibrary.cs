@@ -109,12 +109,12 @@ namespace Selledor.Baseline.GUI.PathManager
     {
       this.pathManager = pathManager;
       this.projectSchema = projectSchemaInit;
-      // Lookups are rebuilt on each load, but the milestone list and milestone parents are not
-      // cleared here, so loading twice keeps the earlier milestones alongside the new ones.
+      // Lookups, the milestone list and milestone parents are rebuilt on each load.
       this.dicItemInfo = new Dictionary<PathManagerItem, PathManagerItemInfo>();
       this.dicAnchors = new Dictionary<RelationshipAnchor, PathManagerItemInfo>();
       this.dicProjectEntities = new Dictionary<ProjectEntity, PathManagerItemInfo>();
-
+      this.milestones = new List<PathManagerItemInfo>();
+      this.dicMilestoneParents = new Dictionary<PathManagerItemInfo, PathManagerItemInfo>();
 
       this.root = new PathManagerItemInfo(this.PathManager, new SummaryItem(this.Project.WbsSummaryRoot));
       this.dicItemInfo[this.root.PathManagerItem] = this.root;
