@@ -1347,6 +1347,8 @@ namespace Selledor.Baseline.GUI.PathManager
             links.Clear();
             linkLighted = null;
             buttonSwitchTasks.Visible = true;
+            labelLag.Visible = false;
+            upAndDownLag.Visible = false;
 
             CalculateAllowableSourceMarkers();
 
