@@ -64,12 +64,13 @@ namespace Selledor.Baseline.GUI.PathManager.Utils
 
          int iIndex = tabs.IndexOf(tab);
          tabs.Remove(tab);
+         iTabMostLeftIndex = Math.Min(iTabMostLeftIndex, Math.Max(0, tabs.Count - 1));
 
          // if we're removing the selected tab, need to pick a new tab to select.
-         if (SelectedTab == tab && tabs.Count > 0)
+         if (SelectedTab == tab)
          {
-            // select previous tab
-            selectedTab = tabs[Math.Min(Math.Max(0, iIndex - 1), tabs.Count - 1)];
+            // select previous tab, or none if no tabs remain
+            selectedTab = tabs.Count > 0 ? tabs[Math.Min(Math.Max(0, iIndex - 1), tabs.Count - 1)] : null;
             bSelectionChanged = true;
          }
 
@@ -86,6 +87,7 @@ namespace Selledor.Baseline.GUI.PathManager.Utils
       {
          // Reset so LeftMostVisibleTab does not index past an emptied list.
          iTabMostLeftIndex = 0;
+         selectedTab = null;
          tabs.Clear();
          panelTabs.Refresh();
       }
