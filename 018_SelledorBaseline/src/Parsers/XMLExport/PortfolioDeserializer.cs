@@ -342,7 +342,8 @@ namespace Selledor.Baseline.Parsers.XMLExport
                 {
                     loadedDataFiles = Deserialize(schema.metadata.project_filesystem);
                 }
-                result.TimeEarnedValue = schema.metadata.project_metadata.time_earned_value;
+                if (schema.metadata.project_metadata != null)
+                    result.TimeEarnedValue = schema.metadata.project_metadata.time_earned_value;
                 if(schema.metadata.properties != null)
                 {
                     foreach(XMLEntities.PropertyElement property in schema.metadata.properties)
