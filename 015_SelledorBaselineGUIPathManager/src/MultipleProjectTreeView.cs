@@ -856,7 +856,7 @@ namespace Selledor.Baseline.GUI.PathManager
 
             if (portfolioEntity is Selledor.Baseline.Portfolio.Portfolio)
             {
-                foreach (PortfolioEntity portfolioEntityChild in ((Selledor.Baseline.Portfolio.Portfolio) portfolioEntity).Children)
+                foreach (PortfolioEntity portfolioEntityChild in ((Selledor.Baseline.Portfolio.Portfolio) portfolioEntity).Children ?? new List<PortfolioEntity>())
                 {
                     CreatePortfolioTreeNodeFor(portfolioEntityChild, treeViewPortfolio, node);
                 }

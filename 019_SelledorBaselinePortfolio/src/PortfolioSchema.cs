@@ -292,7 +292,7 @@ namespace Selledor.Baseline.Portfolio
                 else
                 {
                     Portfolio folder = (Portfolio)poped;
-                    foreach (PortfolioEntity element in folder.Children)
+                    foreach (PortfolioEntity element in folder.Children ?? new List<PortfolioEntity>())
                     {
                         stack.Push(element);
                     }
@@ -307,7 +307,7 @@ namespace Selledor.Baseline.Portfolio
             target = base.ProjectEntityFor(id);
             if (target == null)
             {
-                foreach (PortfolioEntity child in this.childrenField)
+                foreach (PortfolioEntity child in this.childrenField ?? new List<PortfolioEntity>())
                 {
                     target = child.ProjectEntityFor(id);
                     if (target != null)

@@ -91,7 +91,7 @@ namespace Selledor.Baseline.Portfolio
                 {
                     Portfolio auxPort = (Portfolio)aux;
                     this.guidToPortfolioMap.Add(auxPort.Id, auxPort);
-                    foreach (PortfolioEntity child in auxPort.Children)
+                    foreach (PortfolioEntity child in auxPort.Children ?? new List<PortfolioEntity>())
                     {
                         this.childToParentMap.Add(child, auxPort);
                         auxStack.Push((PortfolioEntity)child);
@@ -149,7 +149,7 @@ namespace Selledor.Baseline.Portfolio
                 if (aux is Portfolio)
                 {
                     Portfolio auxPortfolio = (Portfolio)aux;
-                    foreach (PortfolioEntity child in auxPortfolio.Children)
+                    foreach (PortfolioEntity child in auxPortfolio.Children ?? new List<PortfolioEntity>())
                     {
                         auxStack.Push(child);
                     }
@@ -1002,7 +1002,7 @@ namespace Selledor.Baseline.Portfolio
             if (entity is Portfolio)
             {
                 Portfolio aux = (Portfolio)entity;
-                foreach (PortfolioEntity child in aux.Children)
+                foreach (PortfolioEntity child in aux.Children ?? new List<PortfolioEntity>())
                 {
                     this.FillPortfolioStartAndFinishDates(child);
                 }
@@ -1014,7 +1014,7 @@ namespace Selledor.Baseline.Portfolio
                 DateTime max = DateTime.MinValue;
                 DateTime wmax = DateTime.MinValue;
                 DateTime bmax = DateTime.MinValue;
-                foreach (PortfolioEntity child in aux.Children)
+                foreach (PortfolioEntity child in aux.Children ?? new List<PortfolioEntity>())
                 {
                     if (min > child.Start)
                     {
