@@ -123,6 +123,21 @@ namespace Selledor.Baseline.ProjectModel.Commands
                 parent.Children.Add(summary);
             }
 
+            if (Parent != null && (summary.ParentSummary == null || summary.ParentSummary.Id != Parent.Value))
+            {
+                Summary newParent = FindSummary(Parent.Value);
+                // The new parent may be neither the summary itself nor one of its descendants.
+                for (Summary ancestor = newParent; ancestor != null; ancestor = ancestor.ParentSummary)
+                {
+                    if (ancestor == summary)
+                        throw new ArgumentException("A summary cannot be moved under itself or one of its descendants.");
+                }
+                if (summary.ParentSummary != null)
+                    summary.ParentSummary.Children.Remove(summary);
+                summary.ParentSummary = newParent;
+                newParent.Children.Add(summary);
+            }
+
             if (Name != null)
                 summary.Name = Name;
 
