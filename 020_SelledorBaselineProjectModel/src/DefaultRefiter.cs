@@ -63,13 +63,14 @@ namespace Selledor.Baseline.ProjectModel
             }
 
             /// <summary>
-            /// A start later than the exact date fails without change; an earlier start is pulled
-            /// forward to the exact date.
+            /// A start later than the exact date fails and is pulled back to the exact date; an
+            /// earlier start is pulled forward to the exact date.
             /// </summary>
             public bool AnchorContainerConforms(IAnchorContainer anchorContainer)
             {
                 if (TimePointForDate(anchorContainer, dateTime).CompareTo(anchorContainer.AnchorContainerStartDate) < 0)
                 {
+                    anchorContainer.AnchorContainerStartDate = TimePointForDate(anchorContainer, dateTime);
                     return false;
                 }
                                 
