@@ -660,8 +660,8 @@ namespace Selledor.Baseline.ProjectModel
                     throw new ArgumentException(I18n.InvalidStepMarkerPosition);
                 start.AddDays((int)newPosition);
                 for(int i=1;i<markers.Count;i++)
-                    markers[i].Position-=newPosition;
-                PlannedDuration-=newPosition;
+                    markers[i].Position = markers[i].GetPosition() - newPosition;
+                PlannedDuration = plannedDuration - newPosition;
             }
             else if (markerIndex == markers.Count - 1)
             {
