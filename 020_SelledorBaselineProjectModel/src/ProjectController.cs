@@ -567,8 +567,10 @@ namespace Selledor.Baseline.ProjectModel
                     association.Anchor.Container : target.Container);
             }
 
-            // Only the association changes. The project graph keeps its old edge until Refresh.
+            // The association and its project graph edge change together.
+            this.projectGraph.RemoveEdgeBetween(association.From.Container, association.Anchor.Container);
             association.Anchor = target;
+            this.projectGraph.AddEdgeBetween(association.From.Container, target.Container);
 
             return true;
         }
@@ -600,8 +602,37 @@ namespace Selledor.Baseline.ProjectModel
                 }
             }
 
-            // The source changes without updating the graph edges, and sourceAnchor itself is
-            // never checked.
+            this.TestIsMuted(sourceAnchor);
+
+            if (!this.TestAnchorRestriction(sourceAnchor, this.stepNoStartedRestriction) ||
+                !this.CanModifyAnchorContainer(sourceAnchor.Container, this.noFinishedRestriction))
+            {
+                throw new ContainerCannotBeModifiedException(sourceAnchor.Container);
+            }
+
+            foreach (Association a in relationship.To)
+            {
+                this.projectGraph.RemoveEdgeBetween(relationship.From.Container, a.Anchor.Container);
+            }
+
+            foreach (Association a in relationship.To)
+            {
+                if (this.RelationshipCreatesCycle(sourceAnchor, a.Anchor))
+                {
+                    foreach (Association b in relationship.To)
+                    {
+                        this.projectGraph.AddEdgeBetween(relationship.From.Container, b.Anchor.Container);
+                    }
+                    throw new RelationshipCreatesCycleException("Relationship creates a cycle.");
+                }
+            }
+
+            foreach (Association a in relationship.To)
+            {
+                this.projectGraph.AddEdgeBetween(sourceAnchor.Container, a.Anchor.Container);
+            }
+
+            // The source changes after its graph edges have been moved to it.
             relationship.From = sourceAnchor;
             // new Guid() is Guid.Empty, not a fresh id.
             relationship.Id = new Guid();
@@ -1242,17 +1273,22 @@ namespace Selledor.Baseline.ProjectModel
 
             // The branch limits of conditional branchings are absolute dates, so they must move
             // with the plan. If they did not, a branch would be chosen against the old calendar.
+            List<object> movedLimits = new List<object>();
             foreach (ConditionalRelationship aRelationship in this.project.ConditionalRelationships)
             {
                 foreach (ConditionalAssociation association in aRelationship.To)
                 {
-                    if (association.LimitInferior is StaticTimePoint)
+                    if (association.LimitInferior is StaticTimePoint &&
+                        !movedLimits.Any(p => object.ReferenceEquals(p, association.LimitInferior)))
                     {
                         association.LimitInferior.AddDays(days);
+                        movedLimits.Add(association.LimitInferior);
                     }
-                    if (association.LimitSuperior is StaticTimePoint)
+                    if (association.LimitSuperior is StaticTimePoint &&
+                        !movedLimits.Any(p => object.ReferenceEquals(p, association.LimitSuperior)))
                     {
                         association.LimitSuperior.AddDays(days);
+                        movedLimits.Add(association.LimitSuperior);
                     }
                 }
             }
