@@ -191,6 +191,9 @@ namespace Selledor.Baseline.ProjectModel {
       if (bReadLock)
         throw new Exception("ya estan leyendo");
 
+      if (!HasLocalCache)
+        throw new Exception("sin contenido local");
+
       bReadLock = true;
 
       // Always reads from the start regardless of where earlier reads left the stream.
@@ -215,6 +218,9 @@ namespace Selledor.Baseline.ProjectModel {
     public String ReadAsString() {
       if (bReadLock)
         throw new Exception("ya estan leyendo");
+
+      if (this.streamReadReader == null)
+        this.streamReadReader = new StreamReader(this.streamRead);
 
       bReadLock = true;
 

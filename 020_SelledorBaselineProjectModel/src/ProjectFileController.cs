@@ -40,7 +40,7 @@ namespace Selledor.Baseline.ProjectModel {
     /// </para>
     /// </remarks>
     public ProjectFile CreateFile(String strFileName, String strGroup) {
-      // New files have no local content, so reading one before writing fails on a null stream.
+      // New files have no local content, so reading one before writing throws.
       ProjectFile projectFile = new ProjectFile(strFileName, strGroup, Timestamp.Now);
       // Throws if a file with the same group and name already exists.
       this.ProjectFileSystem.Internal_AddFile(projectFile);
