@@ -89,8 +89,9 @@ namespace Selledor.Baseline.ProjectModel {
               Container.Tracking.Status == TaskStates.UnattendedInPogress)
       {
         // While the task is running, the marker counts as done once the current step has moved
-        // past its position.
-        if(Container.Tracking.CurrentStep > position)
+        // past its order, as for the anchors that the controller locks: the marker that starts
+        // the current step is already reached.
+        if(Container.Tracking.CurrentStep > this.order)
         {
           isFinished = true;
         }
