@@ -88,9 +88,9 @@ namespace Selledor.Baseline.Risk
         public override void Reset(Model projectModel)
         {
             ResetAbstractGainStructure(projectModel.project.WbsSummaryRoot.Id, costCollecter);
-            // This second call resets the BBS root with costCollecter, the same collector used for
-            // the WBS root.
-            ResetAbstractGainStructure(projectModel.project.BbsSummaryRoot.Id, costCollecter);
+            // This second call resets the BBS root with gainCollecter, the same collector used
+            // when filling it.
+            ResetAbstractGainStructure(projectModel.project.BbsSummaryRoot.Id, gainCollecter);
         }
     }
 }
