@@ -430,7 +430,7 @@ namespace Selledor.Baseline.Risk.Config
         
         /// <remarks/>
         public Distribution() {
-            this.profileField = DistributionProfile.Erlang10;
+            this.profileField = DistributionProfile.Normal;
             this.percentilesField = DistributionPercentiles.Item90_10;
             this.probable_weightField = DistributionProbableWeight.Medium;
             this.customField = false;
