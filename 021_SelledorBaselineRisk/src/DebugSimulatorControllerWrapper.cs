@@ -16,19 +16,18 @@ namespace Selledor.Baseline.Risk
 		{
 			this.controller = wrappedSimulator;
 
-			// OpenSubKey returns null when the key is absent, so GetValue below would throw in the
-			// constructor.
+			// OpenSubKey returns null when the key is absent; both flags then stay off.
 			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Qualeria\\Baseline\\Settings");
 			
 			// Only a DWORD equal to 1 turns logging on. A missing value gives false, and a value
 			// of another registry type fails the cast.
-			int? doesDebug = (int?) key.GetValue("DebugRiskClient");
+			int? doesDebug = (int?) (key == null ? null : key.GetValue("DebugRiskClient"));
 			this.doLogs = doesDebug.HasValue 
 				? doesDebug.Value==1 
 				: false;
 			
 			// support to append logs to a single file
-			int? inSingleFile = (int?) key.GetValue("DebugRiskClientInSingleFile");
+			int? inSingleFile = (int?) (key == null ? null : key.GetValue("DebugRiskClientInSingleFile"));
 			this.logInSingleFile = inSingleFile.HasValue 
 				? inSingleFile.Value==1
 				: false;
