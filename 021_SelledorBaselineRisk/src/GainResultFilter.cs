@@ -150,9 +150,10 @@ namespace Selledor.Baseline.Risk
                 double sqrt_fraction = tmp_sqrt / sqrt_total_percentage;
                 p.lars_stddev_percentage = sqrt_fraction;
                 // Scales the positive and negative parts by the same ratio as the stddev share, so
-                // each split keeps its proportion. If p.percentage is 0 this divides by zero.
-                p.lars_stddev_positive_percentage = p.positive_percentage * (p.lars_stddev_percentage / p.percentage);
-                p.lars_stddev_negative_percentage = p.negative_percentage * (p.lars_stddev_percentage / p.percentage);
+                // each split keeps its proportion. If p.percentage is 0 both parts are 0.
+                double stddevRatio = p.percentage != 0d ? p.lars_stddev_percentage / p.percentage : 0d;
+                p.lars_stddev_positive_percentage = p.positive_percentage * stddevRatio;
+                p.lars_stddev_negative_percentage = p.negative_percentage * stddevRatio;
             }
             foreach (Entity r in dict_causes.Values)
             {
