@@ -73,13 +73,16 @@ namespace Selledor.Baseline.Risk
                 return 0.0d;
             if (t >= this[this.Count - 1].End)
                 return 1;
+            double previous = 0;
             foreach (GainStep s in this)
             {
                 if (s.corresponds(t))
                     return s.factor(t);
+                if (s.End <= t)
+                    previous = s.EndFactor;
             }
             // Reached only when t falls in a gap between steps.
-            return 0;
+            return previous;
         }
 
     }
