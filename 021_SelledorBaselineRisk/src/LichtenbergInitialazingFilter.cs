@@ -242,9 +242,9 @@ namespace Selledor.Baseline.Risk
             if (includeErInPareto)
             {
                 // Weight is the share of the global-affected variance that comes from external
-                // risks, e.g. 4 against an original 3 gives 0.25; a zero variance there divides by
-                // zero.
-                double weight = Math.Abs(edge.globalAffectedInherentRisk.Var - edge.originalVar) / edge.globalAffectedInherentRisk.Var;
+                // risks, e.g. 4 against an original 3 gives 0.25; a zero variance there gives a
+                // weight of zero.
+                double weight = edge.globalAffectedInherentRisk.Var > 0 ? Math.Abs(edge.globalAffectedInherentRisk.Var - edge.originalVar) / edge.globalAffectedInherentRisk.Var : 0;
                 // Blends task and external shares, so the two contributions still sum to 1 when
                 // each pair did.
                 edge.bestCaseContribution = (edge.bestCaseContribution * (1 - weight)) + (erBestCase * weight);
