@@ -287,6 +287,13 @@ namespace Selledor.Baseline.Risk
             double mean1 = pred1.accMean + edge1.inherentMean;
             double mean2 = pred2.accMean + edge2.inherentMean;
 
+            edge1.accMean = mean1;
+            edge1.accVar = pred1.accVar + edge1.inherentVar;
+            edge1.accStd = Math.Sqrt(edge1.accVar);
+            edge2.accMean = mean2;
+            edge2.accVar = pred2.accVar + edge2.inherentVar;
+            edge2.accStd = Math.Sqrt(edge2.accVar);
+
             // 2. Calculate the local Variance
             long intersection = FindPathIntersection_TopologyBased(node, topolOrder);
             // Local variance blends 70% of the variance along the minimum-mean path with 30% along
@@ -1066,10 +1073,9 @@ namespace Selledor.Baseline.Risk
             for (long i = x; i <= n; i++)
             {
                 // auxMean starts at negative infinity so that nodes not reachable from x lose
-                // every max comparison. auxVar is reset only at x, while the other nodes are
-                // overwritten when they are reached.
+                // every max comparison. auxVar is reset to zero for every node in the range.
                 topolOrder[i].auxMean = double.NegativeInfinity;
-                topolOrder[x].auxVar = 0;
+                topolOrder[i].auxVar = 0;
             }
             topolOrder[x].auxMean = 0;
 
