@@ -43,9 +43,10 @@ namespace Selledor.Baseline.Risk
 			Node[] topologicalOrder = projectModel.graphModel.topologicalOrder;
 
 			this.projectModel = projectModel;
-			// This reads time_simulation before the null check below, so a configuration without
-			// time_simulation fails here rather than skipping the time results.
-			this.includeErInPareto = this.resultsConfiguration.time_simulation.include_er_in_pareto;
+			// time_simulation is read here only when present, so a configuration without
+			// time_simulation skips the time results.
+			this.includeErInPareto = this.resultsConfiguration.time_simulation != null
+				&& this.resultsConfiguration.time_simulation.include_er_in_pareto;
 
 			if (resultsConfiguration.time_simulation != null) {
 				TimeSimulation timeConfig = resultsConfiguration.time_simulation;
@@ -130,9 +131,10 @@ namespace Selledor.Baseline.Risk
 				}
 			}
 
-			// This runs outside the time_simulation check, so time_risk_result must have been
-			// created above for this line to succeed.
-			resultCollection.time_risk_result.finished = true;
+			// This runs outside the time_simulation check, so it is marked finished only when
+			// time_risk_result was created above.
+			if (resultCollection.time_risk_result != null)
+				resultCollection.time_risk_result.finished = true;
 			outputResultBag.AddNewResult (resultCollection);
 		}
 
