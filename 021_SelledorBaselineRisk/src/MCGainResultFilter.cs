@@ -68,7 +68,7 @@ namespace Selledor.Baseline.Risk
             RiskDistribution riskDistribution = new RiskDistribution();
             double[] parentValues = collecter.gainCollecter.ToArray();
 
-            riskDistribution.Mean = StatisticsUtils.Mean(parentValues);
+            riskDistribution.Mean = sizeFactor * StatisticsUtils.Mean(parentValues);
             riskDistribution.Var = StatisticsUtils.Variance(parentValues);
 
             ((MonteCarloGainSummary)parentStructure).AffectedRisk = riskDistribution;
