@@ -125,12 +125,13 @@ namespace Selledor.Baseline.Risk
         public RiskDistribution AdaptDistribution(double mean, double variance)
         {
             // Dates are truncated to whole days before counting, unlike AdaptDuration.
+            double calendarMean = mean;
             mean = this.calendar.WorkingDaysCount(this.baseDate.GetRealDate().Date, this.baseDate.GetRealDate().AddDays(mean).Date);
 
             // Zero or negative variance is passed to the result untouched.
             if (variance > 0)
             {
-                NormalDist nd = new NormalDist(mean, variance);
+                NormalDist nd = new NormalDist(calendarMean, variance);
                 // The 1% and 99% quantiles define a span used to rescale variance by the share of
                 // working days within it.
                 DateTime d1 = this.baseDate.GetRealDate().AddDays(nd.InvCDF(0.01)).Date;
