@@ -34,7 +34,7 @@ namespace Selledor.Baseline.Risk
                 // two neighbouring values.
                 if (indexLow != prc_i_1_x_dt_1)
                 {
-                    percentiles[i] = (restLower) * data[indexLow] + (restUpper) * data[indexHigh];
+                    percentiles[i] = (restUpper) * data[indexLow] + (restLower) * data[indexHigh];
                 }
                 else
                 {
