@@ -554,7 +554,7 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
 
 			protected virtual void UpdateDecoratorsPositions()
 			{
-				if (decorators.Count > 0) 
+				if ((decorators.Count > 0) && (owner != null)) 
 				{
                     // Every stack starts at offset 0 from the inner location, and each decorator's
                     // pixel position comes from the computed map.
@@ -608,7 +608,7 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
 								// A left decorator sits its own width to the left of the node,
 								// adjusted by the scroll X and its separation.
 								newLocation.X -= convert.PixelsToMillimiters(deco.Size.Width, UnitConverter.Direction.Horizontal) 
-								- origin.X - deco.DecoratorSeparation;
+								- origin.X + deco.DecoratorSeparation;
 								newLocation.Y += decoratorStartPositions[HierarchicalNodeDecorator.DecoratorLocation.Left];
 								decoratorStartPositions[HierarchicalNodeDecorator.DecoratorLocation.Left] +=
 									convert.PixelsToMillimiters(deco.Size.Height, UnitConverter.Direction.Vertical);
@@ -630,7 +630,7 @@ namespace SelleDor.Components.WinForms.HierarchicalComponent
 								// A top decorator sits its own height above the node, and the next
 								// one shifts right by this one's width.
 								newLocation.Y -= convert.PixelsToMillimiters(deco.Size.Height, UnitConverter.Direction.Vertical) 
-									- origin.Y - deco.DecoratorSeparation;
+									- origin.Y + deco.DecoratorSeparation;
 								decoratorStartPositions[HierarchicalNodeDecorator.DecoratorLocation.Top] +=
 									convert.PixelsToMillimiters(deco.Size.Width, UnitConverter.Direction.Horizontal);
 											break;
