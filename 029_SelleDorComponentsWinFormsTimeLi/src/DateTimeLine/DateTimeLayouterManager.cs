@@ -32,8 +32,10 @@ namespace SelleDor.Components.WinForms.TimeLine.DateTimeLine
 
         public TimeLineLayouter FitZoomTo(TimeLineInterval interval, TimeLineLayouter currentLayouter, int iWidth, ITimeLinePoint from, ITimeLinePoint to)
         {
-            // Integer seconds divided by the width; a zero width throws DivideByZeroException.
-            int iSecondsPerPixel = (int)Math.Abs((((DateTimePoint)from).DateTime - ((DateTimePoint)to).DateTime).TotalSeconds) / iWidth;
+            // Whole seconds divided by the width; a zero width throws DivideByZeroException. The
+            // seconds are counted in a long, so that a span of many decades does not overflow.
+            long lSeconds = (long)Math.Abs((((DateTimePoint)from).DateTime - ((DateTimePoint)to).DateTime).TotalSeconds);
+            int iSecondsPerPixel = (int)Math.Min(Int32.MaxValue, lSeconds / iWidth);
             return SafeLayouterForSecondsPerPixel(interval, iSecondsPerPixel);
         }
 
@@ -49,7 +51,7 @@ namespace SelleDor.Components.WinForms.TimeLine.DateTimeLine
             if (iSecondsPerPixel < 60) return new HourLayouter(interval, 1, 60);
             TimeLineLayouter layouter = LayouterForSecondsPerPixel(interval, iSecondsPerPixel);
             // Beyond every scale, falls back to five-year spans.
-            if (layouter == null) return new YearLayouter(interval, 5, 5 * 365 * 24 * 60);
+            if (layouter == null) return new YearLayouter(interval, 5, 30);
             return layouter;
         }
 
