@@ -1014,6 +1014,14 @@ namespace SelleDor.Components.WinForms.TimeLine.DateTimeLine
             // plus i times span/(n-1), truncated to whole ticks. Example: 5 dates over 8 days give
             // days 0, 2, 4, 6 and 8. A count of 2 gives only the two ends.
             IList<DateTime> uniform = new List<DateTime>(numberOfDates);
+            if (numberOfDates < 2)
+            {
+                if (numberOfDates == 1)
+                {
+                    uniform.Add(from);
+                }
+                return uniform;
+            }
             uniform.Add(from);
             TimeSpan span = to.Subtract(from);
             long ticks = span.Ticks;
