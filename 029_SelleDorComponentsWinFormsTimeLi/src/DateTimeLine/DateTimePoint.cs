@@ -78,13 +78,13 @@ namespace SelleDor.Components.WinForms.TimeLine.DateTimeLine
 		}
 
 		/// <summary>
-		/// A finite point minus +infinity gives a positive infinite distance, and minus -infinity a
-		/// negative one, as the code stands.
+		/// A finite point minus +infinity gives a negative infinite distance, and minus -infinity a
+		/// positive one.
 		/// </summary>
 		public ITimeLineDistance Minus(ITimeLinePoint point)
 		{
-			if (point.IsPositiveInfinite) return new DateTimeInfiniteDistance(true);
-			if (point.IsNegativeInfinite) return new DateTimeInfiniteDistance(false);
+			if (point.IsPositiveInfinite) return new DateTimeInfiniteDistance(false);
+			if (point.IsNegativeInfinite) return new DateTimeInfiniteDistance(true);
 
 			return new DateTimeDistance(dateTime - ((DateTimePoint)point).DateTime);
 		}
@@ -168,14 +168,13 @@ namespace SelleDor.Components.WinForms.TimeLine.DateTimeLine
         }
 
         /// <summary>
-        /// +infinity minus anything except -infinity stays positive; -infinity gives a positive
-        /// result only when the argument is +infinity.
+        /// +infinity minus anything stays positive; -infinity minus anything stays negative.
         /// </summary>
         public ITimeLineDistance Minus(ITimeLinePoint distance)
         {
-            if (this.IsPositiveInfinite) return new DateTimeInfiniteDistance(!distance.IsNegativeInfinite);
+            if (this.IsPositiveInfinite) return new DateTimeInfiniteDistance(true);
             else
-                return new DateTimeInfiniteDistance(distance.IsPositiveInfinite);
+                return new DateTimeInfiniteDistance(false);
         }
 
         /// <summary>
