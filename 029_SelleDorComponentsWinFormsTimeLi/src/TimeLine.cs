@@ -717,9 +717,9 @@ namespace SelleDor.Components.WinForms.TimeLine
         /// <summary>
         /// Sets the allowed offset range and returns a starting offset. Graphics x = timeline pixel
         /// + offset, so a larger offset shows earlier pixels. If both ends are infinite there is no
-        /// limit and the result is 0. If only the left end is bounded, the offset is capped at left
-        /// bound pixel + margin. If only the right end is bounded, it is floored at Width - 2 *
-        /// margin. Both bounded, e.g. left 0, right 1000, Width 400, margin 20: the range is
+        /// limit and the result is 0. If only the left end is bounded, the offset is capped at margin
+        /// - left bound pixel. If only the right end is bounded, it is floored at Width - 2 *
+        /// margin - right bound pixel. Both bounded, e.g. left 0, right 1000, Width 400, margin 20: the range is
         /// -640..20, so the right bound can stop 40 px from the right edge. If the span plus 2 *
         /// margin is narrower than Width (left 0, right 300: 340 &lt; 400), the offset is pinned to
         /// (400 - 300) / 2 = 50, which centres the interval, and the slider is hidden.
@@ -734,24 +734,24 @@ namespace SelleDor.Components.WinForms.TimeLine
                 bFitOnScreen = false;
                 if(Interval.IsLeftBounded && !Interval.IsRightBounded)
                 {
-                    iMaxOffset = iPixelLocationForLeftIntervalBound+iMargin;
+                    iMaxOffset = iMargin - iPixelLocationForLeftIntervalBound;
                     result = iMaxOffset;
                 }
                 else if (!Interval.IsLeftBounded && Interval.IsRightBounded)
                 {
-                    iMinOffset = Width - iMargin*2;
+                    iMinOffset = Width - iMargin*2 - iPixelLocationForRightIntervalBound;
                     result = iMinOffset;
                 }
             }
             else
             {
-                iMaxOffset = iPixelLocationForLeftIntervalBound + iMargin;
-                iMinOffset = -(iPixelLocationForRightIntervalBound - iPixelLocationForLeftIntervalBound - this.Width + iMargin * 2);
+                iMaxOffset = iMargin - iPixelLocationForLeftIntervalBound;
+                iMinOffset = -(iPixelLocationForRightIntervalBound - this.Width + iMargin * 2);
                 result = iMaxOffset;
                 bFitOnScreen = iPixelLocationForRightIntervalBound - iPixelLocationForLeftIntervalBound + iMargin * 2 < Width;
                 if (bFitOnScreen)
                 {
-                    result = (Width - (iPixelLocationForRightIntervalBound - iPixelLocationForLeftIntervalBound)) / 2;
+                    result = (Width - (iPixelLocationForRightIntervalBound - iPixelLocationForLeftIntervalBound)) / 2 - iPixelLocationForLeftIntervalBound;
                     iMaxOffset = result;
                     iMinOffset = result;
                 }
@@ -1586,17 +1586,20 @@ namespace SelleDor.Components.WinForms.TimeLine
             {
                 newSelectedAttributeIcons = new List<TimeLineAttributeIcon>();
             }
-            foreach (TimeLineAttributeIcon attrIcon in attributeIconsSelected)
+            foreach (TimeLineAttributeIcon attrIcon in attributeIconsSelected.ToArray())
             {
                 if (!newSelectedAttributeIcons.Contains(attrIcon))
                 {
-                    newSelectedAttributeIcons.Remove(attrIcon);
+                    attributeIconsSelected.Remove(attrIcon);
                     attrIcon.Internal_SetSelectedValue(false);                    
                 }
             }
             foreach (TimeLineAttributeIcon attrIcon in newSelectedAttributeIcons)
             {
-                attributeIconsSelected.Add(attrIcon);
+                if (!attributeIconsSelected.Contains(attrIcon))
+                {
+                    attributeIconsSelected.Add(attrIcon);
+                }
                 attrIcon.Internal_SetSelectedValue(true);
             }
         }
@@ -1618,11 +1621,12 @@ namespace SelleDor.Components.WinForms.TimeLine
             {
                 newHoveredAttributeIcons = new List<TimeLineAttributeIcon>();
             }
-            foreach (TimeLineAttributeIcon attrIcon in (!bEnd ? attributeIconsHovered : attributeIconsHoveredEnd))
+            List<TimeLineAttributeIcon> hoveredIcons = !bEnd ? attributeIconsHovered : attributeIconsHoveredEnd;
+            foreach (TimeLineAttributeIcon attrIcon in hoveredIcons.ToArray())
             {
                 if (!newHoveredAttributeIcons.Contains(attrIcon))
                 {
-                    newHoveredAttributeIcons.Remove(attrIcon);
+                    hoveredIcons.Remove(attrIcon);
                     if (!bEnd)
                     {
                         attrIcon.Internal_SetHoveredValue(false);
@@ -1635,7 +1639,10 @@ namespace SelleDor.Components.WinForms.TimeLine
             }
             foreach (TimeLineAttributeIcon attrIcon in newHoveredAttributeIcons)
             {
-                (!bEnd ? attributeIconsHovered : attributeIconsHoveredEnd).Add(attrIcon);
+                if (!hoveredIcons.Contains(attrIcon))
+                {
+                    hoveredIcons.Add(attrIcon);
+                }
                 if (!bEnd)
                 {
                     attrIcon.Internal_SetHoveredValue(true);
@@ -2131,6 +2138,10 @@ namespace SelleDor.Components.WinForms.TimeLine
         /// </summary>
         private void fromHere_ToolStripMenuItem_Click(object sender, EventArgs e)
         {            
+            if (timeLinePointMouseDown == null)
+            {
+                return;
+            }
             if (timeLineMainIntervalSelection != null)
             {
                 ClearMarkerLayer(timeLineSelectionLayer);
@@ -2141,6 +2152,10 @@ namespace SelleDor.Components.WinForms.TimeLine
         }
         private void toHere_ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (timeLinePointMouseDown == null)
+            {
+                return;
+            }
             if (timeLineMainIntervalSelection != null)
             {
                 ClearMarkerLayer(timeLineSelectionLayer);
@@ -2171,7 +2186,6 @@ namespace SelleDor.Components.WinForms.TimeLine
         private void intervalStartToToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ITimeLinePoint to = (ITimeLinePoint)((ToolStripMenuItem)sender).Tag;
-            timeLineMainIntervalSelection = null;
             SelectIntervalSelection(Interval.LeftLimit, to);
         }
         /// <summary>
