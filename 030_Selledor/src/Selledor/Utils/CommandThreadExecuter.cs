@@ -54,6 +54,7 @@ namespace Selledor.Utils
                                 {
                                         throw new ArgumentException("A previous call wan't finished");
                                 }
+                                onNonBlockingCall = true;
                         }
                         commandToExecute = nextCommandToExecute;
                         // The command field is written before the signal, so the worker reads this
@@ -82,6 +83,8 @@ namespace Selledor.Utils
                                         throw new ArgumentException("A previous call wan't finished");
                                 }
                         }
+                        notifyingProgress = false;
+                        cmdFinisedEvent.Reset();
                         commandToExecute = nextCommandToExecute;
                         cmdAvailableEvent.Set();
 
@@ -89,14 +92,17 @@ namespace Selledor.Utils
                         // from NotifyProgress, or the end of the command. notifyingProgress tells
                         // them apart. The loop keeps waiting until a signal arrives with the flag
                         // still false.
+                        bool progressSignal;
                         do
                         {
-                                // Reset before every wait. A stale true would make the
-                                // end-of-command signal look like another progress notification.
-                                notifyingProgress = false;
                                 cmdFinisedEvent.WaitOne();
-                                if (notifyingProgress)
+                                progressSignal = notifyingProgress;
+                                if (progressSignal)
                                 {
+                                        // Reset before the worker is released. A stale true would
+                                        // make the end-of-command signal look like another
+                                        // progress notification.
+                                        notifyingProgress = false;
                                         // The progress handlers run here on the dispatching
                                         // thread, not on the worker. A GUI caller can therefore
                                         // touch its controls directly.
@@ -106,7 +112,7 @@ namespace Selledor.Utils
                                         progressNotificationEndedEvent.Set();
                                 }
                         }
-                        while (notifyingProgress);
+                        while (progressSignal);
 
                         // Rethrown only after the wait, so the caller sees the command's failure
                         // as if it had run the command itself.
@@ -149,6 +155,10 @@ namespace Selledor.Utils
                         // Clears signals left behind by the failed run. For example, a dispatch
                         // set before the thread died would otherwise start the new thread on a
                         // stale command.
+                        lock (callSyncObject)
+                        {
+                                onNonBlockingCall = false;
+                        }
                         cmdAvailableEvent.Reset();
                         cmdFinisedEvent.Reset();
                         threadInitializedEvent.Reset();
@@ -235,6 +245,7 @@ namespace Selledor.Utils
                                 // AutoReset: each Set from a dispatch releases exactly one loop
                                 // iteration and is consumed by this wait.
                                 cmdAvailableEvent.WaitOne();
+                                T executedCommand = commandToExecute;
 
                                 try
                                 {
@@ -268,7 +279,7 @@ namespace Selledor.Utils
                                 {
                                         //Flag the command manager as ready to execute the
                                         //next command (if any).
-                                        OnCommandExecuted(new ItemEventArgs<T>(commandToExecute));
+                                        OnCommandExecuted(new ItemEventArgs<T>(executedCommand));
                                 }
                         }
                         while (terminateLoop == false);
