@@ -73,8 +73,8 @@ namespace Selledor.Utils.EqualityHints
 			// order and the walk stops at the first mismatch.
 			for (; i<aLength && i < bLength; i++)
 			{
-				object aElem = miGet.Invoke(a, new object[]{i});
-				object bElem = miGet.Invoke(b, new object[]{i});
+				object aElem = GetAtFlatIndex((Array)a, i);
+				object bElem = GetAtFlatIndex((Array)b, i);
 				
 				
 				if (! context.TraverseEqualityToEnumeratedChild(aElem, bElem, i.ToString()))
@@ -87,6 +87,18 @@ namespace Selledor.Utils.EqualityHints
 		public override EqualityHint CopyToInnerEquality(EqualityContext context)
 		{
 			return this;
+		}
+
+		private static object GetAtFlatIndex(Array arr, int flat)
+		{
+			int[] idx = new int[arr.Rank];
+			for (int d = arr.Rank - 1; d >= 0; d--)
+			{
+				int len = arr.GetLength(d);
+				idx[d] = arr.GetLowerBound(d) + flat % len;
+				flat /= len;
+			}
+			return arr.GetValue(idx);
 		}
 	}
 }
