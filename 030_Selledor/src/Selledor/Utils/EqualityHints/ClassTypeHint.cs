@@ -37,12 +37,15 @@ namespace Selledor.Utils.EqualityHints
 			if (a.GetType() != b.GetType())
 				return false;
 			
+			if (a is string)
+				return a.Equals(b);
+			
 			Type t = a.GetType();
-			// Compares every readable public property, including indexed ones; an indexer makes
+			// Compares every readable public property, skipping indexed ones; an indexer makes
 			// GetValue with null arguments throw.
 			foreach (PropertyInfo pi in t.GetProperties())
 			{
-				if (pi.CanRead)
+				if (pi.CanRead && pi.GetIndexParameters().Length == 0)
 				{
 					if (! context.TraverseEqualityToChild(pi.GetValue(a, null), pi.GetValue(b, null), pi.Name))
 						return false;
