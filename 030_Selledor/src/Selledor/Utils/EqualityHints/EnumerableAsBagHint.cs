@@ -59,9 +59,10 @@ namespace Selledor.Utils.EqualityHints
 
 		public override bool HintApplies(object a, object b, EqualityContext context)
 		{
-			// Null fails the is-test, so the zeroArrayEqualsNullArray branch only runs if this
-			// hint is called without HintApplies.
-			return (a is IEnumerable) && (b is IEnumerable);	
+			// Null fails the is-test, so a null side is accepted only when zeroArrayEqualsNullArray
+			// is set and the other side is enumerable.
+			return ((a is IEnumerable) && (b is IEnumerable))
+				|| (zeroArrayEqualsNullArray && ((a == null && b is IEnumerable) || (b == null && a is IEnumerable)));
 		}
 
 		public override bool AreEquals(object a, object b, EqualityContext context)
