@@ -9,8 +9,8 @@ namespace Selledor.Utils.EqualityHints
 		
 		public override bool HintApplies(object a, object b, EqualityContext context)
 		{
-			// Applies if either side is a string; a non-null non-string on the other side makes
-			// the cast below throw.
+			// Applies if either side is a string; a non-null non-string on the other side is
+			// reported as unequal.
 			return ( a is string || b is string);
 		}
 
@@ -21,6 +21,9 @@ namespace Selledor.Utils.EqualityHints
 			
 			
 			if (Tools.SomeNull(a,b))
+				return false;
+			
+			if (!(a is string) || !(b is string))
 				return false;
 			
 			// ToUpper uses the current culture, so the result can vary with culture.
