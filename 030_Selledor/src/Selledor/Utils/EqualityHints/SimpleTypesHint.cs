@@ -14,10 +14,10 @@ namespace Selledor.Utils.EqualityHints
 			if (a != null)
 				t = a.GetType();
 			
-			if (b != null)
+			else if (b != null)
 				t = b.GetType();
 			
-			// The type of b wins when both are non-null, so a and b may have different types here.
+			// The type of a wins when both are non-null, so a and b may have different types here.
 			return t.IsValueType || t.IsEnum || t.Equals(typeof(string));
 		}
 
