@@ -86,11 +86,14 @@ namespace Selledor.Utils
 		}
 		
 		/// <summary>
-		/// Hashes the list reference while Equals compares contents, so two equal paths can hash
-		/// differently in a hash-based collection.
+		/// Hashes the elements in order, as Equals compares them, so two equal paths hash
+		/// alike in a hash-based collection.
 		/// </summary>
 		public override int GetHashCode() {
-			return this.path.GetHashCode();
+			int hash = 17;
+			foreach (string element in this.path)
+				hash = unchecked(hash * 31 + (element == null ? 0 : element.GetHashCode()));
+			return hash;
 		}
 
 
