@@ -84,6 +84,7 @@ namespace Selledor.Utils
                     // Lands on the next pair or on the enclosing end tag.
                     reader.Read();
                 }
+      reader.ReadEndElement();
     }
 
     /// <summary>
