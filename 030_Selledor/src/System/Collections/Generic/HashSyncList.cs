@@ -155,8 +155,8 @@ namespace System.Collections.Generic
         public bool Remove(ValT item)
         {
             int pos = list.IndexOf(item);
-            // The hash removal and event happen even when the item was absent, with pos -1; if
-            // another list holds the same key, its hash entry is removed.
+            // An item absent from this list leaves the hash untouched and raises no event.
+            if (pos < 0) return false;
             bool result = list.Remove(item);
             hash.InternalRemove( GetKey(item), this);
 
