@@ -46,7 +46,7 @@ namespace Selledor.Utils.ActiveDirectory
 
         public DirectoryEntry SearchOne(string subTree, string searchFilter, SearchScope scope)
         {
-            DirectoryEntry rootEntry = new DirectoryEntry("LDAP://" + subTree + "," + localServerDN);
+            DirectoryEntry rootEntry = new DirectoryEntry("LDAP://" + (String.IsNullOrEmpty(subTree) ? "" : subTree + ",") + localServerDN);
             DirectorySearcher searcher = new DirectorySearcher(rootEntry, searchFilter);
             searcher.SearchScope = scope;
             // FindOne returns null when nothing matches, which makes the next line throw. When
