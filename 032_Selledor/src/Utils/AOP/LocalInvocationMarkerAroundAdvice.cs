@@ -9,6 +9,7 @@ namespace Selledor.Utils.AOP
 
         public object Invoke(IMethodInvocation invocation)
         {
+            object previous = ThreadContext.Properties[IS_LOCAL_INVOCATION];
             ThreadContext.Properties[IS_LOCAL_INVOCATION] = true;
             try
             {
@@ -16,7 +17,7 @@ namespace Selledor.Utils.AOP
             }
             finally
             {
-                ThreadContext.Properties[IS_LOCAL_INVOCATION] = false;
+                ThreadContext.Properties[IS_LOCAL_INVOCATION] = previous ?? false;
             }
         }
     }
