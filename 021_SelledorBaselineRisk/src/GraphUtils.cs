@@ -151,6 +151,7 @@ namespace Selledor.Baseline.Risk
             Node[] result = new Node[nodeSucessors.Keys.Count];
             IDictionary<Node, bool> visited = new Dictionary<Node, bool>();
             Stack<Node> stack = new Stack<Node>();
+            HashSet<Node> expanded = new HashSet<Node>();
 
             stack.Push(start);
             // The array is filled from the end, because a node is written only after all its
@@ -174,6 +175,9 @@ namespace Selledor.Baseline.Risk
                     }
                 }else
                 {
+                    // A node expanded a second time lies on a cycle, which has no topological order.
+                    if (!expanded.Add(node))
+                        throw new ArgumentException("No topological order found");
                     foreach (Node succ in sucessors)
                     {
                         if (!(visited.ContainsKey(succ)))

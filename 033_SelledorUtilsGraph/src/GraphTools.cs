@@ -29,10 +29,10 @@ namespace Selledor.Utils.Graph
 
             List<List<T>> result = new List<List<T>>();
             result.Add(initial);
-            // Expands successors level by level, without marking nodes as seen, so this loop never
-            // terminates when a cycle is reachable from a root. Shared descendants are expanded
-            // once per path, so work can grow quickly.
-            while (initial.Count > 0)
+            // Expands successors level by level. A node already in the next level is not added
+            // again, and when a cycle is reachable from a root this loop stops after one more
+            // level than there are nodes.
+            while (initial.Count > 0 && result.Count <= nodes.Count)
             {
                 IList<T> thisLevel = initial.AsReadOnly();
                 initial = new List<T>();
@@ -40,7 +40,8 @@ namespace Selledor.Utils.Graph
                 {
                     foreach (T successor in aGraph.Successors(node))
                     {
-                        initial.Add(successor);
+                        if (!initial.Contains(successor))
+                            initial.Add(successor);
                     }
                 }
                 if (initial.Count > 0)
@@ -81,10 +82,12 @@ namespace Selledor.Utils.Graph
             {
                 List<T> result = CreateTopologicalOrder(aGraph, rootNode);
                 // Accepts a start node only if its traversal reaches every node. With more than
-                // one root, or disconnected parts, no start succeeds and this throws.
+                // one root, or disconnected parts, no start succeeds and the level order is used.
                 if (result.Count == aGraph.Nodes.Count)
                     return result;
             }
+            if (!HasACycle(aGraph))
+                return CreateLevelOrder(aGraph).SelectMany(level => level).ToList();
             throw new ArgumentException("No topological order found");
         }
 
@@ -98,6 +101,7 @@ namespace Selledor.Utils.Graph
             List<T> result = new List<T>();
             IDictionary<T, bool> visited = new Dictionary<T, bool>();
             Stack<T> stack = new Stack<T>();
+            HashSet<T> expanded = new HashSet<T>();
             
             stack.Push(rootNode);
             while (stack.Count > 0)
@@ -106,8 +110,8 @@ namespace Selledor.Utils.Graph
 
                 List<T> successors = aGraph.Successors(node);
                 // A node is emitted only after all its successors are emitted, so reversing gives
-                // sources first. On a cycle, members keep pushing each other and the loop never
-                // ends.
+                // sources first. On a cycle, a node would be expanded a second time, and an empty
+                // list is returned.
                 if (successors.Count == 0 || Tools.ContainsAll(visited.Keys, successors))
                 {
                     stack.Pop();
@@ -121,6 +125,8 @@ namespace Selledor.Utils.Graph
                 }
                 else
                 {
+                    if (!expanded.Add(node))
+                        return new List<T>();
                     foreach (T successor in successors)
                     {
                         if (!visited.ContainsKey(successor))
