@@ -201,7 +201,7 @@ namespace Selledor.Utils.Time
         // Overshooting would mean the step logic and WorkingDaysCount disagree.
         if (daysFound > workingDays)
            throw new Exception("Internal calendar error");
-        for (; !IsWorkingDay(guess); guess = guess.AddDays(1)) ;
+        for (; !IsWorkingDay(guess.Date); guess = guess.AddDays(1)) ;
       }
       else //workingDays < 0
       {
@@ -219,7 +219,7 @@ namespace Selledor.Utils.Time
         }
         if (daysFound > workingDays)
           throw new Exception("Internal calendar error");
-        for (; !IsWorkingDay(guess); guess = guess.AddDays(-1)) ;
+        for (; !IsWorkingDay(guess.Date); guess = guess.AddDays(1)) ;
       }
       return guess;
     }
@@ -289,7 +289,7 @@ namespace Selledor.Utils.Time
       {
         if (nonWorkingDays.Contains(date))
           nonWorkingDays.RemoveInterval(new Interval<DateTime>(date, date));
-        else
+        if (!IsWorkingDay(date))
           workingDays.AddInterval(new Interval<DateTime>(date, date));
       }
     }
@@ -314,7 +314,7 @@ namespace Selledor.Utils.Time
       {
         if (workingDays.Contains(date))
           workingDays.RemoveInterval(new Interval<DateTime>(date, date));
-        else
+        if (IsWorkingDay(date))
           nonWorkingDays.AddInterval(new Interval<DateTime>(date, date));
       }
     }
