@@ -124,7 +124,7 @@ namespace Selledor.Utils.Time
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GetRealDate().GetHashCode();
         }
 
         public virtual int CompareTo(TimePoint other)
