@@ -175,5 +175,36 @@ namespace Selledor.Tests.Configuration
             Assert.Equal("Hourly", copy.StringParentValue(Mode));
             Assert.Throws<ConfigurationTypeException>(() => copy.SetValue(Mode, "Monthly"));
         }
+
+        [Fact]
+        public void AByteArrayReadsBackAsItWasSet()
+        {
+            var config = new HashmapConfiguration();
+            config.SetValue("Key", new byte[] { 0x1f, 0x0a, 0x00, 0xff });
+            Assert.Equal(new byte[] { 0x1f, 0x0a, 0x00, 0xff }, config.ByteArrayValue("Key"));
+        }
+
+        [Fact]
+        public void DataWithoutValuesGetsAnEmptyRootNamedAfterTheSchema()
+        {
+            var data = new ConfigurationData { context = "BaselinePortfolioConfiguraion", version = "" };
+            var config = new XMLBasedConfiguration(data, SampleSchema());
+            Assert.Equal(10, config.LongValue(Interval));
+        }
+
+        [Fact]
+        public void AValueSetAfterAResetSurvivesARoundTrip()
+        {
+            var wrapper = new DesktopConfigurationWrapper();
+            wrapper.InitializeDefaultDesktopConfigurationFor(SampleSchemaXml());
+            wrapper.SetLongValue(Interval, 120);
+            wrapper.ResetToDefault(Interval);
+            wrapper.SetLongValue(Interval, 200);
+
+            var copy = new DesktopConfigurationWrapper();
+            copy.InitializeDesktopConfigurationFor(wrapper.SerializeCurrentConfiguration());
+            Assert.Equal(200, copy.LongValue(Interval));
+        }
+
     }
 }

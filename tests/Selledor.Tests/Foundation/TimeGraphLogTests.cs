@@ -61,6 +61,27 @@ namespace Selledor.Tests.Foundation
             Assert.Equal(6, ((DynamicTimePoint)finish).ProjectDayNumber);
             Assert.True(TimePoint.MinValue < start && start < TimePoint.MaxValue);
         }
+        [Fact]
+        public void MarkingSingleDaysOverridesWeekendAndRanges()
+        {
+            WorkingCalendar calendar = Calendar();
+            DateTime saturday = new DateTime(2026, 3, 7);
+            calendar.AddAsNonWorkingDay(new Interval<DateTime>(saturday, saturday));
+            calendar.AddAsWorkingDay(saturday);
+            Assert.True(calendar.IsWorkingDay(saturday));
+            calendar.AddAsWorkingDay(new Interval<DateTime>(new DateTime(2026, 3, 13), new DateTime(2026, 3, 15)));
+            calendar.AddAsNonWorkingDay(new DateTime(2026, 3, 13));
+            Assert.False(calendar.IsWorkingDay(new DateTime(2026, 3, 13)));
+        }
+
+        [Fact]
+        public void GoingBackKeepsAWorkingSaturdayReachedAtATimeOfDay()
+        {
+            WorkingCalendar calendar = Calendar();
+            calendar.AddAsWorkingDay(new DateTime(2026, 3, 14));
+            calendar.AddAsNonWorkingDay(new DateTime(2026, 3, 17));
+            Assert.Equal(new DateTime(2026, 3, 14, 10, 0, 0), calendar.AbsoluteDate(new DateTime(2026, 3, 19, 10, 0, 0), -3));
+        }
     }
 
     public class GraphTests
@@ -98,6 +119,18 @@ namespace Selledor.Tests.Foundation
             graph.AddEdgeBetween(3, 1);
             Assert.True(graph.HasCycle());
             Assert.True(GraphTools.HasACycle(graph));
+        }
+        [Fact]
+        public void TopologicalOrderWithTwoSourcesAndALoneNode()
+        {
+            Graph<string> graph = new Graph<string>();
+            graph.AddNodes(new[] { "a", "b", "c", "d", "e" });
+            graph.AddEdgeBetween("a", "c");
+            graph.AddEdgeBetween("b", "c");
+            graph.AddEdgeBetween("c", "d");
+            List<string> order = GraphTools.CreateTopologicalOrder(graph);
+            Assert.Equal(5, order.Count);
+            Assert.True(order.IndexOf("a") < order.IndexOf("c") && order.IndexOf("b") < order.IndexOf("c") && order.IndexOf("c") < order.IndexOf("d"));
         }
     }
 

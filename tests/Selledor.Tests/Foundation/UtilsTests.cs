@@ -7,6 +7,8 @@ using Selledor.Util;
 using Selledor.Utils;
 using Selledor.Utils.Statistics;
 using Xunit;
+using System.Threading;
+using System.Xml.Serialization;
 
 namespace Selledor.Tests.Foundation
 {
@@ -113,6 +115,51 @@ namespace Selledor.Tests.Foundation
             Assert.Throws<ArgumentException>(() => first[0] = new Pair<string, int>("y", 4));
             Assert.Equal(3, first[0].B);
             Assert.Equal(3, dictionary["z"].B);
+        }
+        public class Indexed
+        {
+            public string Name { get; set; }
+            public int this[int i] { get { return i; } }
+        }
+
+        [Fact]
+        public void DeepEqualitySkipsIndexers()
+        {
+            Assert.True(Equality.Check(new Indexed { Name = "a" }, new Indexed { Name = "a" }));
+            Assert.False(Equality.Check(new Indexed { Name = "a" }, new Indexed { Name = "b" }));
+        }
+
+        public class DictionaryHolder
+        {
+            public SerializableDictionary<string, int> Map = new SerializableDictionary<string, int>();
+            public string After;
+        }
+
+        [Fact]
+        public void SerializableDictionaryMemberLeavesTheNextMemberReadable()
+        {
+            var holder = new DictionaryHolder { After = "x" };
+            holder.Map["a"] = 1;
+            var serializer = new XmlSerializer(typeof(DictionaryHolder));
+            var writer = new StringWriter();
+            serializer.Serialize(writer, holder);
+            var copy = (DictionaryHolder)serializer.Deserialize(new StringReader(writer.ToString()));
+            Assert.Equal(1, copy.Map["a"]);
+            Assert.Equal("x", copy.After);
+        }
+
+        [Fact]
+        public void ACommandDispatchedWhileAnotherRunsIsRefusedNotLost()
+        {
+            using (var executer = new CommandThreadExecuter<int>("test"))
+            {
+                var gate = new ManualResetEvent(false);
+                executer.CommandAvailableToBeExecuted += (s, e) => gate.WaitOne();
+                executer.Start();
+                executer.DispatchCmd(1);
+                Assert.Throws<ArgumentException>(() => executer.DispatchCmd(2));
+                gate.Set();
+            }
         }
     }
 }

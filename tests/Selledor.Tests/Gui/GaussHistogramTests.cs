@@ -230,5 +230,31 @@ namespace Selledor.Tests.Gui
             gauss.RestoreOriginalLookAndFeel();
             Assert.Equal(original, gauss.Ruler.BackColor);
         }
+
+        [Fact]
+        public void ARevisionWithoutACurveIsNotTakenForAnother()
+        {
+            DateTime first = new DateTime(2026, 3, 2), second = new DateTime(2026, 3, 9);
+            var none = new ResultCollection { time_risk_result = new TimeRiskResult { project_duration = new RiskResult { mean = double.NaN, variance = double.NaN } } };
+            var revisions = new Dictionary<DateTime, ResultCollection> { { second, none }, { first, MonteCarloTime.Value } };
+            var control = new HistogramAndGaussControl { Size = new Size(600, 400) };
+            var raised = new List<DateTime>();
+            control.RevisionClicked += d => raised.Add(d);
+            control.LoadListOfResultCollections(revisions, Risk.Time, Guid.Empty);
+            GenericGauss curves = ChartTestData.Find<GenericGauss>(control);
+            Assert.Single(curves.Functions);
+            curves.SelectCurve(curves.Functions[0], true);
+            Assert.Equal(new[] { first }, raised);
+            control.LoadRevision(second);
+        }
+
+        [Fact]
+        public void AddingAnIndicatorBeforeAnyResultDoesNothing()
+        {
+            var histogram = new HistogramControl { Size = new Size(600, 400) };
+            ChartTestData.Field<ToolStripMenuItem>(histogram, "addIndicatorMenuItem").PerformClick();
+            Assert.Single(ChartTestData.Field<List<Indicator>>(histogram, "_indicators"));
+        }
+
     }
 }

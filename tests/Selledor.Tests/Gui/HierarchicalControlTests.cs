@@ -121,5 +121,13 @@ namespace Selledor.Tests.Gui
             panel.Active = false;
             Assert.Equal(new Rectangle(200, 100, 40, 20), panel.Bounds);
         }
+        [Fact]
+        public void ADecoratedNodeWithoutAnOwnerCanBeMoved()
+        {
+            HierarchicalNode node = Box("alone", 0, 0);
+            node.AddDecorator(new HierarchicalNodeDecorator(), false);
+            node.Location = new Point(50, 40);
+            Assert.Equal(new Point(50, 40), node.Location);
+        }
     }
 }

@@ -369,5 +369,97 @@ namespace Selledor.Tests.Gui
                 Assert.NotNull(dependencies.DependencyFor(dependencies.DependencyNodes[0], dependencies.DependencyNodes[1]));
             }
         }
+
+        [Fact]
+        public void AProbableCopiedFromTheDurationInWeeksKeepsItsDaysWhenSwitchedToDays()
+        {
+            DialogTaskDuration dialog = new DialogTaskDuration();
+            Dialogs.OnNext(form =>
+            {
+                form.Find<ComboBox>("comboBoxDurationUnits").SelectedIndex = 1;
+                form.Find<ComboBox>("comboBoxProbableUnits").SelectedIndex = 0;
+                form.Find<Button>("cmdOK").PerformClick();
+            });
+            dialog.DoDurationDialog(new Selledor.Baseline.GUI.Common.DelegateFormControllerWithNoReturnValue<DialogTaskDuration>(f => { }),
+                "Build", 10, 10, 10, 21, false, 1, new List<long>());
+
+            Assert.Equal(7, dialog.ProbableInDays);
+        }
+
+        [Fact]
+        public void AConditionalBranchingStaysWhenItsChangeIsRefusedAndTheDialogCancelled()
+        {
+            Project project = Parse(File.ReadAllText(Sample("sample-project.xml"))).Project;
+            ProjectController controller = new ProjectController(project);
+            Task design = (Task)project.WbsSummaryRoot.Children.Single(c => c.Name == "Design");
+            Task build = (Task)project.WbsSummaryRoot.Children.Single(c => c.Name == "Build");
+            Task document = (Task)project.WbsSummaryRoot.Children.Single(c => c.Name == "Document");
+            Task test = (Task)project.WbsSummaryRoot.Children.Single(c => c.Name == "Test");
+            RelationshipAnchor end = design.StepMarkers.Last();
+            controller.AddConditionalBranching(new List<SimpleRelationship> {
+                    (SimpleRelationship)project.AssociationFor(end, build.StepMarkers.First()).Relationship,
+                    (SimpleRelationship)controller.CreateRelationship(end, document.StepMarkers.First()) },
+                new List<TimePoint> { project.Start.NewTimePoint(new DateTime(2026, 3, 10)) });
+            controller.CreateRelationship(end, test.StepMarkers.First());
+            test.Tracking = new Selledor.Baseline.ProjectModel.Tracking.TrackingProperties { Status = Selledor.Baseline.Tracking.Common.TaskStates.InProgress };
+            PathManagerBranchingOption option = (PathManagerBranchingOption)Activator.CreateInstance(
+                typeof(PathManager).Assembly.GetType("Selledor.Baseline.GUI.PathManager.ConditionalBranchingOption"), new object[] { null });
+
+            List<string> refused = null;
+            Dialogs.OnNext(dialog =>
+            {
+                dialog.Find<ListView>("listView").Items.Cast<ListViewItem>().Single(i => i.Text == "Test").Checked = true;
+                refused = AnsweringMessages(() => dialog.Find<Button>("cmdOK").PerformClick());
+                dialog.Find<Button>("cmdCancel").PerformClick();
+            });
+            bool created = option.TryCreate(project, design, project.ConditionalAssociationsFrom(end).Concat(project.SimpleAssociationsFrom(end)).ToList(), null, System.Drawing.Color.Blue, System.Drawing.Color.White);
+
+            Assert.False(created);
+            Assert.Single(refused);
+            Assert.Equal(2, project.ConditionalRelationshipFrom(design).To.Count);
+        }
+
+        [Fact]
+        public void MutingATaskWhileReadOnlyIsRefusedAndTheTaskStaysUnmuted()
+        {
+            SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
+            using (Form form = ChartTestData.Host(manager, 1000, 700))
+            {
+                manager.SetReadOnly(true);
+                PathView view = ChartTestData.Find<PathView>(manager);
+                MethodInfo mute = typeof(SingleProjectPathManager).GetMethod("DoMuteChangeFor", BindingFlags.NonPublic | BindingFlags.Instance);
+                List<string> messages = AnsweringMessages(() => mute.Invoke(manager, new object[] { Node(view, "Test") }));
+
+                Assert.Single(messages);
+                Project project = Parse(manager.GetProjectSchemaAsString()).Project;
+                Assert.False(((Task)project.WbsSummaryRoot.Children.Single(c => c.Name == "Test")).Muted);
+            }
+        }
+
+        [Fact]
+        public void RemovingTheLastTabWhileTheStripIsScrolledToItKeepsTheStripUsable()
+        {
+            SheetTabControl strip = new SheetTabControl();
+            using (Form form = ChartTestData.Host(strip, 150, 40))
+            {
+                List<SheetTab> added = Enumerable.Range(1, 6).Select(i => strip.AddTab("Diagram number " + i)).ToList();
+                strip.SelectedTab = added[5];
+                strip.SelectedTab = added[4];
+                strip.RemoveTab(added[5]);
+                ChartTestData.Field<Button>(strip, "buttonLeft").PerformClick();
+                Assert.Same(added[4], strip.SelectedTab);
+            }
+        }
+
+        [Fact]
+        public void AFolderWithoutAChildrenListAddsNoProjects()
+        {
+            PortfolioSchema schema = Serialization.DeserializeFromString<PortfolioSchema>(File.ReadAllText(Sample("portfolio/portfolio.xml")));
+            schema.Root.Children.Add(new Selledor.Baseline.Portfolio.Portfolio { Name = "Empty" });
+
+            Assert.Equal(new[] { "Alpha", "Beta" }, schema.Root.Projects.Select(p => p.Name).OrderBy(n => n));
+            Assert.Null(schema.Root.ProjectEntityFor(Guid.NewGuid()));
+        }
+
     }
 }

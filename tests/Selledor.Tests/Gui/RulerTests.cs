@@ -9,6 +9,7 @@ using Selledor.Utils.Time;
 using Xunit;
 using Risk = Selledor.Baseline.GUI.Common.GenericBaselineResultControl.TypeOfRisk;
 using Input = Selledor.Baseline.GUI.Common.GenericBaselineResultControl.TimeInputType;
+using Selledor.Baseline.GUI.Common.ValueHandlers;
 
 namespace Selledor.Tests.Gui
 {
@@ -67,5 +68,31 @@ namespace Selledor.Tests.Gui
             Assert.Equal(TimeMode.Finalization, ruler.CurrentTimeMode);
             Assert.Equal(2, menu.Items.OfType<ToolStripMenuItem>().Count());
         }
+
+        [Fact]
+        public void TimeReopensOnCompletionDatesWhenItWasLeftOnWorkingDaysAndInputBecameDuration()
+        {
+            var ruler = new RulerComponent();
+            ruler.ContextualMenuControl = new ContextMenuStrip();
+            ruler.Control = new GenericBaselineGraphicControl();
+            ruler.WorkingCalendar = new StandardIntervalBasedWorkingCalendarFactory().NewCalendar();
+            ruler.TimeInputMode = Input.Date;
+            ruler.CurrentMode = Risk.Time;
+            ruler.CurrentTimeMode = TimeMode.WorkingDays;
+            ruler.CurrentMode = Risk.Cost;
+            ruler.TimeInputMode = Input.Duration;
+            ruler.CurrentMode = Risk.Time;
+            Assert.Equal(TimeMode.Finalization, ruler.CurrentTimeMode);
+        }
+
+        [Fact]
+        public void ANegativeDurationKeepsItsSign()
+        {
+            var handler = new NumberedDateValueHandler();
+            handler.LoadValue(-400.0);
+            Assert.Equal("-1y1m5d", handler.ConvertToString());
+            Assert.Same(Brushes.Red, handler.GetStringBrush(handler.ConvertToString()));
+        }
+
     }
 }

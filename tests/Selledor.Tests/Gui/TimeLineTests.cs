@@ -88,5 +88,31 @@ namespace Selledor.Tests.Gui
                 Assert.True(span() > before);
             }
         }
+        [Fact]
+        public void OneUniformDateOrRevisionIsGivenWithoutDividingByZero()
+        {
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                Application.DoEvents();
+                DateTimeLine dateTimeLine = form.Controls.OfType<DateTimeLine>().Single();
+                DateTime from = dateTimeLine.LeftBound, to = dateTimeLine.RightBound;
+                dateTimeLine.SelectInterval(from, to);
+                Assert.Equal(new[] { from }, dateTimeLine.GetUniformDistributionOfDatesInInterval(1));
+                Assert.Empty(dateTimeLine.GetUniformDistributionOfDatesInInterval(0));
+                Assert.Single(dateTimeLine.GetRevisionsInSelectedInterval(1));
+            }
+        }
+
+        [Fact]
+        public void AFittingIntervalIsCentredWhateverItsReferencePoint()
+        {
+            // At one hour per 60 px, 8:00..12:00 is 240 px and the reference 10:00 puts the left
+            // bound at pixel -120; centring must show it at x (Width - 240) / 2.
+            TimeLine timeLine = new TimeLine();
+            DateTime day = new DateTime(2026, 3, 2);
+            timeLine.SetTimeLineBoundsWithReferencePoint(new DateTimePoint(day.AddHours(8)), new DateTimePoint(day.AddHours(12)), new DateTimePoint(day.AddHours(10)));
+            Assert.Equal((timeLine.Width - 240) / 2 + 120, timeLine.TimeLineOffset);
+        }
     }
 }

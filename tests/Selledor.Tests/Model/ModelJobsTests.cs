@@ -140,5 +140,58 @@ namespace Selledor.Tests.Model
             Assert.Equal(new[] { "A", "B", "C" }, controller.GetPortfolioProjectsInTopologicalOrder().Select(p => p.Name));
             Assert.Equal(2, schema.Relationships.Count);
         }
+
+        [Fact]
+        public void RefitKeepsAStartedTaskOnItsStart()
+        {
+            ProjectController controller;
+            ProjectSchema schema = ProjectXmlTests.SampleSchema(out controller);
+            Task design = (Task)schema.Project.WbsSummaryRoot.Children[0];
+            Task build = (Task)schema.Project.WbsSummaryRoot.Children[1];
+            new DefaultRefiter().RefitWbs(schema);
+            build.Tracking.Status = TaskStates.InProgress;
+            build.Tracking.CurrentStep = 1;
+            controller.ChangeTaskDuration(design, 8);
+            new DefaultRefiter().RefitWbs(schema);
+            Assert.Equal(new DateTime(2026, 3, 10), build.Start.GetRealDate());
+        }
+
+        [Fact]
+        public void RetargetedLinkTakesPartInTheCycleCheck()
+        {
+            ProjectController controller;
+            Project project = ProjectXmlTests.SampleSchema(out controller).Project;
+            Task design = (Task)project.WbsSummaryRoot.Children[0];
+            Task extra = controller.CreateTask();
+            controller.ChangeAssociationTarget(project.AssociationFor(design, (Task)project.WbsSummaryRoot.Children[1]), extra.StepMarkers[0]);
+            Assert.Throws<Selledor.Baseline.ProjectModel.RelationshipCreatesCycleException>(
+                () => controller.CreateRelationship(extra.StepMarkers.Last(), design.StepMarkers[0]));
+        }
+
+        [Fact]
+        public void MovingTheStartShiftsEachBranchLimitOnce()
+        {
+            ProjectController controller;
+            Project project = ProjectXmlTests.SampleSchema(out controller).Project;
+            Task design = (Task)project.WbsSummaryRoot.Children[0];
+            var toTest = (SimpleRelationship)controller.CreateRelationship(design.StepMarkers.Last(), ((Task)project.WbsSummaryRoot.Children[2]).StepMarkers[0]);
+            var toRework = (SimpleRelationship)controller.CreateRelationship(design.StepMarkers.Last(), ((Task)project.WbsSummaryRoot.Children[3]).StepMarkers[0]);
+            ConditionalRelationship branching = controller.AddConditionalBranching(new List<SimpleRelationship> { toTest, toRework },
+                new List<Selledor.Utils.Time.TimePoint> { project.Start.NewTimePoint(new DateTime(2026, 4, 1)) });
+            controller.ModifyStartDate(new DateTime(2026, 3, 9));
+            Assert.Equal(new DateTime(2026, 4, 8), ((ConditionalAssociation)branching.To[0]).LimitSuperior.GetRealDate());
+        }
+
+        [Fact]
+        public void StepMarkersBeforeTheCurrentStepAreFinished()
+        {
+            ProjectController controller;
+            Task design = (Task)ProjectXmlTests.SampleSchema(out controller).Project.WbsSummaryRoot.Children[0];
+            design.StepSplit(3);
+            design.Tracking.Status = TaskStates.InProgress;
+            design.Tracking.CurrentStep = 2;
+            Assert.Equal(new[] { true, true, false }, design.StepMarkers.Select(m => m.IsFinished()));
+        }
+
     }
 }

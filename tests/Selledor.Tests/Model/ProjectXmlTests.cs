@@ -79,5 +79,19 @@ namespace Selledor.Tests.Model
             Assert.False(p.Calendar.IsWorkingDay(new DateTime(2026, 3, 7)));
             Assert.Equal(Serialization.SerializeToString(new PortfolioSerializer().Serialize(copy)), xml);
         }
+
+        [Fact]
+        public void ProjectWithoutProjectMetadataStillLoads()
+        {
+            ProjectController controller;
+            XML.Schema xml = new PortfolioSerializer().Serialize(SampleSchema(out controller));
+            xml.metadata.project_metadata = null;
+
+            ProjectSchema copy = new IntervalBasedCalendarPortfolioSerializationFactory().NewDeserializer()
+                .Deserialize(Serialization.DeserializeFromString<XML.Schema>(Serialization.SerializeToString(xml)));
+
+            Assert.Equal(new[] { "Design", "Build", "Test", "Rework" }, copy.Project.WbsSummaryRoot.Children.Select(c => c.Name));
+        }
+
     }
 }

@@ -146,5 +146,78 @@ namespace Selledor.Tests.Simulation
                 System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
             }
         }
+
+        [Fact]
+        public void PercentilesOfTwoDrawsRiseFromTheLowerToTheHigher()
+        {
+            const string twoDraws = "<risk_config xmlns=\"http://tempuri.org/RiskConfig.xsd\">"
+                + "<time_simulation iterations=\"2\" partial_iterations=\"0\"><base_config /></time_simulation>"
+                + "<cost_simulation iterations=\"2\" partial_iterations=\"0\"><base_config percentiles=\"true\" /></cost_simulation>"
+                + "</risk_config>";
+            RiskResult cost = Run(new NativeLocalRiskClient(), ProjectXml(), SimulationType.Montecarlo, c => c.StartCostSimulation(), twoDraws)
+                .cost_risk_result.project_cost;
+
+            Assert.True(cost.percentiles[0].value < cost.percentiles[98].value);
+        }
+
+        [Fact]
+        public void ConfigWithNormalGlobalDistributionReadsBackNormal()
+        {
+            var config = new Selledor.Baseline.Risk.Config.RiskConfig
+            {
+                time_simulation = new Selledor.Baseline.Risk.Config.TimeSimulation
+                {
+                    global_distribution = new Selledor.Baseline.Risk.Config.Distribution { profile = Selledor.Baseline.Risk.Config.DistributionProfile.Normal }
+                }
+            };
+            var read = Serialization.DeserializeFromString<Selledor.Baseline.Risk.Config.RiskConfig>(Serialization.SerializeToString(config));
+            Assert.Equal(Selledor.Baseline.Risk.Config.DistributionProfile.Normal, read.time_simulation.global_distribution.profile);
+        }
+
+        private static string ProjectWithBenefitXml()
+        {
+            ProjectController controller;
+            ProjectSchema schema = ProjectXmlTests.SampleSchema(out controller);
+            Project project = schema.Project;
+            Benefit sales = controller.CreateBenefit();
+            sales.Name = "Sales";
+            sales.Start = project.Start.NewTimePoint(0);
+            sales.PlannedCost = 2000;
+            sales.GainRisk = new Selledor.Baseline.ProjectModel.Risk(1500, 2000, 2600);
+            var market = new ExternalRisk(Guid.NewGuid(), "Market", 255);
+            project.ExternalRiskPool.Add(market);
+            sales.ExtarlRisks.Add(new ExternalRiskAssociation(market, new Selledor.Baseline.ProjectModel.Risk(0.8m, 1, 1.1m)) { RiskType = ExternalRiskType.CostRisk });
+            foreach (LeafEntity leaf in project.GetTasks().Cast<LeafEntity>().Concat(project.BbsSummaryRoot.Children.Cast<LeafEntity>()))
+                leaf.Distribution = new Distribution { Custom = true, BestCoefficient = 1, ProbableCoefficient = 1, WorstCoefficient = 1, StdevCoefficient = 4.6527 };
+            foreach (ExternalRisk risk in project.ExternalRiskPool)
+                risk.Distribution = new Distribution { Custom = true, BestCoefficient = 1, ProbableCoefficient = 1, WorstCoefficient = 1, StdevCoefficient = 4.6527 };
+            new DefaultRefiter().RefitWbs(schema);
+            return Serialization.SerializeToString(new PortfolioSerializer().Serialize(schema));
+        }
+
+        [Fact]
+        public void PartialSnapshotsDoNotInflateABenefitRiskInTheCashflowPareto()
+        {
+            string xml = ProjectWithBenefitXml();
+            Func<string, double> market = config =>
+                Run(new NativeLocalRiskClient(), xml, SimulationType.Montecarlo, c => c.StartCashflowSimulation(), config)
+                    .cashflow_risk_result.project_cashflow.entity_pareto.Single(e => e.name == "Market").cost_or_duration;
+            string noSnapshots = "<risk_config xmlns=\"http://tempuri.org/RiskConfig.xsd\">"
+                + "<time_simulation iterations=\"5000\"><base_config /></time_simulation>"
+                + "<cashflow_simulation iterations=\"5000\" partial_iterations=\"0\"><base_config entity_pareto=\"true\" /></cashflow_simulation>"
+                + "</risk_config>";
+            string fourSnapshots = noSnapshots.Replace("partial_iterations=\"0\"", "partial_iterations=\"1000\"");
+
+            double once = market(noSnapshots);
+            Assert.InRange(market(fourSnapshots), once * 0.8, once * 1.25);
+        }
+        [Fact]
+        public void CostParetoOfRisklessTasksHasNoNaN()
+        {
+            RiskResult cost = Run(new NativeLocalRiskClient(), ProjectXml(), SimulationType.Montecarlo, c => c.StartCostSimulation())
+                .cost_risk_result.project_cost;
+            Assert.All(cost.entity_pareto, e => Assert.False(double.IsNaN(e.lars_stddev_positive_percentage) || double.IsNaN(e.lars_stddev_negative_percentage), e.name));
+        }
+
     }
 }

@@ -180,5 +180,23 @@ namespace Selledor.Tests.Server
             Assert.Equal(new[] { "2", "3" }, mergedRoot.Elements("child").First().Elements("files").Select(e => (string)e.Attribute("n")));
             Assert.Equal("<note>x</note>", string.Concat(mergedRoot.Elements("child").Last().Nodes()));
         }
+
+        [Fact]
+        public void PortfolioDaosHandTheirConnectionBackEvenWhenTheCommandFails()
+        {
+            // The connections are never opened, so every command fails; each must still be closed.
+            var source = new Fake<IConnectionSource>((m, a) => m == "NewConnection" ? new SqlConnection() : null);
+            var portfolios = new SqlPortfolioDao { ConnectionSource = source.Object };
+            var locks = new SqlPortfolioLockDAO { ConnectionSource = source.Object };
+            var user = new System.Security.Principal.SecurityIdentifier("S-1-5-32-544");
+
+            Assert.ThrowsAny<InvalidOperationException>(() => portfolios.IsPortfolioRepositoryEmpty());
+            Assert.ThrowsAny<InvalidOperationException>(() => portfolios.GetPortfolioId());
+            Assert.ThrowsAny<InvalidOperationException>(() => locks.AddLock(Guid.NewGuid(), user));
+            Assert.ThrowsAny<InvalidOperationException>(() => locks.RemoveLock(Guid.NewGuid(), user));
+
+            Assert.Equal(4, source.CountOf("Close"));
+        }
+
     }
 }

@@ -70,6 +70,22 @@ namespace Selledor.Tests.Server
             Assert.Throws<Exception>(() => provider.CurrentUser = "bob");
             Assert.Equal("ana", provider.CurrentUser);
         }
+        private class Call : AopAlliance.Intercept.IMethodInvocation
+        {
+            private readonly Func<object> body;
+            public Call(Func<object> body) { this.body = body; }
+            public System.Reflection.MethodInfo Method { get { return null; } }
+            public object Proceed() { return body(); }
+        }
+
+        [Fact]
+        public void ANestedLocalCallLeavesTheRestOfTheOuterCallLocal()
+        {
+            var advice = new LocalInvocationMarkerAroundAdvice();
+            var provider = new RemoteClientUserProvider();
+            object seen = advice.Invoke(new Call(() => { advice.Invoke(new Call(() => null)); return provider.IsIdentityAvailable(); }));
+            Assert.Equal(true, seen);
+        }
     }
 
     public class UserServiceProxyCacheTests
