@@ -99,7 +99,7 @@ namespace Selledor.Baseline.GUI.PathManager
 
 			if(anchors.Count >=2)
 			{
-				// Markers are added only for interior anchors, so the first and last get none.
+				// ResetMarkers has placed the first and last markers; only interior anchors are added here.
 				// Each is placed relative to the last anchor's position.
 				for(int iMarker=1; iMarker<anchors.Count-1; iMarker++)
 				{
