@@ -374,13 +374,13 @@ namespace WPF
                 {
                     // Same rules as above, applied to the value Getter reads for displayProperty.
                     if (_StartsRadioButton.IsChecked.HasValue && _StartsRadioButton.IsChecked.Value)
-                        _ListBox.Items.Filter = a => Convert.ToString((object)Getter.GetPropertyOfObject(a, displayProperty)).ToLower().StartsWith(filterText);
+                        _ListBox.Items.Filter = a => Convert.ToString(Getter.GetPropertyOfObject(a, displayProperty)).ToLower().StartsWith(filterText);
                     else if (_ContainsRadioButton.IsChecked.HasValue && _ContainsRadioButton.IsChecked.Value)
-                        _ListBox.Items.Filter = a => Convert.ToString((object)Getter.GetPropertyOfObject(a, displayProperty)).ToLower().Contains(filterText);
+                        _ListBox.Items.Filter = a => Convert.ToString(Getter.GetPropertyOfObject(a, displayProperty)).ToLower().Contains(filterText);
                     else if (_EndsRadioButton.IsChecked.HasValue && _EndsRadioButton.IsChecked.Value)
-                        _ListBox.Items.Filter = a => Convert.ToString((object)Getter.GetPropertyOfObject(a, displayProperty)).ToLower().EndsWith(filterText);
+                        _ListBox.Items.Filter = a => Convert.ToString(Getter.GetPropertyOfObject(a, displayProperty)).ToLower().EndsWith(filterText);
                     else
-                        _ListBox.Items.Filter = a => Convert.ToString((object)Getter.GetPropertyOfObject(a, displayProperty)).ToLower().Contains(filterText);
+                        _ListBox.Items.Filter = a => Convert.ToString(Getter.GetPropertyOfObject(a, displayProperty)).ToLower().Contains(filterText);
                 }
             }
         }
