@@ -205,6 +205,5 @@ namespace Selledor.Tests.Configuration
             copy.InitializeDesktopConfigurationFor(wrapper.SerializeCurrentConfiguration());
             Assert.Equal(200, copy.LongValue(Interval));
         }
-
     }
 }

@@ -255,6 +255,5 @@ namespace Selledor.Tests.Gui
             ChartTestData.Field<ToolStripMenuItem>(histogram, "addIndicatorMenuItem").PerformClick();
             Assert.Single(ChartTestData.Field<List<Indicator>>(histogram, "_indicators"));
         }
-
     }
 }

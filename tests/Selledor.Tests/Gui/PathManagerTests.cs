@@ -460,6 +460,5 @@ namespace Selledor.Tests.Gui
             Assert.Equal(new[] { "Alpha", "Beta" }, schema.Root.Projects.Select(p => p.Name).OrderBy(n => n));
             Assert.Null(schema.Root.ProjectEntityFor(Guid.NewGuid()));
         }
-
     }
 }

@@ -93,6 +93,5 @@ namespace Selledor.Tests.Gui
             Assert.Equal("-1y1m5d", handler.ConvertToString());
             Assert.Same(Brushes.Red, handler.GetStringBrush(handler.ConvertToString()));
         }
-
     }
 }

@@ -192,6 +192,5 @@ namespace Selledor.Tests.Model
             design.Tracking.CurrentStep = 2;
             Assert.Equal(new[] { true, true, false }, design.StepMarkers.Select(m => m.IsFinished()));
         }
-
     }
 }

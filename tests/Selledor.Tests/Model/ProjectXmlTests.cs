@@ -92,6 +92,5 @@ namespace Selledor.Tests.Model
 
             Assert.Equal(new[] { "Design", "Build", "Test", "Rework" }, copy.Project.WbsSummaryRoot.Children.Select(c => c.Name));
         }
-
     }
 }

@@ -218,6 +218,5 @@ namespace Selledor.Tests.Simulation
                 .cost_risk_result.project_cost;
             Assert.All(cost.entity_pareto, e => Assert.False(double.IsNaN(e.lars_stddev_positive_percentage) || double.IsNaN(e.lars_stddev_negative_percentage), e.name));
         }
-
     }
 }

@@ -197,6 +197,5 @@ namespace Selledor.Tests.Server
 
             Assert.Equal(4, source.CountOf("Close"));
         }
-
     }
 }
