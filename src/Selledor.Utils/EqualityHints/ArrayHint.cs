@@ -68,7 +68,6 @@ namespace Selledor.Utils.EqualityHints
 				return false;
 			
 			int i=0;
-			MethodInfo miGet = (MethodInfo)a.GetType().GetMember("Get")[0];
 			// Both bounds are the same after the length check; elements are compared in index
 			// order and the walk stops at the first mismatch.
 			for (; i<aLength && i < bLength; i++)
