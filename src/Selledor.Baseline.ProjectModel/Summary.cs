@@ -79,14 +79,8 @@ namespace Selledor.Baseline.ProjectModel
 		/// <returns>The created summary</returns>
 		public Summary CreateSummaryAbove(ProjectEntity anEntity)
 		{
-			// The check looks for anEntity among the children of this summary, so the call only passes when
-			// this summary is the parent of anEntity.
-			bool isChild = false;
-			foreach (ProjectEntity child in this.Children)
-			{
-				if (child.Equals(anEntity)) isChild = true;
-			}
-			if (isChild == false) throw new System.ArgumentException("The summary must be the parent of the entity.");
+			// The call only passes when this summary is the parent of anEntity.
+			if (this.Children.Contains(anEntity) == false) throw new System.ArgumentException("The summary must be the parent of the entity.");
 			return this.project.CreateSummaryAbove(anEntity);
 		}
 
