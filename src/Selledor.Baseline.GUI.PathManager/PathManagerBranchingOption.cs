@@ -62,6 +62,22 @@ namespace Selledor.Baseline.GUI.PathManager
       }
 
       #endregion Extra Project Associations
+
+      /// <summary>
+      /// The simple relationships between the ends of the given associations, as the removal of
+      /// their branching left them.
+      /// </summary>
+      protected static List<SimpleRelationship> SimpleRelationshipsFor(
+         Project project,
+         ProjectModelInfoConverter converter,
+         IList<AssociationInfo> infos)
+      {
+         List<SimpleRelationship> relationships = new List<SimpleRelationship>();
+         foreach (AssociationInfo info in infos)
+            relationships.Add((SimpleRelationship)project.AssociationFor(
+               converter.RelationshipAnchor(info.From), converter.RelationshipAnchor(info.To)).Relationship);
+         return relationships;
+      }
    }
  
    internal class ConditionalBranchingOption : PathManagerBranchingOption
@@ -239,10 +255,7 @@ namespace Selledor.Baseline.GUI.PathManager
       {
          if (infos.Count == 0)
             return;
-         List<SimpleRelationship> relationships = new List<SimpleRelationship>();
-         foreach (AssociationInfo info in infos)
-            relationships.Add((SimpleRelationship)project.AssociationFor(
-               converter.RelationshipAnchor(info.From), converter.RelationshipAnchor(info.To)).Relationship);
+         List<SimpleRelationship> relationships = SimpleRelationshipsFor(project, converter, infos);
          try
          {
             controller.AddConditionalBranching(relationships, dates);

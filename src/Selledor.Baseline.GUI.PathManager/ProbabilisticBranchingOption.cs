@@ -111,9 +111,7 @@ namespace Selledor.Baseline.GUI.PathManager
         private static void RestoreBranching(ProjectModel.Project project, ProjectModel.ProjectController pc, ProjectModelInfoConverter converter, List<AssociationInfo> oldInfos, List<double> oldProbs)
         {
             if (oldInfos.Count == 0) return;
-            List<ProjectModel.SimpleRelationship> rs = new List<ProjectModel.SimpleRelationship>();
-            foreach (AssociationInfo info in oldInfos)
-                rs.Add((ProjectModel.SimpleRelationship)project.AssociationFor(converter.RelationshipAnchor(info.From), converter.RelationshipAnchor(info.To)).Relationship);
+            List<ProjectModel.SimpleRelationship> rs = SimpleRelationshipsFor(project, converter, oldInfos);
             // A failed rebuild leaves the links simple, so that the error the user is shown is the
             // one of the change.
             try { pc.AddProbabilisticBranching(rs, oldProbs); }
