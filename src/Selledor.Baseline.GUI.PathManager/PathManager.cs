@@ -602,6 +602,7 @@ namespace Selledor.Baseline.GUI.PathManager
                 try
                 {
                     BinaryFormatter bin = new BinaryFormatter();
+                    bin.Binder = new DiagramsMetadataBinder();
                     diagramsSerializeInfo = (DiagramsMetadataSerializationInfo)bin.Deserialize(diagramsReadStream);
                 }
                 catch (SerializationException)
@@ -675,10 +676,16 @@ namespace Selledor.Baseline.GUI.PathManager
             }
 
             DiagramsMetadataSerializationInfo diagInfo = new DiagramsMetadataSerializationInfo();
-            diagInfo.SelectedDiagram = 0;
+            diagInfo.SelectedDiagram = diagrams.IndexOf(CurrentDiagram);
+            if (SelectedItems.Count > 0)
+            {
+                diagInfo.SelectedItem = SelectedItems[0].PathManagerItem.Guid;
+            }
 
             if (CurrentDiagram != null)
             {
+                CurrentDiagram.DiagramAutoLayout = pathView.AutoLayout;
+                CurrentDiagram.DiagramZoom       = pathView.Zoom;
                 CurrentDiagram.UseTheseDiagramRelationships(
                                             GenerateRelationshipsInfoDictionary());
             }
@@ -1811,6 +1818,58 @@ namespace Selledor.Baseline.GUI.PathManager
 
             public DiagramsMetadataSerializationInfo()
             {
+            }
+        }
+
+        /// <summary>
+        /// Binds only the types that a saved DiagramsMetadataSerializationInfo holds, so a diagrams
+        /// file can't make the formatter create any other type.
+        /// </summary>
+        private class DiagramsMetadataBinder : SerializationBinder
+        {
+            private static readonly Type[] allowedTypes = {
+                typeof(DiagramsMetadataSerializationInfo), typeof(PathManagerDiagram.PathManagerDiagramSerializeInfo),
+                typeof(PathManagerKnotInfo), typeof(Guid), typeof(Point), typeof(Pair<,>),
+                typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>),
+                EqualityComparer<Guid>.Default.GetType().GetGenericTypeDefinition(),
+                EqualityComparer<Pair<Guid, Guid>>.Default.GetType().GetGenericTypeDefinition() };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (!IsAllowed(type))
+                {
+                    throw new SerializationException("A diagrams file can't hold the type " + typeName + ".");
+                }
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type == null)
+                {
+                    return false;
+                }
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+                if (!type.IsGenericType)
+                {
+                    return Array.IndexOf(allowedTypes, type) >= 0;
+                }
+                if (Array.IndexOf(allowedTypes, type.GetGenericTypeDefinition()) < 0)
+                {
+                    return false;
+                }
+                foreach (Type argument in type.GetGenericArguments())
+                {
+                    if (!IsAllowed(argument))
+                    {
+                        return false;
+                    }
+                }
+                return true;
             }
         }
 

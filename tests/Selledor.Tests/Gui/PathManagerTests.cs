@@ -145,7 +145,10 @@ namespace Selledor.Tests.Gui
                 Project project = Parse(xml).Project;
                 string path = string.Join(",", new[] { "Design", "Build" }.Select(n => project.WbsSummaryRoot.Children.Single(c => c.Name == n).Id.ToString()));
                 manager.ShowPath("Critical", path);
-                Assert.Equal(2, ChartTestData.Find<PathView>(manager).Nodes.Count);
+                PathView view = ChartTestData.Find<PathView>(manager);
+                Assert.Equal(2, view.Nodes.Count);
+                view.Zoom = 0.5f;
+                view.SelectNode(Node(view, "Build"), true);
 
                 string saved = manager.GetProjectSchemaAsString();
                 ProjectFile diagrams = Parse(saved).ProjectFileSystem.Files.Single();
@@ -158,7 +161,26 @@ namespace Selledor.Tests.Gui
                 Application.DoEvents();
                 SheetTabControl tabs = ChartTestData.Find<SheetTabControl>(reopened);
                 Assert.Equal(new[] { "Branching Diagram", "Critical" }, tabs.Tabs.Select(t => t.Text));
-                Assert.Equal(5, ChartTestData.Find<PathView>(reopened).Nodes.Count);
+                Assert.Equal("Critical", tabs.SelectedTab.Text);
+                PathView reopenedView = ChartTestData.Find<PathView>(reopened);
+                Assert.Equal(2, reopenedView.Nodes.Count);
+                Assert.Equal(0.5f, reopenedView.Zoom);
+                Assert.Equal("Build", ((PathViewNode)reopenedView.SelectedNodes.Single()).Name);
+            }
+        }
+
+        [Fact]
+        public void ADiagramsFileHoldingAnotherTypeIsNotReadAndTheDefaultDiagramOpens()
+        {
+            ProjectSchema schema = Parse(File.ReadAllText(Sample("sample-project.xml")));
+            ProjectFile diagrams = schema.ProjectFileSystem.Files.Single(f => f.Name == "Diagrams");
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(diagrams.GetWriteStream(true), new List<string> { "not a diagram" });
+            diagrams.StopWriting();
+
+            SingleProjectPathManager manager = Open(Serialization.SerializeToString(new PortfolioSerializer().Serialize(schema)));
+            using (Form form = ChartTestData.Host(manager, 1000, 700))
+            {
+                Assert.Equal(new[] { "Branching Diagram" }, ChartTestData.Find<SheetTabControl>(manager).Tabs.Select(t => t.Text));
             }
         }
         [Fact]
