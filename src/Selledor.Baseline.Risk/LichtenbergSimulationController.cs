@@ -105,10 +105,9 @@ namespace Selledor.Baseline.Risk
         {
             PrepareAndStartThread(delegate()
             {
-                logger.Info(String.Format("Starting time risk simulation with over the project {0} ({1}).", targetProject.Name, targetProject.Id));
-
                 try
                 {
+                    logger.Info(String.Format("Starting time risk simulation with over the project {0} ({1}).", targetProject.Name, targetProject.Id));
                     simulator.PerformTimeRiskSimulation(targetProject, config);
                     logger.Info("Simulation finised.");
 
@@ -137,10 +136,9 @@ namespace Selledor.Baseline.Risk
         {
             PrepareAndStartThread(delegate()
             {
-                logger.Info(String.Format("Starting cost risk simulation with over the project {0} ({1}).", targetProject.Name, targetProject.Id));
-                 
                 try
                 {
+                    logger.Info(String.Format("Starting cost risk simulation with over the project {0} ({1}).", targetProject.Name, targetProject.Id));
                     simulator.PerformCostRiskSimulation((Project)targetProject, config);
                     logger.Info("Simulation finised.");
                 }
@@ -168,10 +166,9 @@ namespace Selledor.Baseline.Risk
         {
             PrepareAndStartThread(delegate()
             {
-                logger.Info(String.Format("Starting cashflow risk simulation with over the project {0} ({1}).", targetProject.Name, targetProject.Id));
-
                 try
                 {
+                    logger.Info(String.Format("Starting cashflow risk simulation with over the project {0} ({1}).", targetProject.Name, targetProject.Id));
                     simulator.PerformCashflowRiskSimulation((Project)targetProject, config);
                     logger.Info("Simulation finised.");
                 }

@@ -82,9 +82,9 @@ namespace Selledor.Baseline.Risk
             // the caller through the next poll instead of terminating the process.
             PrepareAndStartThread(delegate
             {
-                logger.Info(string.Format("Starting time risk simulation with {0} iterations over the project {1} ({2}).", config.time_simulation.iterations, targetProject.Name, targetProject.Id));
                 try
                 {
+                    logger.Info(string.Format("Starting time risk simulation with {0} iterations over the project {1} ({2}).", config.time_simulation.iterations, targetProject.Name, targetProject.Id));
                     simulator.PerformTimeRiskSimulation(targetProject, config);
                     logger.Info("Simulation finised.");
                 }
@@ -109,17 +109,11 @@ namespace Selledor.Baseline.Risk
         /// </summary>
         public void StartCostSimulation()
         {
-            // These assignments happen again inside PrepareAndStartThread under the lock, which
-            // means a running simulation's bag is replaced here before the start is rejected.
-            lastException = null;
-            resultBag = new SingleResultBag();
-            simulator.ResultBag = resultBag;
-
             PrepareAndStartThread(delegate
             {
-                logger.Info(string.Format("Starting time cost simulation with {0} iterations over the project {1} ({2}).", config.cost_simulation.iterations, targetProject.Name, targetProject.Id));
                 try
                 {
+                    logger.Info(string.Format("Starting time cost simulation with {0} iterations over the project {1} ({2}).", config.cost_simulation.iterations, targetProject.Name, targetProject.Id));
                     simulator.PerformCostRiskSimulation(targetProject, config);
                     logger.Info("Simulation finised.");
                 }
@@ -142,9 +136,9 @@ namespace Selledor.Baseline.Risk
         {
             PrepareAndStartThread(delegate
             {
-                logger.Info(string.Format("Starting cashflow risk simulation with {0} iterations over the project {1} ({2}).", config.cashflow_simulation.iterations, targetProject.Name, targetProject.Id));
                 try
                 {
+                    logger.Info(string.Format("Starting cashflow risk simulation with {0} iterations over the project {1} ({2}).", config.cashflow_simulation.iterations, targetProject.Name, targetProject.Id));
                     simulator.PerformCashflowRiskSimulation(targetProject, config);
                     logger.Debug("Simulation finised.");
                 }

@@ -4,6 +4,7 @@ using System.Threading;
 using Selledor.Baseline.Client;
 using Selledor.Baseline.Parsers.XMLExport;
 using Selledor.Baseline.ProjectModel;
+using Selledor.Baseline.Risk;
 using Selledor.Baseline.Risk.Result;
 using Selledor.Tests.Model;
 using Selledor.Util;
@@ -158,6 +159,42 @@ namespace Selledor.Tests.Simulation
                 .cost_risk_result.project_cost;
 
             Assert.True(cost.percentiles[0].value < cost.percentiles[98].value);
+        }
+
+        [Fact]
+        public void AStartWithoutATargetIsReportedAtTheNextPoll()
+        {
+            foreach (SimulationController controller in new SimulationController[] { new MontecarloSimulationController(), new LichtenbergSimulationController() })
+            {
+                controller.StartTimeSimulation();
+                DateTime limit = DateTime.Now.AddSeconds(30);
+                Assert.Throws<SimulationException>(() => { while (!controller.NewResultAvailable() && DateTime.Now < limit) Thread.Sleep(20); });
+            }
+        }
+
+        [Fact]
+        public void AStartRefusedWhileACostRunIsGoingLeavesThatRunsResults()
+        {
+            MontecarloSimulationController controller = new MontecarloSimulationController();
+            NativeSimulationController native = controller;
+            native.SetTarget(ProjectXml());
+            native.SetConfiguration("<risk_config xmlns=\"http://tempuri.org/RiskConfig.xsd\">"
+                + "<time_simulation iterations=\"2\" partial_iterations=\"0\"><base_config /></time_simulation>"
+                + "<cost_simulation iterations=\"20000\" partial_iterations=\"1000\"><base_config /></cost_simulation>"
+                + "</risk_config>");
+            controller.StartCostSimulation();
+            DateTime limit = DateTime.Now.AddMinutes(1);
+            while (!controller.NewResultAvailable() && DateTime.Now < limit)
+            {
+                Thread.Sleep(5);
+            }
+            Assert.Throws<SimulationException>(() => controller.StartCostSimulation());
+
+            while (!(controller.NewResultAvailable() && controller.GetResult().cost_risk_result.finished) && DateTime.Now < limit)
+            {
+                Thread.Sleep(20);
+            }
+            Assert.True(controller.GetResult().cost_risk_result.finished);
         }
 
         [Fact]
