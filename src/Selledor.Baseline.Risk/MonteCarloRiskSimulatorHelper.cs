@@ -58,8 +58,8 @@ namespace Selledor.Baseline.Risk
                     resultFillingFilter.Result = rc;
                     resultFillingFilter.Apply(projectModel);
                     resultBag.AddNewResult(rc);
-                    // The result filter is reset after each snapshot, so every partial collection
-                    // covers only the iterations since the previous snapshot.
+                    // The reset clears only the sums the result filter built for this snapshot. The
+                    // collecters keep every draw, so each snapshot covers all iterations so far.
                     resultFillingFilter.Reset(projectModel);
                 }
 
@@ -73,8 +73,8 @@ namespace Selledor.Baseline.Risk
             }
 
             {
-                // A final result is always added, even when iterations is zero, and it covers the
-                // iterations since the last reset.
+                // A final result is always added, even when iterations is zero, and it covers all
+                // the iterations.
                 ResultCollection rc = new ResultCollection();
                 resultFillingFilter.Result = rc;
                 resultFillingFilter.Apply(projectModel);
