@@ -43,12 +43,12 @@ namespace Selledor.Baseline.ProjectModel {
     }
 
     /// <summary>
-    /// Dictionary.Add throws on a duplicate full name, which happens after the list already
-    /// received the file, leaving the two out of step.
+    /// Dictionary.Add throws on a duplicate full name before the list receives the file, so the
+    /// two stay in step.
     /// </summary>
     public void Internal_AddFile(ProjectFile file) {
-      projectFiles.Add(file);
       projectFilesByName.Add(file.FullName, file);
+      projectFiles.Add(file);
     }
 
     /// <summary>

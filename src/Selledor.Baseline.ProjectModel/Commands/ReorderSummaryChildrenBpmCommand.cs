@@ -54,15 +54,22 @@ namespace Selledor.Baseline.ProjectModel.Commands
                 }
             }
 
+            // Each id in Order must be an existing child. An unknown id throws here, before the
+            // list is cleared, so the summary keeps its children.
+            foreach (Guid id in this.Order)
+            {
+                if (!dicProjectEntities.ContainsKey(id))
+                {
+                    throw new ArgumentException("The entity " + id.ToString() + " is not a child of the summary.");
+                }
+            }
+
             // Clear all
             summary.Children.Clear();
 
             // Add based on preferred order
             foreach (Guid id in lstToKeepAtTheEnd)
             {
-                // Each id in Order must be an existing child; an unknown id throws
-                // KeyNotFoundException after the list has already been cleared, leaving the
-                // summary partly rebuilt.
                 summary.Children.Add(dicProjectEntities[id]);
             }
 

@@ -87,18 +87,16 @@ namespace Selledor.Baseline.ProjectModel.Commands
                 case TaskStates.UnattendedInPogress:                    
                     if (this.earnedValue <= 0)
                     {
-                        // Status is set before LastReportPrevStatus is read, so the recorded
-                        // previous status is Pending rather than the status the task had.
-                        task.Tracking.Status = TaskStates.Pending;
-                        task.Tracking.LastReportPrevStatus = task.Tracking.Status;                        
+                        task.Tracking.LastReportPrevStatus = task.Tracking.Status;
+                        task.Tracking.Status = TaskStates.Pending;                        
                         task.Tracking.LastReportPostStatus = TaskStates.Pending;
                         task.Tracking.LastReport = Timestamp.Now;
                         task.Tracking.TimeEarnedValue = 0;                        
                     }
                     else if (this.earnedValue > 0 && this.earnedValue < 1)
                     {
-                        task.Tracking.Status = TaskStates.InProgress;                        
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;
+                        task.Tracking.Status = TaskStates.InProgress;                        
                         task.Tracking.LastReport = Timestamp.Now;
                         task.Tracking.LastReportPostStatus = TaskStates.InProgress;                        
                         task.Tracking.TimeEarnedValue = earnedValue;                    
@@ -119,8 +117,8 @@ namespace Selledor.Baseline.ProjectModel.Commands
                 case TaskStates.Finished:
                     if (this.earnedValue <= 0)
                     {
-                        task.Tracking.Status = TaskStates.Pending;
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;
+                        task.Tracking.Status = TaskStates.Pending;
                         task.Tracking.LastReportPostStatus = TaskStates.Pending;
                         task.Tracking.LastReport = Timestamp.Now;
                         task.Tracking.TimeEarnedValue = 0;
@@ -130,8 +128,8 @@ namespace Selledor.Baseline.ProjectModel.Commands
                     }
                     else if (this.earnedValue > 0 && this.earnedValue < 1)
                     {
-                        task.Tracking.Status = TaskStates.InProgress;
                         task.Tracking.LastReportPrevStatus = task.Tracking.Status;
+                        task.Tracking.Status = TaskStates.InProgress;
                         task.Tracking.LastReport = Timestamp.Now;
                         task.Tracking.LastReportPostStatus = TaskStates.InProgress;
                         task.Tracking.TimeEarnedValue = earnedValue;

@@ -192,5 +192,48 @@ namespace Selledor.Tests.Model
             design.Tracking.CurrentStep = 2;
             Assert.Equal(new[] { true, true, false }, design.StepMarkers.Select(m => m.IsFinished()));
         }
+
+        [Fact]
+        public void ATaskSentBackRecordsTheStatusItHadBefore()
+        {
+            ProjectController controller;
+            Project project = ProjectXmlTests.SampleSchema(out controller).Project;
+            Task design = (Task)project.WbsSummaryRoot.Children[0];
+            Func<double, TaskStates> report = value =>
+            {
+                new UpdateTaskTrackingStatusBpmCommand(design.Id, value) { Project = project, ProjectController = controller }.Execute();
+                return design.Tracking.LastReportPrevStatus;
+            };
+
+            report(0.5);
+            Assert.Equal(TaskStates.InProgress, report(0));
+            report(1);
+            Assert.Equal(TaskStates.Finished, report(0.5));
+        }
+
+        [Fact]
+        public void ReorderingWithAnIdThatIsNoChildKeepsTheSummarysChildren()
+        {
+            ProjectController controller;
+            Project project = ProjectXmlTests.SampleSchema(out controller).Project;
+            List<ProjectEntity> before = project.WbsSummaryRoot.Children.ToList();
+            var reorder = new ReorderSummaryChildrenBpmCommand(project.WbsSummaryRoot.Id, new List<Guid> { before[1].Id, Guid.NewGuid() }) { Project = project, ProjectController = controller };
+
+            Assert.Throws<ArgumentException>(() => reorder.Execute());
+            Assert.Equal(before, project.WbsSummaryRoot.Children);
+        }
+
+        [Fact]
+        public void ASecondFileWithTheSameGroupAndNameIsRefusedAndNotListed()
+        {
+            ProjectController controller;
+            ProjectFileSystem files = ProjectXmlTests.SampleSchema(out controller).ProjectFileSystem;
+            ProjectFileController fileController = new ProjectFileController(files);
+            fileController.CreateFile("notes", "Team");
+            int count = files.Files.Count;
+
+            Assert.Throws<ArgumentException>(() => fileController.CreateFile("notes", "Team"));
+            Assert.Equal(count, files.Files.Count);
+        }
     }
 }
