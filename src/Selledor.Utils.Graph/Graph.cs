@@ -68,18 +68,19 @@ namespace Selledor.Utils.Graph
         // Adds a new node to the graph.
         public virtual void AddNode(T value)
         {
-            // Re-adding an existing value replaces its Node with a fresh one that has no links.
-            // Old neighbours still point at the discarded Node, and its entries in _edges stay.
-            _nodes[value] = new Node(value);
+            // Re-adding an existing value keeps its Node and links.
+            if (!_nodes.ContainsKey(value))
+                _nodes[value] = new Node(value);
         }
 
         /// <summary>Adds the nodes contained in a collection to the graph.</summary>
         /// <param name="values">A collection of values to add to the graph.</param>
         public virtual void AddNodes(ICollection<T> values)
         {
-            // Same replace-on-duplicate behaviour as AddNode, applied to each value.
+            // Same keep-on-duplicate behaviour as AddNode, applied to each value.
             foreach (T value in values)
-                _nodes[value] = new Node(value);
+                if (!_nodes.ContainsKey(value))
+                    _nodes[value] = new Node(value);
         }
 
         // Removes a node and its successor/predecessor edges from the graph.

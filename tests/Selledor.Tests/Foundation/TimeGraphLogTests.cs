@@ -132,6 +132,18 @@ namespace Selledor.Tests.Foundation
             Assert.Equal(5, order.Count);
             Assert.True(order.IndexOf("a") < order.IndexOf("c") && order.IndexOf("b") < order.IndexOf("c") && order.IndexOf("c") < order.IndexOf("d"));
         }
+        [Fact]
+        public void AddingANodeAgainKeepsItsLinks()
+        {
+            Graph<string> graph = new Graph<string>();
+            graph.AddNodes(new[] { "a", "b" });
+            graph.AddEdgeBetween("a", "b");
+            graph.AddNode("a");
+            graph.AddNodes(new[] { "b" });
+
+            Assert.Equal(new[] { "b" }, graph.Successors("a"));
+            Assert.Equal(new[] { "a" }, graph.Predecessors("b"));
+        }
     }
 
     public class LogTests
