@@ -601,9 +601,9 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@Executing"].Value = false;
                     command.Parameters["@Finished"].Value = false;
                     command.Parameters["@CreationDate"].Value = projectStat.CreationDate;
-                    // A null CreationDate or StartDate coming from GetProjectStatus is stored as a
-                    // null DateTime? value. DBNull is used explicitly where the column must be
-                    // cleared.
+                    // A null CreationDate coming from GetProjectStatus is stored as a null DateTime?
+                    // value. DBNull is used explicitly where the column must be cleared, and for a
+                    // StartDate that was never set.
                     command.Parameters["@StartDate"].Value = DBNull.Value;
                     command.Parameters["@FinishDate"].Value = DBNull.Value;
                     break;
@@ -622,7 +622,7 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@Executing"].Value = false;
                     command.Parameters["@Finished"].Value = true;
                     command.Parameters["@CreationDate"].Value = projectStat.CreationDate;
-                    command.Parameters["@StartDate"].Value = projectStat.StartDate;
+                    command.Parameters["@StartDate"].Value = (object)projectStat.StartDate ?? DBNull.Value;
                     command.Parameters["@FinishDate"].Value = timeService.GetServerTime();
                     break;
             }

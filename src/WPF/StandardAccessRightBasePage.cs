@@ -61,7 +61,7 @@ namespace WPF {
 
         /// <summary>
         /// Unsubscribing from the old rights object stops its changes from reaching this page. All
-        /// four Can* notifications are raised only when a new rights object is set.
+        /// four Can* notifications are raised whenever the rights object changes, also to null.
         /// </summary>
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e) {
             base.OnPropertyChanged(e);
@@ -71,12 +71,12 @@ namespace WPF {
                 }
                 if (e.NewValue is ICRUD) {
                     (e.NewValue as ICRUD).PropertyChanged += new PropertyChangedEventHandler(IAccessRightControl_PropertyChanged);
-
-                    SendPropertyChanged("CanCreate");
-                    SendPropertyChanged("CanDelete");
-                    SendPropertyChanged("CanRead");
-                    SendPropertyChanged("CanUpdate");
                 }
+
+                SendPropertyChanged("CanCreate");
+                SendPropertyChanged("CanDelete");
+                SendPropertyChanged("CanRead");
+                SendPropertyChanged("CanUpdate");
             }
         }
 
