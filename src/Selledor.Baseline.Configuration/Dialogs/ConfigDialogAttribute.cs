@@ -195,9 +195,11 @@ namespace Selledor.Baseline.Configuration.Dialogs
 
 			if (bValidate) {
 				try {
-					// Validation comes before the write, so a value that fails the check never
-					// reaches the configuration.
-					this.Validator.ValidateApply(Control.Control);
+					// Validation comes before the write, so a value that fails the check, by
+					// throwing or by returning false, never reaches the configuration.
+					if (!this.Validator.ValidateApply(Control.Control)) {
+						throw new ConfigDialogControlValidatorException(string.Empty);
+					}
 				} catch (ConfigDialogControlValidatorException exception) {
 					throw new ConfigDialogAttributeApplyException(exception);
 				}

@@ -177,7 +177,10 @@ namespace Selledor.Baseline.Configuration.Dialogs
 			if (bResult) {
 				try
 				{
-					this.validator.ValidateApply(configuration, strKey);
+					if (!this.validator.ValidateApply(configuration, strKey))
+					{
+						throw new ConfigDialogSectionValidatorException(string.Empty);
+					}
 				}
 				catch (ConfigDialogSectionValidatorException exception)
 				{
