@@ -157,8 +157,8 @@ namespace Selledor.Baseline.GUI.PathManager
             get;
         }
         /// <summary>
-        /// Removal only happens while a BranchingOther exists; the other branching is tried first
-        /// and, failing a match, the default branching drops the node.
+        /// A set BranchingOther is tried first and, failing a match or with none set, the default
+        /// branching drops the node.
         /// </summary>
         public void BranchRemove(PathViewNode node)
         {
@@ -169,8 +169,8 @@ namespace Selledor.Baseline.GUI.PathManager
                     defaultBranching.BranchingOther.RemoveNode(node);
                     return;
                 }
-                defaultBranching.RemoveNode(node);
             }
+            defaultBranching.RemoveNode(node);
         }
         public DefaultBranching DefaultBranching
         {
