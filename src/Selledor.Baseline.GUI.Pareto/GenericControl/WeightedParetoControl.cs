@@ -1105,13 +1105,23 @@ namespace Selledor.Baseline.GUI.Pareto.GenericControl
             int maxItemSize;
             int aux;
 
+            // Column widths are reset to their minimums and then regrown over the items, so a
+            // column can shrink after a smaller value or a hidden column.
+            costWidth = DisplayCostOrDuration ? minCostWidth : 0;
+            _statsWidth = DisplayStats ? _minStatsWidth : 0;
+            foreach (WeightedParetoItem item in auxData)
+            {
+                UpdateCostOrDurationColumnWidth(item);
+                UpdateStatsColumnWidth(item);
+            }
+
             // Names may take at most the share of the width left after the bar keeps paretoMinSize
             // of it. Example: width 500 with 0.6 leaves 200 pixels for names and side columns.
             maxItemSize = (int)(this.Size.Width - this.Size.Width * paretoMinSize);
             aux = 10;
-            if (largestNameWidth + 1 + aux + this.percentageAreaWidth + this.costWidth > maxItemSize)
+            if (largestNameWidth + 1 + aux + this.percentageAreaWidth + _statsWidth + this.costWidth > maxItemSize)
             {
-                namesWidth = maxItemSize - this.percentageAreaWidth - costWidth;
+                namesWidth = maxItemSize - this.percentageAreaWidth - _statsWidth - costWidth;
             }
             else
             {
@@ -1124,15 +1134,14 @@ namespace Selledor.Baseline.GUI.Pareto.GenericControl
                 currentY += itemHeight + itemVerticalSeparation;
             }
 
-            // Column widths are reset to their minimums and then regrown per item, so a column can
-            // shrink after a smaller value or a hidden column.
-            costWidth = DisplayCostOrDuration ? minCostWidth : 0;
-            _statsWidth = DisplayStats ? _minStatsWidth : 0;
+            // Every row of a weighted pareto is scaled against the largest weight of all items.
+            if (TypeOfPareto == ParetoType.Weighted)
+            {
+                SetLargestWidth(auxData);
+            }
 
             foreach (WeightedParetoItem item in auxData)
             {
-                UpdateCostOrDurationColumnWidth(item);
-                UpdateStatsColumnWidth(item);
                 AddValue(item);
             }
 
@@ -1263,6 +1272,12 @@ namespace Selledor.Baseline.GUI.Pareto.GenericControl
                 {
                     currentY += itemHeight + itemVerticalSeparation;
                 }
+                // Every row of a weighted pareto is scaled against the largest weight of all items.
+                if (TypeOfPareto == ParetoType.Weighted)
+                {
+                    SetLargestWidth(data);
+                }
+
                 //Y vamos añadiendo los rectangulos en el sitio adecuado
                 foreach (WeightedParetoItem anItem in data)
                 {
@@ -1456,7 +1471,7 @@ namespace Selledor.Baseline.GUI.Pareto.GenericControl
 
         #region protected methods
 
-        private void SetLargestWidth()
+        private void SetLargestWidth(IList<WeightedParetoItem> items)
         {
             largestWeight = 0;
             largestPareto = 0;
@@ -1465,7 +1480,7 @@ namespace Selledor.Baseline.GUI.Pareto.GenericControl
             double aNegativePercentage;
             double aPositivePercentage;
 
-            foreach (WeightedParetoItem item in data)
+            foreach (WeightedParetoItem item in items)
             {
 
                 // Scale values follow the chosen representation: the variance figures or the
@@ -1555,13 +1570,9 @@ namespace Selledor.Baseline.GUI.Pareto.GenericControl
                     {
                         throw new ParetoException(Properties.Resources.wrongValuesException);
                     }
-                    // The item is added to data before SetLargestWidth runs, so the largest weight
-                    // already includes this item when its width is computed.
+                    // The loaders set the largest weight over all their items before the first
+                    // one is added, so every row is laid out against the same maximum.
                     data.Add(anItem);
-                    // SetLargestWidth rescans all items added so far, so earlier rectangles keep
-                    // the scale they had when they were added; only a full ReloadPareto lays every
-                    // row out against the final maximum.
-                    SetLargestWidth();
 
                     double aPercentage;
                     double aNegativePercentage;

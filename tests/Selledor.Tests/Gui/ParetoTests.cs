@@ -175,5 +175,40 @@ namespace Selledor.Tests.Gui
                 Assert.Equal(0, bars.GetSelectedRectangle());
             }
         }
+
+        [Fact]
+        public void EveryWeightedRowIsScaledAgainstTheLargestItemAlsoWhenItComesLast()
+        {
+            using (Form form = ChartTestData.Host(new WeightedParetoControl()))
+            {
+                WeightedParetoControl bars = (WeightedParetoControl)form.Controls[0];
+                bars.TypeOfPareto = WeightedParetoControl.ParetoType.Weighted;
+                bars.LoadPareto(new List<Item>
+                {
+                    new Item { Name = "Small", Percentage = 0.2, NegativePercentage = 0.1, PositivePercentage = 0.1 },
+                    new Item { Name = "Large", Percentage = 0.6, NegativePercentage = 0.3, PositivePercentage = 0.3 }
+                });
+                List<Rectangle> rows = ChartTestData.Field<List<Rectangle>>(bars, "rectangles");
+                Assert.InRange(rows[0].Width * 3, rows[1].Width - 3, rows[1].Width + 3);
+            }
+        }
+
+        [Fact]
+        public void WithStatisticsShownLongNamesLeaveTheBarsTheirShareOfTheWidth()
+        {
+            using (Form form = ChartTestData.Host(new WeightedParetoControl()))
+            {
+                WeightedParetoControl bars = (WeightedParetoControl)form.Controls[0];
+                bars.TypeOfPareto = WeightedParetoControl.ParetoType.Weighted;
+                bars.DisplayStats = true;
+                bars.LoadPareto(new List<Item>
+                {
+                    new Item { Name = new string('W', 120), Percentage = 0.4, NegativePercentage = 0.2, PositivePercentage = 0.2 }
+                });
+                bars.ReloadPareto();
+                int columns = new[] { "namesWidth", "percentageAreaWidth", "_statsWidth", "costWidth" }.Sum(f => ChartTestData.Field<int>(bars, f));
+                Assert.InRange(columns, 0, (int)(bars.Width * 0.4) + 1);
+            }
+        }
     }
 }
