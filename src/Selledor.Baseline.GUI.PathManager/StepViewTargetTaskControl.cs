@@ -193,12 +193,14 @@ namespace Selledor.Baseline.GUI.PathManager
           iMarkers.Count > 1 ? ColorTask : ColorMilestone,
           iMarkers.Count > 1 ? ColorTask2 : ColorMilestone2);
 
+      // The allowable gradient runs the other way up, so allowable markers stand out from the
+      // normal ones in the bar's own colours.
       Brush brushAllowable =
         new System.Drawing.Drawing2D.LinearGradientBrush(
           rectAll,
           iMarkers.Count > 1 ? ColorTask : ColorMilestone,
           iMarkers.Count > 1 ? ColorTask2 : ColorMilestone2,
-          270f);
+          90f);
 
       variationNormal = new StepViewTaskControl.StepLookVariation(brushNormal);
       variationLighted = new StepViewTaskControl.StepLookVariation(brushLighted);

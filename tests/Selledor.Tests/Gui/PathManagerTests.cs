@@ -442,6 +442,23 @@ namespace Selledor.Tests.Gui
         }
 
         [Fact]
+        public void AllowableMarkersAreDrawnUnlikeTheOthers()
+        {
+            foreach (StepViewTaskControl bar in new StepViewTaskControl[] { new StepViewSourceTaskControl(), new StepViewTargetTaskControl() })
+            using (Form form = ChartTestData.Host(bar, 400, 80))
+            {
+                bar.ResetMarkers(false);
+                bar.AddMarker(bar.Width / 2);
+                System.Collections.IDictionary looks = ChartTestData.Field<System.Collections.IDictionary>(bar, "dicShadowsByVariation");
+                System.Drawing.Bitmap normal = (System.Drawing.Bitmap)looks[ChartTestData.Field<object>(bar, "variationNormal")];
+                System.Drawing.Bitmap allowable = (System.Drawing.Bitmap)looks[ChartTestData.Field<object>(bar, "variationAllowable")];
+                System.Drawing.Rectangle step = ChartTestData.Field<List<System.Drawing.Rectangle>>(bar, "stepsRectangles")[0];
+                int x = step.X + step.Width / 2, y = step.Y + step.Height / 4;
+                Assert.NotEqual(normal.GetPixel(x, y), allowable.GetPixel(x, y));
+            }
+        }
+
+        [Fact]
         public void MutingATaskWhileReadOnlyIsRefusedAndTheTaskStaysUnmuted()
         {
             SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
