@@ -602,8 +602,7 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@Finished"].Value = false;
                     command.Parameters["@CreationDate"].Value = projectStat.CreationDate;
                     // A null CreationDate coming from GetProjectStatus is stored as a null DateTime?
-                    // value. DBNull is used explicitly where the column must be cleared, and for a
-                    // StartDate that was never set.
+                    // value. DBNull is used explicitly where the column must be cleared.
                     command.Parameters["@StartDate"].Value = DBNull.Value;
                     command.Parameters["@FinishDate"].Value = DBNull.Value;
                     break;
@@ -622,6 +621,7 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@Executing"].Value = false;
                     command.Parameters["@Finished"].Value = true;
                     command.Parameters["@CreationDate"].Value = projectStat.CreationDate;
+                    // A project finished without being started has no StartDate to carry over.
                     command.Parameters["@StartDate"].Value = (object)projectStat.StartDate ?? DBNull.Value;
                     command.Parameters["@FinishDate"].Value = timeService.GetServerTime();
                     break;
