@@ -442,6 +442,21 @@ namespace Selledor.Tests.Gui
         }
 
         [Fact]
+        public void UnlinkingANodeDropsItFromTheDefaultBranchingWhenNoOtherIsSet()
+        {
+            SingleProjectPathManager manager = Open(File.ReadAllText(Sample("sample-project.xml")));
+            using (Form form = ChartTestData.Host(manager, 1000, 700))
+            {
+                PathView view = ChartTestData.Find<PathView>(manager);
+                PathViewNode design = Node(view, "Design"), build = Node(view, "Build");
+                design.DefaultBranching.AddReadOnlyAssociationNode(build);
+
+                view.UnlinkPathViewNodes(design, build);
+                Assert.DoesNotContain(build, ChartTestData.Field<List<PathViewNode>>(design.DefaultBranching, "readOnlyAssociationNodes"));
+            }
+        }
+
+        [Fact]
         public void AllowableMarkersAreDrawnUnlikeTheOthers()
         {
             foreach (StepViewTaskControl bar in new StepViewTaskControl[] { new StepViewSourceTaskControl(), new StepViewTargetTaskControl() })

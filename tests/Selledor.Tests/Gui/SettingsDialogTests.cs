@@ -186,5 +186,23 @@ namespace Selledor.Tests.Gui
             Assert.Equal("Mondy", wrapper.StringValue(Day));
             Assert.False(wrapper.BooleanValue("Baseline.Tracking.Enabled"));
         }
+
+        private class AnswersFalse : IConfigDialogControlValidator
+        {
+            public bool ValidateHide(Control control) { return true; }
+            public bool ValidateApply(Control control) { return false; }
+            public void ConfigureControl(Control control) { }
+        }
+
+        [Fact]
+        public void AValueItsValidatorAnswersFalseToIsNotWritten()
+        {
+            var configuration = new XMLBasedConfiguration(Serialization.DeserializeFromString<ConfigurationSchema>(ConfigurationTests.SampleSchemaXml()));
+            var attribute = new ConfigDialogAttribute(Mode, null, new StringAttributeFactory(null), new AnswersFalse(), new StringConfigDialogDataExchanger("Daily"));
+            attribute.CreateControl().Control.Text = "Weekly";
+
+            Assert.ThrowsAny<Exception>(() => attribute.ApplyTo(configuration, Mode, true));
+            Assert.NotEqual("Weekly", configuration.StringValue(Mode));
+        }
     }
 }

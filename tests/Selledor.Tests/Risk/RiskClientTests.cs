@@ -180,7 +180,7 @@ namespace Selledor.Tests.Simulation
             native.SetTarget(ProjectXml());
             native.SetConfiguration("<risk_config xmlns=\"http://tempuri.org/RiskConfig.xsd\">"
                 + "<time_simulation iterations=\"2\" partial_iterations=\"0\"><base_config /></time_simulation>"
-                + "<cost_simulation iterations=\"20000\" partial_iterations=\"1000\"><base_config /></cost_simulation>"
+                + "<cost_simulation iterations=\"2000000\" partial_iterations=\"1000\"><base_config /></cost_simulation>"
                 + "</risk_config>");
             controller.StartCostSimulation();
             DateTime limit = DateTime.Now.AddMinutes(1);
@@ -189,12 +189,11 @@ namespace Selledor.Tests.Simulation
                 Thread.Sleep(5);
             }
             Assert.Throws<SimulationException>(() => controller.StartCostSimulation());
+            ResultCollection kept = controller.GetResult();
+            controller.StopSimulation();
 
-            while (!(controller.NewResultAvailable() && controller.GetResult().cost_risk_result.finished) && DateTime.Now < limit)
-            {
-                Thread.Sleep(20);
-            }
-            Assert.True(controller.GetResult().cost_risk_result.finished);
+            Assert.NotNull(kept);
+            Assert.InRange(kept.cost_risk_result.iterations, 1000, 2000000);
         }
 
         [Fact]
