@@ -510,10 +510,7 @@ namespace Selledor.Baseline.GUI.PathManager
         {
             if (bSaveCurrentDiagramSettings)
             {
-                CurrentDiagram.DiagramAutoLayout = pathView.AutoLayout;
-                CurrentDiagram.DiagramZoom       = pathView.Zoom;
-                CurrentDiagram.UseTheseDiagramRelationships(
-                                            GenerateRelationshipsInfoDictionary());
+                SaveCurrentDiagramSettings();
             }
             foreach (PathManagerItemInfo itemInfo in ItemLibrary.ItemsInfo)
             {
@@ -665,6 +662,17 @@ namespace Selledor.Baseline.GUI.PathManager
             } // They change: the diagram and the tab
         }
 
+        /// <summary>
+        /// Stores the view's layout mode, zoom and links into the current diagram.
+        /// </summary>
+        private void SaveCurrentDiagramSettings()
+        {
+            CurrentDiagram.DiagramAutoLayout = pathView.AutoLayout;
+            CurrentDiagram.DiagramZoom       = pathView.Zoom;
+            CurrentDiagram.UseTheseDiagramRelationships(
+                                        GenerateRelationshipsInfoDictionary());
+        }
+
         /// <summary> Saves in MetadataFileSystem a ProjectFile serializing the Diagrams structures.
         /// It assumes that the MetadataFileSystem is available for writing.
         /// </summary>
@@ -677,17 +685,15 @@ namespace Selledor.Baseline.GUI.PathManager
 
             DiagramsMetadataSerializationInfo diagInfo = new DiagramsMetadataSerializationInfo();
             diagInfo.SelectedDiagram = diagrams.IndexOf(CurrentDiagram);
-            if (SelectedItems.Count > 0)
+            IList<PathManagerItemInfo> selectedItems = SelectedItems;
+            if (selectedItems.Count > 0)
             {
-                diagInfo.SelectedItem = SelectedItems[0].PathManagerItem.Guid;
+                diagInfo.SelectedItem = selectedItems[0].PathManagerItem.Guid;
             }
 
             if (CurrentDiagram != null)
             {
-                CurrentDiagram.DiagramAutoLayout = pathView.AutoLayout;
-                CurrentDiagram.DiagramZoom       = pathView.Zoom;
-                CurrentDiagram.UseTheseDiagramRelationships(
-                                            GenerateRelationshipsInfoDictionary());
+                SaveCurrentDiagramSettings();
             }
             List<PathManagerDiagram.PathManagerDiagramSerializeInfo> diags = diagInfo.Diagrams;
             foreach (PathManagerDiagram diagram in Diagrams)
