@@ -79,8 +79,7 @@ namespace Selledor.Utils.Graph
         {
             // Same keep-on-duplicate behaviour as AddNode, applied to each value.
             foreach (T value in values)
-                if (!_nodes.ContainsKey(value))
-                    _nodes[value] = new Node(value);
+                AddNode(value);
         }
 
         // Removes a node and its successor/predecessor edges from the graph.
