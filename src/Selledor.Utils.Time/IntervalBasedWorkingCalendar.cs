@@ -41,9 +41,9 @@ namespace Selledor.Utils.Time
 
     public bool IsWorkingDay(DateTime date)
     {
-      // Lookups use the same UTC conversion as the Add methods, so that stored and queried dates
-      // match.
-      date = Timestamp.ToUTC(date);
+      // Lookups use the same date and UTC conversion as the Add methods, so that stored and
+      // queried dates match whatever the time of day.
+      date = Timestamp.ToUTC(date.Date);
       if (workingDays.Contains(date))
         return true;
       if (nonWorkingDays.Contains(date))

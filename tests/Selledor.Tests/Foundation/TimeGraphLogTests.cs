@@ -31,6 +31,9 @@ namespace Selledor.Tests.Foundation
             Assert.Equal(6, calendar.WorkingDaysCount(Monday, new DateTime(2026, 3, 11)));
             Assert.Equal(19, calendar.WorkingDaysCount(Monday, new DateTime(2026, 3, 30)));
             Assert.Equal(9, calendar.NonWorkingDaysCount(Monday, new DateTime(2026, 3, 30)));
+            // A time of day keeps the date on the day its marks are stored under.
+            Assert.False(calendar.IsWorkingDay(new DateTime(2026, 3, 6, 10, 0, 0)));
+            Assert.Equal(new DateTime(2026, 3, 11, 10, 0, 0), calendar.AbsoluteDate(Monday.AddHours(10), 6));
         }
 
         [Fact]
