@@ -787,9 +787,9 @@ namespace Selledor.Baseline.ProjectModel
                 throw new ArgumentException("A probabilistic branching must contain exactly one probability for every relationship");
             }
 
-            // The sum is built in decimal to avoid float drift. It must still equal 1 exactly
-            // after each double is converted, so values like 0.1 and 0.9 pass only if their
-            // conversions add up to 1.
+            // The sum is built in decimal to avoid float drift. Each conversion keeps 15
+            // significant digits, so the sum is compared at 12 decimals: three thirds add up
+            // to 0.999999999999999.
             decimal probabilitySum = 0;
 
             foreach (double probability in probabilities)
@@ -797,7 +797,7 @@ namespace Selledor.Baseline.ProjectModel
                 probabilitySum += (decimal)probability;
             }
 
-            if (probabilitySum != 1)
+            if (Math.Round(probabilitySum, 12) != 1)
             {
                 throw new ArgumentException("The sum of the probabilities must be 1.");
             }

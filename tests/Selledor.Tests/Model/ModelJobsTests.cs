@@ -212,6 +212,20 @@ namespace Selledor.Tests.Model
         }
 
         [Fact]
+        public void ABranchingIntoThreeEqualThirdsIsAccepted()
+        {
+            ProjectController controller;
+            Project project = ProjectXmlTests.SampleSchema(out controller).Project;
+            Task design = (Task)project.WbsSummaryRoot.Children[0];
+            List<SimpleRelationship> links = Enumerable.Range(0, 3)
+                .Select(i => (SimpleRelationship)controller.CreateRelationship(design.StepMarkers.Last(), controller.CreateTask().StepMarkers[0])).ToList();
+
+            ProbabilisticRelationship branching = controller.AddProbabilisticBranching(links, new List<double> { 1.0 / 3, 1.0 / 3, 1.0 / 3 });
+
+            Assert.Equal(3, branching.To.Count);
+        }
+
+        [Fact]
         public void ReorderingWithAnIdThatIsNoChildKeepsTheSummarysChildren()
         {
             ProjectController controller;
