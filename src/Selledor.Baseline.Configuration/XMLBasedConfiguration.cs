@@ -626,6 +626,10 @@ namespace Selledor.Baseline.Configuration
         public void SetLocalStatus(string key, bool value)
         {
             ValidatePermission(key);
+            // An item the data doesn't hold reads as local and takes a parent's value when one is
+            // applied, so it has no status to change.
+            if (!map.ContainsKey(key))
+                return;
             if (value)
             {
                 map[key].status = Status.LOCAL;
@@ -639,6 +643,9 @@ namespace Selledor.Baseline.Configuration
         {
             ValidatePermission(key);
             ValidateAsItem(key);
+            // A value never set is at its default already.
+            if (!map.ContainsKey(key))
+                return;
             // The node is taken out of its section and the map; the next set through
             // CreateOrGetAttr appends a fresh node with the same name.
             map[key].status = Status.DEFAULT;
@@ -695,6 +702,15 @@ namespace Selledor.Baseline.Configuration
         private void SetMandatory(string key)
 		{
             ValidatePermission(key);
+            // An item the data doesn't hold gets its node first: an attribute with the value it
+            // reads now, its default.
+            if (!map.ContainsKey(key))
+            {
+                if (schemaItems[key] is XML.Schema.Section)
+                    CreateOrGetSection(key);
+                else
+                    SetAttrValue(key, GetValue(key));
+            }
 			// Same as Status.MANDATORY, found by name at run time.
 			map[key].status = (Selledor.Baseline.Configuration.XML.Data.Status) Enum.Parse(typeof(Selledor.Baseline.Configuration.XML.Data.Status), "MANDATORY");
 		}
@@ -702,6 +718,9 @@ namespace Selledor.Baseline.Configuration
         private void UnsetMandatory(string key)
         {
             ValidatePermission(key);
+            // An item the data doesn't hold is not mandatory.
+            if (!map.ContainsKey(key))
+                return;
 			// Clearing mandatory makes the item LOCAL, not its earlier status.
 			map[key].status = (Selledor.Baseline.Configuration.XML.Data.Status) Enum.Parse(typeof(Selledor.Baseline.Configuration.XML.Data.Status), "LOCAL");
 		}

@@ -46,6 +46,7 @@ namespace Selledor.Tests.Configuration
             Assert.Equal(0.75, copy.DoubleValue(Percentil));
             // A value never set keeps the schema's default.
             Assert.False(copy.BooleanValue("Baseline.Tracking.Options.AllowPrematureStart"));
+            copy.ResetToDefault("Baseline.Tracking.Options.AllowPrematureStart");
 
             copy.ResetToDefault(Interval);
             Assert.Equal(10, copy.LongValue(Interval));
@@ -76,10 +77,15 @@ namespace Selledor.Tests.Configuration
             // A section enforced by the parent fixes every value under it.
             parent.SetValue(Threshold, 5L);
             parent.SetMandatoryStatus("Baseline.Tracking.Behavior", true);
+            // A value never set is enforced at its default.
+            parent.SetMandatoryStatus(Percentil, true);
 
             var child = new XMLBasedConfiguration(SampleSchema());
             child.SetValue(Interval, 20L);
+            child.SetLocalStatus(Mode, false);
             child.ApplyParentConfiguration(parent.ConfigurationData);
+            Assert.Equal(0.9, child.DoubleValue(Percentil));
+            Assert.True(child.IsReadOnly(Percentil));
 
             Assert.Equal(300, child.LongValue(Interval));
             Assert.True(child.IsReadOnly(Interval));
