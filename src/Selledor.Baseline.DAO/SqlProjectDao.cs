@@ -79,7 +79,12 @@ namespace Selledor.Baseline.DAO
                     // the local clock.
                     command.Parameters["@creationDate"].Value = TimeService.GetServerTime();		
                     
-                    command.ExecuteNonQuery();
+                    try {
+                        command.ExecuteNonQuery();
+                    }
+                    finally {
+                        connectionSource.Close(con);
+                    }
 
             }
 
@@ -128,13 +133,18 @@ namespace Selledor.Baseline.DAO
                     command.Parameters.Add("@idEntry",SqlDbType.UniqueIdentifier);
                     command.Parameters["@idEntry"].Value = activeSchemaId;
 
-                    SqlDataReader           resultSet = command.ExecuteReader();
                     try {
-                        resultSet.Read();
-                        entry = readRepositoryEntry(resultSet);
+                        SqlDataReader           resultSet = command.ExecuteReader();
+                        try {
+                            resultSet.Read();
+                            entry = readRepositoryEntry(resultSet);
+                        }
+                        finally {
+                            resultSet.Close();
+                        }
                     }
                     finally {
-                        resultSet.Close();
+                        connectionSource.Close(con);
                     }
                 
                 return entry;
@@ -148,16 +158,21 @@ namespace Selledor.Baseline.DAO
             command.Parameters.Add("@idEntry", SqlDbType.UniqueIdentifier);
             command.Parameters["@idEntry"].Value = schemaId;
 
-            SqlDataReader resultSet = command.ExecuteReader();
             try {
-                resultSet.Read();
-                // Ordinal 2 is XmlDoc in selectRepositoryEntry_IdEntry. The id is expected to name
-                // a schema entry, since the XML is parsed as a Schema.
-                SqlXml xmlDoc = resultSet.GetSqlXml(2);
-                schema = DAOHelper.CreateSchemaInstance(xmlDoc);
+                SqlDataReader resultSet = command.ExecuteReader();
+                try {
+                    resultSet.Read();
+                    // Ordinal 2 is XmlDoc in selectRepositoryEntry_IdEntry. The id is expected to name
+                    // a schema entry, since the XML is parsed as a Schema.
+                    SqlXml xmlDoc = resultSet.GetSqlXml(2);
+                    schema = DAOHelper.CreateSchemaInstance(xmlDoc);
+                }
+                finally {
+                    resultSet.Close();
+                }
             }
             finally {
-                resultSet.Close();
+                connectionSource.Close(con);
             }
 
             return schema;
@@ -177,7 +192,12 @@ namespace Selledor.Baseline.DAO
 
                     // The value is cast directly to int, which matches the result type of SQL
                     // count(*).
-                    return (int)command.ExecuteScalar();
+                    try {
+                        return (int)command.ExecuteScalar();
+                    }
+                    finally {
+                        connectionSource.Close(con);
+                    }
             }
             
             public IList<RepositoryEntry> getRepositoryContent(DateTime from, DateTime to){
@@ -191,12 +211,17 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@from"].Value = from;
                     command.Parameters["@to"].Value = to;
 
-                    SqlDataReader           resultSet = command.ExecuteReader();            
-                    try	{	
-                        result = readRepositoryEntries(resultSet);
+                    try {
+                        SqlDataReader           resultSet = command.ExecuteReader();            
+                        try	{	
+                            result = readRepositoryEntries(resultSet);
+                        }
+                        finally	{
+                            resultSet.Close();
+                        }
                     }
-                    finally	{
-                        resultSet.Close();
+                    finally {
+                        connectionSource.Close(con);
                     }
                 
                 return result;          
@@ -218,12 +243,17 @@ namespace Selledor.Baseline.DAO
                 command.Parameters["@from"].Value = from;
                 command.Parameters["@to"].Value = to;
 
-                SqlDataReader resultSet = command.ExecuteReader();
                 try {
-                    result = readRepositoryEntriesWithoutXmlDoc(resultSet);
+                    SqlDataReader resultSet = command.ExecuteReader();
+                    try {
+                        result = readRepositoryEntriesWithoutXmlDoc(resultSet);
+                    }
+                    finally {
+                        resultSet.Close();
+                    }
                 }
                 finally {
-                    resultSet.Close();
+                    connectionSource.Close(con);
                 }
 
                 return result;
@@ -242,12 +272,17 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@to"].Value = to;
                     command.Parameters["@idProject"].Value = projectId;
 
-                    SqlDataReader   resultSet = command.ExecuteReader();            
-                    try	{
-                        result = readRepositoryEntries(resultSet);
+                    try {
+                        SqlDataReader   resultSet = command.ExecuteReader();            
+                        try	{
+                            result = readRepositoryEntries(resultSet);
+                        }
+                        finally	{	
+                            resultSet.Close();
+                        }
                     }
-                    finally	{	
-                        resultSet.Close();
+                    finally {
+                        connectionSource.Close(con);
                     }
                 
                 return result;          
@@ -270,12 +305,17 @@ namespace Selledor.Baseline.DAO
                 command.Parameters["@to"].Value = to;
                 command.Parameters["@idProject"].Value = projectId;
 
-                SqlDataReader resultSet = command.ExecuteReader();
                 try {
-                    result = readRepositoryEntriesWithoutXmlDoc(resultSet);
+                    SqlDataReader resultSet = command.ExecuteReader();
+                    try {
+                        result = readRepositoryEntriesWithoutXmlDoc(resultSet);
+                    }
+                    finally {
+                        resultSet.Close();
+                    }
                 }
                 finally {
-                    resultSet.Close();
+                    connectionSource.Close(con);
                 }
 
                 return result;
@@ -302,16 +342,21 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@idProject"].Value = IdProject;
                     command.Parameters["@from"].Value = timestamp;
 
-                    SqlDataReader           resultSet = command.ExecuteReader();
-                    try	{
-                        resultSet.Read();
-                        entry = readRepositoryEntry(resultSet);
+                    try {
+                        SqlDataReader           resultSet = command.ExecuteReader();
+                        try	{
+                            resultSet.Read();
+                            entry = readRepositoryEntry(resultSet);
                         
-                    } catch (Exception) {
-                        throw;
+                        } catch (Exception) {
+                            throw;
+                        }
+                        finally	{
+                            resultSet.Close();
+                        }
                     }
-                    finally	{
-                        resultSet.Close();
+                    finally {
+                        connectionSource.Close(con);
                     }
                 
                 return entry;
@@ -331,17 +376,22 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@idProject"].Value = IdProject;
                     command.Parameters["@timestamp"].Value = timestamp;
 
-                    SqlDataReader       resultSet = command.ExecuteReader();
-                    try{
-                        resultSet.Read();
-                        entry = readRepositoryEntry(resultSet);
+                    try {
+                        SqlDataReader       resultSet = command.ExecuteReader();
+                        try{
+                            resultSet.Read();
+                            entry = readRepositoryEntry(resultSet);
                         
-                    } 
-                    catch (Exception){
-                        throw;
+                        } 
+                        catch (Exception){
+                            throw;
+                        }
+                        finally {
+                            resultSet.Close();
+                        }
                     }
                     finally {
-                        resultSet.Close();
+                        connectionSource.Close(con);
                     }
                 
                 return entry;
@@ -353,7 +403,12 @@ namespace Selledor.Baseline.DAO
                     command.Parameters.Add("@idEntry",SqlDbType.UniqueIdentifier);
                     command.Parameters["@idEntry"].Value = idRepositoryEntry;
                     
-                    command.ExecuteNonQuery();
+                    try {
+                        command.ExecuteNonQuery();
+                    }
+                    finally {
+                        connectionSource.Close(con);
+                    }
             }          
 
             /// <summary>
@@ -379,7 +434,12 @@ namespace Selledor.Baseline.DAO
             command.Parameters.Add("@idProject", SqlDbType.UniqueIdentifier);
             command.Parameters["@idProject"].Value = projectId;
 
-            command.ExecuteNonQuery();
+            try {
+                command.ExecuteNonQuery();
+            }
+            finally {
+                connectionSource.Close(con);
+            }
         }
 
         #endregion
@@ -428,7 +488,12 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@isSchema"].Value = isSchema;		
  
                 
-                    command.ExecuteNonQuery();
+                    try {
+                        command.ExecuteNonQuery();
+                    }
+                    finally {
+                        connectionSource.Close(con);
+                    }
  
 			}	
 
@@ -438,7 +503,12 @@ namespace Selledor.Baseline.DAO
                     command.Parameters.Add("@idProject",SqlDbType.UniqueIdentifier);
                     command.Parameters["@idProject"].Value = idProject;
                     
-                    command.ExecuteNonQuery();
+                    try {
+                        command.ExecuteNonQuery();
+                    }
+                    finally {
+                        connectionSource.Close(con);
+                    }
             }	
             
         private void saveActiveSchema(Guid idProject, Guid idSchema) {
@@ -450,7 +520,12 @@ namespace Selledor.Baseline.DAO
                     command.Parameters["@idProject"].Value = idProject;
                     command.Parameters["@idSchema"].Value = idSchema;
                     
-                    command.ExecuteNonQuery();
+                    try {
+                        command.ExecuteNonQuery();
+                    }
+                    finally {
+                        connectionSource.Close(con);
+                    }
             }
             
         private Guid getActiveSchemaId(Guid idProject){
@@ -460,15 +535,20 @@ namespace Selledor.Baseline.DAO
                     SqlCommand command = new SqlCommand(selectActiveSchemaQry,con);
                     command.Parameters.Add("@idProject",SqlDbType.UniqueIdentifier);
                     command.Parameters["@idProject"].Value = idProject;
-                    SqlDataReader resultSet = command.ExecuteReader();
+                    try {
+                        SqlDataReader resultSet = command.ExecuteReader();
                     
-                    try	{
-                        if (!resultSet.Read())
-                            throw new NotSuchProjectException();
-                        result = resultSet.GetGuid(0);
+                        try	{
+                            if (!resultSet.Read())
+                                throw new NotSuchProjectException();
+                            result = resultSet.GetGuid(0);
+                        }
+                        finally	{
+                            resultSet.Close();
+                        }
                     }
-                    finally	{
-                        resultSet.Close();
+                    finally {
+                        connectionSource.Close(con);
                     }
                 
                 return result;          
@@ -562,18 +642,33 @@ namespace Selledor.Baseline.DAO
                     command.Parameters.Add("@idProject",SqlDbType.UniqueIdentifier);
                     command.Parameters["@idProject"].Value = projectId;
                     
-                    command.ExecuteNonQuery();
+                    try {
+                        command.ExecuteNonQuery();
+                    }
+                    finally {
+                        connectionSource.Close(con);
+                    }
         }
         public bool ProjectExists(Guid projectId){
             SqlConnection       con = (SqlConnection)connectionSource.NewConnection();
             SqlCommand command = new SqlCommand(selectExistProject,con);
             command.Parameters.Add("@idProject",SqlDbType.UniqueIdentifier);
             command.Parameters["@idProject"].Value = projectId;
-            SqlDataReader reader = command.ExecuteReader();
-            reader.Read();
-            // A count above zero means the project row exists; the row itself is not loaded.
-            bool result = reader.GetInt32(0) != 0;
-            reader.Close();
+            bool result;
+            try {
+                SqlDataReader reader = command.ExecuteReader();
+                try {
+                    reader.Read();
+                    // A count above zero means the project row exists; the row itself is not loaded.
+                    result = reader.GetInt32(0) != 0;
+                }
+                finally {
+                    reader.Close();
+                }
+            }
+            finally {
+                connectionSource.Close(con);
+            }
             return result;
         }
 

@@ -197,5 +197,21 @@ namespace Selledor.Tests.Server
 
             Assert.Equal(4, source.CountOf("Close"));
         }
+
+        [Fact]
+        public void TheProjectDaoHandsEveryConnectionBackEvenWhenTheCommandFails()
+        {
+            var source = new Fake<IConnectionSource>((m, a) => m == "NewConnection" ? new SqlConnection() : null);
+            var projects = new SqlProjectDao { ConnectionSource = source.Object, TimeService = new Fake<Selledor.Baseline.Server.Common.ITimeService>((m, a) => DateTime.UtcNow).Object };
+            var user = new System.Security.Principal.SecurityIdentifier("S-1-5-32-544");
+
+            Assert.ThrowsAny<InvalidOperationException>(() => projects.saveProject(Guid.NewGuid()));
+            Assert.ThrowsAny<InvalidOperationException>(() => projects.getProject(Guid.NewGuid()));
+            Assert.ThrowsAny<InvalidOperationException>(() => projects.ProjectExists(Guid.NewGuid()));
+            Assert.ThrowsAny<InvalidOperationException>(() => projects.saveUpdate(Guid.NewGuid(), Guid.NewGuid(), DateTime.UtcNow, "diff", user));
+            Assert.ThrowsAny<InvalidOperationException>(() => projects.getRepositoryContent(DateTime.MinValue, DateTime.UtcNow));
+
+            Assert.Equal(5, source.CountOf("Close"));
+        }
     }
 }
